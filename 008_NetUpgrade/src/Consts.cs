@@ -1,0 +1,9 @@
+namespace NetUpgrade
+{
+    public class Consts
+    {
+        public const string ApplicationId = "";
+        public const string ApplicationName = "";
+
+    }
+}
