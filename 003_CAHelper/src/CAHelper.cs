@@ -196,10 +196,10 @@ namespace CA.Helper
             return _CA.SignedFile(_CertID, file);
         }
 
-        public bool VerifySignedFile(string file)
+        public bool VerifySignedFile(string file, string signValue)
         {
             string certid = _CA.ExportExchangeCert(_CertID);
-            return _CA.VerifySignedFile(certid, _CertID, file);
+            return _CA.VerifySignedFile(certid, file, signValue);
         }
 
         /// <summary>
