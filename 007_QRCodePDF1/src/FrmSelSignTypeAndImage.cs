@@ -223,7 +223,7 @@ namespace QRCodePDF1
         /// 获取印章图片
         /// </summary>
         /// <param name="callBack"></param>
-        private void GetSealImageAsync(Newtonsoft.Json.Serialization.Action callBack)
+        private void GetSealImageAsync(Action callBack)
         {
             pnlLoadingSignImage.Visible = true;
             Thread thread = new Thread(() =>
