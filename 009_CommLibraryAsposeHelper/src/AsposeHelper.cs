@@ -340,27 +340,27 @@ namespace Comm.Library.AsposeHelper
             {
                 if (level == -1)
                 {
-                    if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level1 && (int)para.ParagraphFormat.OutlineLevel == level)
+                    if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level1)
                     {
                         paragraphs.Remove(para);
                     }
-                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level2 && (int)para.ParagraphFormat.OutlineLevel == level)
+                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level2)
                     {
                         paragraphs.Remove(para);
                     }
-                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level3 && (int)para.ParagraphFormat.OutlineLevel == level)
+                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level3)
                     {
                         paragraphs.Remove(para);
                     }
-                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level4 && (int)para.ParagraphFormat.OutlineLevel == level)
+                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level4)
                     {
                         paragraphs.Remove(para);
                     }
-                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level5 && (int)para.ParagraphFormat.OutlineLevel == level)
+                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level5)
                     {
                         paragraphs.Remove(para);
                     }
-                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level6 && (int)para.ParagraphFormat.OutlineLevel == level)
+                    else if (para.ParagraphFormat.OutlineLevel == OutlineLevel.Level6)
                     {
                         paragraphs.Remove(para);
                     }
@@ -600,6 +600,7 @@ namespace Comm.Library.AsposeHelper
                     for (int i = 0; i < td.MainRowData.Count; i++)
                     {
                         builder.InsertCell();
+                        builder.CellFormat.HorizontalMerge = CellMerge.None;
                         builder.CellFormat.Width = cellStyleList[i].CellWidth;
                         builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
                         // Null values are replaced with empty strings in the caller's data.
@@ -616,6 +617,7 @@ namespace Comm.Library.AsposeHelper
                         {
                             //if have detail Text
                             builder.InsertCell();
+                            builder.CellFormat.HorizontalMerge = CellMerge.None;
                             builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
                             builder.Write(item.DetailText);//add cell data to row
                             builder.ParagraphFormat.Style = doc.Styles[detailHeaderStyle.CellStyle];
