@@ -161,7 +161,7 @@ namespace CA.NORLERIA
         /// <returns></returns>
         public string SignedFile(string certID, string file)
         {
-            return this._cryptoAgent.SignFilePKCS1(file, "SHA-1");
+            return this._cryptoAgent.SignFilePKCS7Detached(file, "SHA-1");
         }
 
         /// <summary>
