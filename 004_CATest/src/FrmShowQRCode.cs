@@ -189,8 +189,6 @@ namespace CATest
                 }));
                isOk = Services.Instance().GetQRCodeIsScanedBJCA(TID, out lInfo);
 
-                isOk = true;
-
                 if (isOk)
                 {
                     this.Invoke(new MethodInvoker(() =>
@@ -235,7 +233,6 @@ namespace CATest
                 string lInfo;
                 string pubCert = Services.Instance().GetEncSignInfo(TID, _unifiedTransactionCode, out lInfo);
                
-                pubCert = "MIIErzCCA5egAwIBAgIQV9yW+7GklNbonBfdlu7u0TANBgkqhkiG9w0BAQsFADBOMQswCQYDVQQGEwJDTjERMA8GA1UECgwIVW5pVHJ1c3QxLDAqBgNVBAMMI1VDQSBSU0EgTm9uLVB1YmxpYyBDQSAtIFNIQTI1NiAtIEcxMB4XDTE5MDQyNTAxMzcxMFoXDTIyMDQyNTE1NTk1OVowgYgxCzAJBgNVBAYTAkNOMREwDwYDVQQIEwhzaGFuZ2hhaTERMA8GA1UEBxMIc2hhbmdoYWkxFzAVBgNVBAoMDuS4iua1t0NB5Lit5b+DMSEwHwYDVQQLDBjlvpDmsYfooYzmlL/mnI3liqHkuK3lv4MxFzAVBgNVBAMMDuS4iua1t0NB5Lit5b+DMIIBIjANBgkqhkiG9w0BAQEFAAOCAQ8AMIIBCgKCAQEAt8BOArssI34SuH2bE/42go1nfJeMwb+GRf8UGGDK+vJhq1G/fw3ibExWtasHN+ds+CXgMn5oQ/hbHVfy5H/tANGG+1pFyd98k+nlAGq/OnAa79+UWvkLOORpcxge+ZwE8btjBi+8vAuPzXjDdXtuae8vl+PYeR4++rZr88lZ2dnZJgp/Li7FSebEsEjOHB6ZpV434TeSaDlyV7JKurEiBgTPiZwhjbNQVtRTufK+KhnfrpnhZ32V8nro95MHnq7jImNqKe9wYFn57LFaAvxQjiz3pCCm7caXKYm3EDD4aSC9bQw/4pzBdrre94snlDn5mLtkw2SdiD2o68Y7v/VrGQIDAQABo4IBTDCCAUgwHwYDVR0jBBgwFoAUnlskbPm77zcakxhS1EaRxrptdvAwHQYDVR0OBBYEFKq2tzLJM2PyRERfje5QqU2oTeBlMA4GA1UdDwEB/wQEAwIFoDAVBgNVHSAEDjAMMAoGCCqBHIbvOgFkMAwGA1UdEwEB/wQCMAAwgYcGCCsGAQUFBwEBBHsweTA4BggrBgEFBQcwAYYsaHR0cDovL29jc3AzLnNoZWNhLmNvbS9vY3NwL3NoZWNhL3NoZWNhLm9jc3AwPQYIKwYBBQUHMAKGMWh0dHA6Ly9jZXJ0cy5zaGVjYS5jb20vcy9yc2Fub25wdWJsaWNzaGEyNTZnMS5jZXIwRwYDVR0fBEAwPjA8oDqgOIY2aHR0cDovL2xkYXAyLnNoZWNhLmNvbS9DQTUwMDEyL1JBMTIwNTAxMDAvQ1JMNDUyNjcuY3JsMA0GCSqGSIb3DQEBCwUAA4IBAQBdCsKopO8ueCFMiyEZ842kysN3jAymSUqOeKf+LqzU6Q5R7vMiBCWVzQR6WPj7jPbz+mUULMMbSJ0aljR3RUTu3brz4OcfzxhhK/G1Uz4xQKK/cOVK/KIvfZ+sYIXpT/EiXStGbFRfSXJf1ohKzjECZJxoKoA/w28fBK4WBy5cUg9TBPWM04xxrMcHUNdbCtMJD7ByCj3Kp90oIyjwmA1r6340zMAbrrNjEzEPEjx9/J+YOSLD0Azsm+pzx9e1n2MNccpHYDxmd9ekCpuZeppVwrHDl2vZPyrmU74anVhFM7bgI2IBfBKVfKCSYelTMxsz2Vd2JaoUM5AYR7liTTXR";
                 if (!string.IsNullOrEmpty(pubCert))
                 {
                     this.Invoke(new MethodInvoker(() =>

@@ -1,0 +1,80 @@
+using System;
+using System.Drawing;
+using System.Net;
+using System.Windows.Forms;
+using CA.Helper;
+using CA.Helper.Model;
+using CATest;
+using WELRITEC.BaseLibrary;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// T1 FrmMain choosing its test from the Tag; T4 the QR services and dialog on the server stand-in.
+    /// </summary>
+    public class CATestTests
+    {
+        [Fact]
+        public void ServicesTellScanedAndGiveTheCertificateOnlyAfterThePhoneScans()
+        {
+            using (ServerFixture server = new ServerFixture())
+            {
+                Services services = Services.Instance();
+                services._serviceUrl = ServicesConfig.ServicesConfigManager().GetSelectedServiceUrl();
+                string tid = Guid.NewGuid().ToString("N"), info;
+                Assert.False(services.GetQRCodeIsScanedBJCA(tid, out info));
+                Assert.Equal("", services.GetEncSignInfo(tid, "T1", out info));
+                Assert.Equal("未扫码", info);
+
+                server.Post("scanQRCode", "qrCode=" + WebUtility.UrlEncode("QRCodeType=01;TId=" + tid + ";encType=x;unifiedTransactionCode=T1"));
+                Assert.True(services.GetQRCodeIsScanedBJCA(tid, out info));
+                Assert.Equal(server.EncCert, services.GetEncSignInfo(tid, "T1", out info));
+            }
+        }
+
+        [Fact]
+        public void QRCodeDialogClosesWithTheCertificateOnceItsCodeIsScaned()
+        {
+            using (ServerFixture server = new ServerFixture())
+            using (new Dialogs(form =>
+            {
+                // The phone reads the code shown and scans it, once.
+                PictureBox picture = (PictureBox)form.Controls.Find("picQRCode", true)[0];
+                if (picture.Tag == null)
+                    picture.Tag = server.Post("scanQRCode", "qrCode=" + WebUtility.UrlEncode(new ZXing.BarcodeReader().Decode((Bitmap)picture.Image).Text));
+            }))
+            {
+                Assert.Equal(server.EncCert, FrmShowQRCode.ExecShowQRCode(server.Server.Url, "T1", "x"));
+            }
+        }
+
+        [Fact]
+        public void FrmMainRunsTheTestItsTagNames()
+        {
+            CATypeInfo type = new CATypeInfo { Id = "test-ca", Name = "test-ca", AssemblyFile = "none.dll", ClassName = "none" };
+            CAConfig.CAConfigManager().CATypeList.Add(type);
+            try
+            {
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    FrmMain ca = new FrmMain { Tag = "CA&test-ca&no-such-pdf" };
+                    ca.ShowDialog();
+                    Assert.Single(ca.Controls.Find("FrmEncAndDecStr", true));
+
+                    FrmMain pdf = new FrmMain { Tag = "PDF&test-ca&no-such-pdf" };
+                    pdf.ShowDialog();
+                    Assert.Empty(pdf.Controls.Find("FrmEncAndDecStr", true));
+                    Assert.Contains("签章组件初始化失败：no-such-pdf", dialogs.Messages);
+
+                    new FrmMain { Tag = "CA&no-such-ca&no-such-pdf" }.ShowDialog();
+                    Assert.Contains("未找到CA类型：no-such-ca", dialogs.Messages);
+                }
+            }
+            finally
+            {
+                CAConfig.CAConfigManager().CATypeList.Remove(type);
+            }
+        }
+    }
+}
