@@ -236,7 +236,7 @@ namespace TorbeRio
                 IRenderListener listener = new MyTextRenderListener(charString, i, seats, pageRotation, rect);
                 PdfContentStreamProcessor processor = new PdfContentStreamProcessor(listener);
                 PdfDictionary pageDictionary = reader.GetPageN(i);
-                PdfDictionary resources = pageDictionary.GetAsDict(PdfName.RESOURCES);
+                PdfDictionary resources = pageDictionary.GetAsDict(PdfName.Resources);
                 processor.ProcessContent(
                   ContentByteUtils.GetContentBytesForPage(reader, i), resources
                 );
@@ -290,11 +290,11 @@ namespace TorbeRio
             xPoint = xPosition;
             yPoint = yPosition;
 
-            if (!System.IO.File.Exists(@"F:\TestTxt.txt"))
+            if (!System.IO.File.Exists(Path.Combine(Path.GetTempPath(), "TestTxt.txt")))
             {
                 //Create a file to write to.
 
-                System.IO.FileStream fs = new System.IO.FileStream(@"F:\TestTxt.txt", System.IO.FileMode.Create,
+                System.IO.FileStream fs = new System.IO.FileStream(Path.Combine(Path.GetTempPath(), "TestTxt.txt"), System.IO.FileMode.Create,
 
             System.IO.FileAccess.Write);
 
@@ -308,7 +308,7 @@ namespace TorbeRio
             }
             else
             {
-                System.IO.FileStream fs = new System.IO.FileStream(@"F:\TestTxt.txt", System.IO.FileMode.Open,
+                System.IO.FileStream fs = new System.IO.FileStream(Path.Combine(Path.GetTempPath(), "TestTxt.txt"), System.IO.FileMode.Open,
 
             System.IO.FileAccess.Write);
 
@@ -487,9 +487,9 @@ namespace TorbeRio
             System.IO.FileStream fss;
 
             System.IO.StreamWriter mm;
-            if (!System.IO.File.Exists(@"F:\TestTxt2.txt"))
+            if (!System.IO.File.Exists(Path.Combine(Path.GetTempPath(), "TestTxt2.txt")))
             {
-                fss = new System.IO.FileStream(@"F:\TestTxt2.txt", System.IO.FileMode.Create,
+                fss = new System.IO.FileStream(Path.Combine(Path.GetTempPath(), "TestTxt2.txt"), System.IO.FileMode.Create,
 
             System.IO.FileAccess.Write);
 
@@ -503,7 +503,7 @@ namespace TorbeRio
             }
             else
             {
-                fss = new System.IO.FileStream(@"F:\TestTxt2.txt", System.IO.FileMode.Open,
+                fss = new System.IO.FileStream(Path.Combine(Path.GetTempPath(), "TestTxt2.txt"), System.IO.FileMode.Open,
 
             System.IO.FileAccess.Write);
 
@@ -795,8 +795,8 @@ namespace TorbeRio
             gs1.StrokeOpacity = 0.4f;
             overContent.SetGState(gs1);
             overContent.BeginText();
-            overContent.SetColorFill(iTextSharp.text.BaseColor.RED);
-            overContent.SetColorStroke(iTextSharp.text.BaseColor.RED);
+            overContent.SetColorFill(iTextSharp.text.BaseColor.Red);
+            overContent.SetColorStroke(iTextSharp.text.BaseColor.Red);
             overContent.SetFontAndSize(bfchinese, fontsize);
 
             for (int i = 0; i < textary.Length; i++)
@@ -850,7 +850,7 @@ namespace TorbeRio
                         float[] result = new float[3];
                         result[0] = StringPageNo;
                         result[1] = x;
-                        result[2] = y;
+                        result[2] = pageRectangle.Height - y;
                         foundStringList.Add(result);
                     }
                     else if (rotation == 90)
@@ -862,7 +862,7 @@ namespace TorbeRio
                         result[0] = StringPageNo;
                         float temp = x;
                         x = y;
-                        y = pageRectangle.Width - temp;
+                        y = temp;
                         result[1] = x;
                         result[2] = y;
                         foundStringList.Add(result);
@@ -1084,7 +1084,7 @@ namespace TorbeRio
             UTCESData out1 = new UTCESData();
             out1.m_sVerifyMessageBody = "";
             MemoryStream byPfx = new MemoryStream(pfxbytes);
-            Pkcs12Store store = new Pkcs12Store(byPfx, pfxPass.ToCharArray());
+            Pkcs12Store store = new Pkcs12StoreBuilder().Build(); store.Load(byPfx, pfxPass.ToCharArray());
             String alias = null;
             foreach (String a in store.Aliases)
             {
@@ -1122,7 +1122,7 @@ namespace TorbeRio
             out1.m_lSealFunction = 1;
             out1.m_sVersion = "8.5.2.0002";
             if (time <= 0)
-                out1.m_dtUserTime = (DateTime.PridevioNow.Ticks - (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks) / 10000 / 1000;
+                out1.m_dtUserTime = (DateTime.UtcNow.Ticks - (new DateTime(1970, 1, 1, 0, 0, 0)).Ticks) / 10000 / 1000;
             else
             {
                 if (time.ToString().Length > 10)
@@ -1380,7 +1380,7 @@ namespace TorbeRio
                 rectangle.Bottom = ((rect.Height - pageY) + 10);
                 PdfAnnotation PdfAnnot = PdfAnnotation.CreateText(stamper.Writer, rectangle, title,
                             contents, false, "Comment");
-                PdfAnnot.Color = BaseColor.YELLOW;
+                PdfAnnot.Color = BaseColor.Yellow;
                 stamper.AddAnnotation((PdfAnnotation)(PdfAnnot), pageNo);
                 stamper.Close();
                 reader.Close();

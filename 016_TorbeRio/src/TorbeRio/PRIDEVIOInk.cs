@@ -26,19 +26,18 @@ namespace TorbeRio
 		/// <returns></returns>
 		public bool StreamIn(string ink) 
 		{
-			// The 11-character prefix is compared whole, so only an 11-character marker can ever
-			// match it.
+			// The marker is "PRIDEVIOInk Data" (16 characters) or "ZYCInk Data" (11 characters).
 			if (ink == null || ink.Length < 11)
 				return false;
 			//去掉前部特征串
-			string strTmp = ink.Substring(0, 11);
+			string strTmp = ink.Substring(0, ink.StartsWith("PRIDEVIOInk Data") ? 16 : 11);
 			//获取解密串
 			if(!strTmp.Equals("PRIDEVIOInk Data") && !strTmp.Equals("ZYCInk Data"))
 			{
 				return false;
 			}
-			// Everything after the 11-character marker is the encrypted payload.
-			string strTrue = ink.Substring(11);
+			// Everything after the marker is the encrypted payload.
+			string strTrue = ink.Substring(strTmp.Length);
 			//解密
 			byte[] inkBytes = PRIDEVIOEnDe.PRIDEVIODecryptToBytes(strTrue);
 			//获取笔迹数据

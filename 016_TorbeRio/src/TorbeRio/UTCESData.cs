@@ -53,6 +53,8 @@ namespace TorbeRio
 		public string m_sTimeStampName="";
 		public string m_sTimeStampBody="";
 		public bool m_bFileWasLocked;
+		public string m_lSealXPosition="";	//签章位置
+		public string m_lSealYPosition="";
 
 	//--------- 以上是UTCESData 的变量定义 ------
 

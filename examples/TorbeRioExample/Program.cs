@@ -1,0 +1,94 @@
+using System;
+using System.Drawing;
+using System.IO;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+using TorbeRio;
+
+namespace TorbeRioExample
+{
+    /// <summary>
+    /// Seals a PDF with a PFX and verifies it:
+    ///   TorbeRioExample.exe [pdf [pfx password [sealImage [word]]]]
+    /// A missing PDF, PFX or seal image is made first (a one-page sample, a self-signed
+    /// certificate with password "1234", a red round seal).
+    /// </summary>
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            string pdf = args.Length > 0 ? args[0] : "sample.pdf";
+            string pfx = args.Length > 1 ? args[1] : "seal.pfx";
+            string pass = args.Length > 2 ? args[2] : "1234";
+            string img = args.Length > 3 ? args[3] : "seal.png";
+            string word = args.Length > 4 ? args[4] : "Seal";
+            if (!File.Exists(pdf)) MakePdf(pdf, word);
+            if (!File.Exists(pfx)) MakePfx(pfx, pass);
+            if (!File.Exists(img)) MakeSealImage(img);
+
+            PRIDEVIOSeal seal = new PRIDEVIOSeal();
+            Console.WriteLine("hash          " + seal.getHashCode(pdf));
+            Console.WriteLine("DoSealWithPfx " + seal.DoSealWithPfx(pdf, 1, 300, 250, pfx, pass, img, "WELRITEC", "Bids", "Tester", "", "Example", "Here"));
+            string dat = Path.ChangeExtension(pdf, ".dat");
+            File.WriteAllText(dat, seal.BuildSealDatFromPfx(pfx, pass, img, seal.getHashCode(pdf)));
+            Console.WriteLine("DoSealOnString " + word + " " + seal.DoSealOnString(pdf, dat, word, true));
+            Console.WriteLine("VerifySeal    " + seal.VerifySeal(pdf));
+            foreach (UTCESData d in seal.VerifyResultToEsData(pdf))
+                Console.WriteLine("  page " + d.m_lSealPageNo + " user " + d.m_sUserName + " invalid " + d.m_bSealInvalidated);
+            return 0;
+        }
+
+        private static void MakePdf(string file, string word)
+        {
+            Document doc = new Document(PageSize.A4);
+            using (FileStream fs = new FileStream(file, FileMode.Create))
+            {
+                PdfWriter.GetInstance(doc, fs);
+                doc.Open();
+                doc.Add(new Paragraph("Bid document for the seal example."));
+                for (int i = 0; i < 3; i++)
+                    doc.Add(new Paragraph("Line " + i + ": " + word + " here, please."));
+                doc.Close();
+            }
+        }
+
+        private static void MakePfx(string file, string pass)
+        {
+            RsaKeyPairGenerator kpg = new RsaKeyPairGenerator();
+            kpg.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(new SecureRandom(), 2048));
+            var kp = kpg.GenerateKeyPair();
+            X509V3CertificateGenerator gen = new X509V3CertificateGenerator();
+            X509Name dn = new X509Name("CN=Seal Example, O=WELRITEC");
+            gen.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One);
+            gen.SetIssuerDN(dn);
+            gen.SetSubjectDN(dn);
+            gen.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            gen.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            gen.SetPublicKey(kp.Public);
+            X509Certificate cert = gen.Generate(new Asn1SignatureFactory("SHA256WithRSA", kp.Private));
+            Pkcs12Store store = new Pkcs12StoreBuilder().Build();
+            store.SetKeyEntry("seal", new AsymmetricKeyEntry(kp.Private), new[] { new X509CertificateEntry(cert) });
+            using (FileStream fs = new FileStream(file, FileMode.Create))
+                store.Save(fs, pass.ToCharArray(), new SecureRandom());
+        }
+
+        private static void MakeSealImage(string file)
+        {
+            using (Bitmap bmp = new Bitmap(160, 160))
+            using (Graphics g = Graphics.FromImage(bmp))
+            using (Pen pen = new Pen(Color.Red, 8))
+            {
+                g.Clear(Color.White);
+                g.DrawEllipse(pen, 8, 8, 144, 144);
+                g.FillPolygon(Brushes.Red, new[] { new PointF(80, 40), new PointF(92, 72), new PointF(124, 72), new PointF(98, 92), new PointF(108, 124), new PointF(80, 104), new PointF(52, 124), new PointF(62, 92), new PointF(36, 72), new PointF(68, 72) });
+                bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            }
+        }
+    }
+}
