@@ -9,12 +9,15 @@ using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
+using QuaneRia;
 using TorbeRio;
+using X509Certificate2 = System.Security.Cryptography.X509Certificates.X509Certificate2;
 
 namespace TorbeRioExample
 {
     /// <summary>
-    /// Seals a PDF with a PFX and verifies it:
+    /// Seals a PDF with a PFX and verifies it, then signs a copy visibly with AdobeSeal, lists
+    /// and locates its seals, removes the last one and verifies the rest:
     ///   TorbeRioExample.exe [pdf [pfx password [sealImage [word]]]]
     /// A missing PDF, PFX or seal image is made first (a one-page sample, a self-signed
     /// certificate with password "1234", a red round seal).
@@ -41,6 +44,20 @@ namespace TorbeRioExample
             Console.WriteLine("VerifySeal    " + seal.VerifySeal(pdf));
             foreach (UTCESData d in seal.VerifyResultToEsData(pdf))
                 Console.WriteLine("  page " + d.m_lSealPageNo + " user " + d.m_sUserName + " invalid " + d.m_bSealInvalidated);
+
+            string signed = Path.ChangeExtension(pdf, ".adobe.pdf");
+            File.Copy(pdf, signed, true);
+            AdobeSeal adobe = new AdobeSeal();
+            adobe.SignWithPFXCert(signed, pfx, pass, Path.GetFullPath(img), 1, 150, 450);
+            X509Certificate2 cert = new X509Certificate2(pfx, pass);
+            Console.WriteLine("SignWithCert  " + adobe.SignWithCert(signed, cert, File.ReadAllBytes(img), 1, 400, 600));
+            foreach (string name in adobe.GetAllSealNames(signed))
+                foreach (var p in adobe.GetSealPosition(signed, name))
+                    Console.WriteLine("  " + name + " page " + p["page"] + " left " + p["left"] + " bottom " + p["bottom"] + " last " + adobe.CheckSealNameIsLast(signed, name));
+            Console.WriteLine("at (150, 450) " + string.Join(",", adobe.GetSealNamesBySealPosition(signed, 1, 150 / 595f, 1 - 450 / 842f)));
+            Console.WriteLine("RemoveSealDetails " + adobe.RemoveSealDetails(signed, "Signature2") + " RemoveSealFild " + adobe.RemoveSealFild(signed, "Signature2"));
+            foreach (string name in adobe.GetAllSealNames(signed))
+                Console.WriteLine("  " + name + " verifies " + adobe.SealDetailsAndVerify(signed, name).Verify());
             return 0;
         }
 

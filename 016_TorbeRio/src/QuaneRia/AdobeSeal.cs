@@ -135,9 +135,8 @@ namespace QuaneRia
             PdfSignatureAppearance appearance = stamper.SignatureAppearance;
             appearance.Reason = "braderexsafeseal";
             appearance.Location = "braderex";
-            // This mode is overridden at line 158. The seal is finally drawn as the image alone,
-            // without the description text.
-            appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.DESCRIPTION;
+            // The description text is emptied below, so the seal is drawn as the image alone.
+            appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
             //为客户的印章  
             iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgpath);
             // Width, height and origin are taken from page 1, whatever page the seal goes on.
@@ -186,11 +185,15 @@ namespace QuaneRia
 
             //盖章的区域  
             appearance.SetVisibleSignature(new Rectangle(x, y, x + image.Width, y + image.Height), page, appearance.GetNewSigName());
-            // The image must be set before switching to GRAPHIC mode, which draws only this image.
-            appearance.SignatureGraphic = image;
-            appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.GRAPHIC;
+            // The image fills the seal box; with no description text and no Acrobat 5 layers only
+            // the image is drawn.
+            appearance.Image = image;
+            appearance.Layer2Text = "";
+            appearance.Acro6Layers = true;
             //arguments: signing appearance, external signature, certificates, CRL list (null), OCSP client (null), TSA client (null), estimate size of the resulting PKCS7 object, signing standard (CMS or CAdES)  
-            iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 1, CryptoStandard.CMS);
+            iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 0, CryptoStandard.Cms);
+            // The served SignDetached leaves the output stream open.
+            os.Close();
 
             // SignDetached has already finished writing dest. The source is deleted and dest takes
             // its name.
@@ -231,7 +234,7 @@ namespace QuaneRia
                 PdfSignatureAppearance appearance = stamper.SignatureAppearance;
                 appearance.Reason = "braderexsafeseal";
                 appearance.Location = "braderex";
-                appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.DESCRIPTION;
+                appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
                 //为客户的印章  
                 iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgpath);
                 Rectangle r = reader.GetPageSize(1);
@@ -267,10 +270,13 @@ namespace QuaneRia
                 y = y + r.Bottom;
                 //盖章的区域  
                 appearance.SetVisibleSignature(new Rectangle(x, y, x + image.Width, y + image.Height), page, appearance.GetNewSigName());
-                appearance.SignatureGraphic = image;
-                appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.GRAPHIC;
+                appearance.Image = image;
+                appearance.Layer2Text = "";
+                appearance.Acro6Layers = true;
                 //签名
-                iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 0, CryptoStandard.CMS);
+                iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 0, CryptoStandard.Cms);
+                // The served SignDetached leaves the output stream open.
+                os.Close();
 
                 RestoreFile(source, dest);
             }
@@ -313,7 +319,7 @@ namespace QuaneRia
                 PdfSignatureAppearance appearance = stamper.SignatureAppearance;
                 appearance.Reason = "braderexsafeseal";
                 appearance.Location = "braderex";
-                appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.DESCRIPTION;
+                appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
                 //为客户的印章  
                 iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgpath);
                 Rectangle r = pdfReader.GetPageSize(1);
@@ -349,10 +355,13 @@ namespace QuaneRia
                 y = y + r.Bottom;
                 //盖章的区域  
                 appearance.SetVisibleSignature(new Rectangle(x, y, x + image.Width, y + image.Height), page, appearance.GetNewSigName());
-                appearance.SignatureGraphic = image;
-                appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.GRAPHIC;
+                appearance.Image = image;
+                appearance.Layer2Text = "";
+                appearance.Acro6Layers = true;
                 //签名
-                iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 0, CryptoStandard.CMS);
+                iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 0, CryptoStandard.Cms);
+                // The served SignDetached leaves the output stream open.
+                os.Close();
 
                 // This copies the temp file's bytes into sourcefile and then deletes the temp
                 // file. The argument order is source of the bytes first, target second.
@@ -400,7 +409,7 @@ namespace QuaneRia
                 PdfSignatureAppearance appearance = stamper.SignatureAppearance;
                 appearance.Reason = "braderexsafeseal";
                 appearance.Location = "braderex";
-                appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.DESCRIPTION;
+                appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
                 //为客户的印章  
                 iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgdata);
                 Rectangle r = reader.GetPageSize(1);
@@ -438,10 +447,13 @@ namespace QuaneRia
 
                 //盖章的区域  
                 appearance.SetVisibleSignature(new Rectangle(x, y, x + image.Width, y + image.Height), page, appearance.GetNewSigName());
-                appearance.SignatureGraphic = image;
-                appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.GRAPHIC;
+                appearance.Image = image;
+                appearance.Layer2Text = "";
+                appearance.Acro6Layers = true;
                 //arguments: signing appearance, external signature, certificates, CRL list (null), OCSP client (null), TSA client (null), estimate size of the resulting PKCS7 object (0), signing standard (CMS or CAdES)  
-                iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 0, CryptoStandard.CMS);
+                iTextSharp.text.pdf.security.MakeSignature.SignDetached(appearance, externalSignature, chain, null, null, null, 0, CryptoStandard.Cms);
+                // The served SignDetached leaves the output stream open.
+                os.Close();
 
                 RestoreFile(source, dest);
             }
@@ -472,7 +484,7 @@ namespace QuaneRia
                 PdfStamper stamper = new PdfStamper(reader, os, '\0', true);
                 AcroFields fld = stamper.AcroFields;
                 //得到所有的印章名
-                List<String> names = fld.GetSignatureNames();
+                List<String> names = new List<String>(fld.GetSignatureNames());
 
                 //验证印章的时间找出最后盖的时间
                 DateTime lastQDate = new DateTime();
@@ -481,7 +493,7 @@ namespace QuaneRia
                 // maximum. For example, dates 10:00, 12:00, 11:00 leave 12:00.
                 foreach (string name in names)
                 {
-                    PdfPKCS7 pkcs7 = fld.VerifySignature(name);
+                    PdfPkcs7 pkcs7 = fld.VerifySignature(name);
 
                     DateTime signDate = pkcs7.SignDate;
                     if (ii == 0)
@@ -496,7 +508,7 @@ namespace QuaneRia
                     }
                 }
 
-                PdfPKCS7 pkcs7s = fld.VerifySignature(sealname);
+                PdfPkcs7 pkcs7s = fld.VerifySignature(sealname);
                 DateTime signDates = pkcs7s.SignDate;
                 // Only an exact match with the latest date counts. If two seals share that date,
                 // either one may be cleared.
@@ -713,7 +725,7 @@ namespace QuaneRia
                 PdfReader reader = new PdfReader(filepath);
                 AcroFields fld = reader.AcroFields;
                 //得到所有的印章名
-                List<String> names = fld.GetSignatureNames();
+                List<String> names = new List<String>(fld.GetSignatureNames());
                 reader.Close();
                 return names;
             }
@@ -737,9 +749,9 @@ namespace QuaneRia
             {
                 PdfReader reader = new PdfReader(filepath);
                 AcroFields fld = reader.AcroFields;
-                IList<AcroFields.FieldPosition> list = fld.GetFieldPositions(sealname);
+                IList<FieldPosition> list = FieldPosition.Of(fld.GetFieldPositions(sealname));
                 IList<Dictionary<string, float>> rl = new List<Dictionary<string, float>>();
-                foreach (iTextSharp.text.pdf.AcroFields.FieldPosition ff in list)
+                foreach (FieldPosition ff in list)
                 {
                     Dictionary<string, float> dic = new Dictionary<string, float>();
                     Rectangle r = reader.GetPageSize(ff.page);
@@ -786,12 +798,12 @@ namespace QuaneRia
                 reader = new PdfReader(filepath);
                 AcroFields fld = reader.AcroFields;
                 //得到所有的印章名
-                List<String> names = fld.GetSignatureNames();
+                List<String> names = new List<String>(fld.GetSignatureNames());
                 foreach (String name in names)
                 {
 
-                    IList<AcroFields.FieldPosition> list = fld.GetFieldPositions(name);
-                    foreach (iTextSharp.text.pdf.AcroFields.FieldPosition ff in list)
+                    IList<FieldPosition> list = FieldPosition.Of(fld.GetFieldPositions(name));
+                    foreach (FieldPosition ff in list)
                     {
                         if (ff.page == page)
                         {
@@ -856,7 +868,7 @@ namespace QuaneRia
                 // number exists.
                 int xuhao = 1;
                 //得到所有的印章名
-                List<String> names = fld.GetSignatureNames();
+                List<String> names = new List<String>(fld.GetSignatureNames());
                 //判断印章是不是最后的印章
                 foreach (String name in names)
                 {
@@ -904,7 +916,7 @@ namespace QuaneRia
             PdfStamper stamper = new PdfStamper(reader, os, '\0');
             AcroFields fld = stamper.AcroFields;
             //得到所有的印章名
-            List<String> names = fld.GetSignatureNames();
+            List<String> names = new List<String>(fld.GetSignatureNames());
             stamper.Close();
             reader.Close();
             os.Close();
@@ -954,7 +966,7 @@ namespace QuaneRia
         /// <param name="filepath">文件的PDF路径</param>
         /// <param name="sealname">印章框的名字</param>
         /// <returns>返回步署数据是否被修改</returns>
-        public PdfPKCS7 SealDetailsAndVerify(string filepath, string sealname)
+        public PdfPkcs7 SealDetailsAndVerify(string filepath, string sealname)
         {
             // Returns the parsed signature, or null for a null path, a missing field or any read
             // error. Callers still need to call Verify on the result to check integrity.
@@ -967,7 +979,7 @@ namespace QuaneRia
                     AcroFields fld = reader.AcroFields;
                     if (fld != null)
                     {
-                        PdfPKCS7 pkcs7 = fld.VerifySignature(sealname);
+                        PdfPkcs7 pkcs7 = fld.VerifySignature(sealname);
                         if (pkcs7 != null)
                         {
                             return pkcs7;
@@ -1004,6 +1016,24 @@ namespace QuaneRia
 
         }
 
+        /// <summary>
+        /// One widget of a field: its page and its box, read from the served
+        /// AcroFields.GetFieldPositions array (page, llx, lly, urx, ury for each widget).
+        /// </summary>
+        private class FieldPosition
+        {
+            public int page;
+            public Rectangle position;
 
+            public static IList<FieldPosition> Of(float[] p)
+            {
+                List<FieldPosition> list = new List<FieldPosition>();
+                for (int k = 0; p != null && k + 4 < p.Length; k += 5)
+                {
+                    list.Add(new FieldPosition { page = (int)p[k], position = new Rectangle(p[k + 1], p[k + 2], p[k + 3], p[k + 4]) });
+                }
+                return list;
+            }
+        }
     }
 }
