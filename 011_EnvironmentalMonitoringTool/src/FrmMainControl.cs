@@ -27,7 +27,7 @@ namespace EnvironmentalMonitoringTool
         /// <summary>
         /// 应用程序根路径
         /// </summary>
-        private string CurrentStartupPath = Application.StartupPath;
+        private string CurrentStartupPath = System.Windows.Forms.Application.StartupPath;
 
         private FrmMainControl()
         {
