@@ -75,22 +75,30 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// Answers the control's dialogs in turn: message boxes are closed; each other dialog takes the
-        /// next step once no message box is open, and past the last step it is closed (cancelled).
+        /// Answers the control's dialogs in turn: message boxes are closed; each new dialog, once no
+        /// message box is open and it has loaded, takes the next step. A step returns true to leave its
+        /// dialog open (it closes itself); else, and past the last step, a dialog still open is closed.
         /// </summary>
-        internal static Dialogs Answer(params Action<Form>[] steps)
+        internal static Dialogs Answer(params Func<Form, bool>[] steps)
         {
             int next = 0;
+            Form answered = null;
+            bool wait = false;
             return new Dialogs(form =>
             {
                 if (IsMessageBox(form))
                     form.Close();
-                else if (!Application.OpenForms.Cast<Form>().Any(IsMessageBox))
+                else if (Application.OpenForms.Cast<Form>().Any(IsMessageBox) || Descendants(form).Any(c => c.Name == "pnlLoadingSignImage" && c.Visible))
+                    return;
+                else if (form == answered || next >= steps.Length)
                 {
-                    if (next < steps.Length)
-                        steps[next++](form);
-                    else
+                    if (!wait || form != answered)
                         form.Close();
+                }
+                else
+                {
+                    answered = form;
+                    wait = steps[next++](form);
                 }
             });
         }
@@ -101,7 +109,7 @@ namespace Security.Tests
         }
 
         /// <summary>Picks a sign type in FrmSelSignType (or FrmSelSignTypeAndImage) and confirms.</summary>
-        internal static Action<Form> Choose(string radio, string keyword = null)
+        internal static Func<Form, bool> Choose(string radio, string keyword = null)
         {
             return form =>
             {
@@ -110,6 +118,7 @@ namespace Security.Tests
                     Field<TextBox>(form, "txtKeyWord").Text = keyword;
                 // Posted, so that a message box it opens is not nested in the answering timer's tick.
                 form.BeginInvoke((Action)Field<Button>(form, "btnConfirm").PerformClick);
+                return false;
             };
         }
 

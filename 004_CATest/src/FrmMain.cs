@@ -21,6 +21,11 @@ namespace CATest
         /// </summary>
         private const string TestPdfFileName = "SignTest.pdf";
 
+        /// <summary>
+        /// 签章测试的用户名
+        /// </summary>
+        private const string TestUserName = "signatureGuest";
+
         private string _caId;
         private string _pdfId;
         private IPdf _pdf;
@@ -85,7 +90,19 @@ namespace CATest
             _pdf = pdf;
             _pdf.Dock = DockStyle.Fill;
             pnlTest.Controls.Add(_pdf.Control);
-            if (!_pdf.LoadFile(Path.Combine(WELRITEC.BaseLibrary.Application.GetApplicationResConfigPath(), TestPdfFileName)))
+            // 扫码签章组件：所选服务、测试用户、新的凭证和业务流水号
+            IPdfQRCode qrCode = _pdf as IPdfQRCode;
+            if (qrCode != null)
+            {
+                qrCode.SetServiceUrl(ServicesConfig.ServicesConfigManager().GetSelectedServiceUrl());
+                qrCode.SetUserName(TestUserName);
+                qrCode.SetAccessToken(Guid.NewGuid().ToString("N"));
+                qrCode.SetUnifiedTransactionCode(Guid.NewGuid().ToString("N"));
+            }
+            // 签章写入打开的文件，所以打开测试PDF的副本
+            string testFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            File.Copy(Path.Combine(WELRITEC.BaseLibrary.Application.GetApplicationResConfigPath(), TestPdfFileName), testFile);
+            if (!_pdf.LoadFile(testFile))
                 MessageBox.Show("打开测试文档失败：" + _pdf.GetLastErrorMsg());
             btnSeal.Enabled = btnSave.Enabled = true;
         }
@@ -97,7 +114,10 @@ namespace CATest
         {
             if (_pdf != null)
             {
+                string testFile = _pdf.PathName;
                 _pdf.CloseDoc(0);
+                if (testFile != null)
+                    File.Delete(testFile);
                 _pdf = null;
             }
             foreach (Control control in pnlTest.Controls)

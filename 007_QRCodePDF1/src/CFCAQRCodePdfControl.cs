@@ -721,11 +721,11 @@ namespace QRCodePDF1
                         this.OnAddSignature(this.axAxPDFViewer1, null);
                     }
                     // The seal usage is recorded on a background thread so the viewer's signing
-                    // callback is not held up by the service call. It reads _selectedSignImage,
-                    // which is only assigned on the ShowSignImageForm path.
+                    // callback is not held up by the service call. _selectedSignImage is only
+                    // assigned on the ShowSignImageForm path; without it no organisation is sent.
                     new Thread(() =>
                     {
-                        GetSweepCodeSignService().SetSealImageListInfo(_accessToken, _unifiedTransactionCode, sealBelong, _selectedSignImage.SealToOrgId, _platformCode, caOrgTypeReturned, Tid, out string result);
+                        GetSweepCodeSignService().SetSealImageListInfo(_accessToken, _unifiedTransactionCode, sealBelong, _selectedSignImage?.SealToOrgId, _platformCode, caOrgTypeReturned, Tid, out string result);
                     }).Start();
                 }
 

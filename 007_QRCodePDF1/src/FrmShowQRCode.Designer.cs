@@ -109,7 +109,7 @@ namespace QRCodePDF1
             this.picQRCode.Location = new System.Drawing.Point(57, 17);
             this.picQRCode.Name = "picQRCode";
             this.picQRCode.Size = new System.Drawing.Size(220, 220);
-            this.picQRCode.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
+            this.picQRCode.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
             this.picQRCode.TabIndex = 90;
             this.picQRCode.TabStop = false;
             // 

@@ -95,7 +95,9 @@ namespace QRCodePDF1
                 Margin = 1,
                 ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.M
             };
-            return writer.Write(QRCodeStr);
+            // Copied to a 32-bit bitmap: Mono's GDI+ does not draw ZXing's 24-bit one on a PictureBox.
+            using (Bitmap code = writer.Write(QRCodeStr))
+                return new Bitmap(code);
         }
 
         /// <summary>
