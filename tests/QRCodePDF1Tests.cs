@@ -76,12 +76,13 @@ namespace Security.Tests
 
         /// <summary>
         /// Answers the control's dialogs in turn: message boxes are closed; each new dialog, once no
-        /// message box is open and it has loaded, takes the next step. A step returns true to leave its
-        /// dialog open (it closes itself); else, and past the last step, a dialog still open is closed.
+        /// message box is open and it has loaded, takes the next step. A step returns null when the
+        /// dialog is not ready yet (it is tried again), true to leave its dialog open (it closes
+        /// itself); else a dialog still open half a second later is closed, as is any past the last step.
         /// </summary>
-        internal static Dialogs Answer(params Func<Form, bool>[] steps)
+        internal static Dialogs Answer(params Func<Form, bool?>[] steps)
         {
-            int next = 0;
+            int next = 0, seen = 0;
             Form answered = null;
             bool wait = false;
             return new Dialogs(form =>
@@ -90,15 +91,23 @@ namespace Security.Tests
                     form.Close();
                 else if (Application.OpenForms.Cast<Form>().Any(IsMessageBox) || Descendants(form).Any(c => c.Name == "pnlLoadingSignImage" && c.Visible))
                     return;
-                else if (form == answered || next >= steps.Length)
+                else if (form != answered && next >= steps.Length)
+                    form.Close();
+                else if (form == answered)
                 {
-                    if (!wait || form != answered)
+                    if (!wait && ++seen > 10)
                         form.Close();
                 }
                 else
                 {
-                    answered = form;
-                    wait = steps[next++](form);
+                    bool? result = steps[next](form);
+                    if (result != null)
+                    {
+                        answered = form;
+                        seen = 0;
+                        wait = result.Value;
+                        next++;
+                    }
                 }
             });
         }
@@ -109,7 +118,7 @@ namespace Security.Tests
         }
 
         /// <summary>Picks a sign type in FrmSelSignType (or FrmSelSignTypeAndImage) and confirms.</summary>
-        internal static Func<Form, bool> Choose(string radio, string keyword = null)
+        internal static Func<Form, bool?> Choose(string radio, string keyword = null)
         {
             return form =>
             {

@@ -33,22 +33,27 @@ namespace Security.Tests
         }
 
         /// <summary>The phone reads the QR code shown and scans it.</summary>
-        private Func<Form, bool> Scan()
+        internal static Func<Form, bool?> Scan(ServerFixture server)
         {
             return form =>
             {
-                string text = new ZXing.BarcodeReader().Decode((Bitmap)Field<PictureBox>(form, "picQRCode").Image).Text;
-                _server.Post("scanQRCode", "qrCode=" + WebUtility.UrlEncode(text));
+                var reader = new ZXing.BarcodeReader { Options = { PureBarcode = true, TryHarder = true } };
+                string text = reader.Decode((Bitmap)Field<PictureBox>(form, "picQRCode").Image).Text;
+                server.Post("scanQRCode", "qrCode=" + WebUtility.UrlEncode(text));
                 return true;
             };
         }
 
         /// <summary>Ticks the given seal tile of FrmSelSignTypeAndImage, then picks single-page sealing.</summary>
-        private static Func<Form, bool> ChooseSeal(int tile)
+        internal static Func<Form, bool?> ChooseSeal(int tile)
         {
             return form =>
             {
-                ((CtrlSignImage)Field<FlowLayoutPanel>(form, "flowLayoutPanel1").Controls[tile]).cbSignImage.Checked = true;
+                // Ready once the dialog has ticked its first tile (adding tiles lets the timer run).
+                Control.ControlCollection tiles = Field<FlowLayoutPanel>(form, "flowLayoutPanel1").Controls;
+                if (tiles.Count <= tile || !((CtrlSignImage)tiles[0]).cbSignImage.Checked)
+                    return null;
+                ((CtrlSignImage)tiles[tile]).cbSignImage.Checked = true;
                 return Choose("rbCurrPage")(form);
             };
         }
@@ -62,7 +67,7 @@ namespace Security.Tests
             _pdf.OnDelSignature += (s, e) => _deleted++;
             using (Answer(ChooseSeal(1)))
                 Field<Button>(_main, "btnSeal").PerformClick();
-            using (Answer(Scan()))
+            using (Answer(Scan(_server)))
                 ClickPage(_pdf.Control, 300, 300);
         }
 
@@ -114,7 +119,7 @@ namespace Security.Tests
             Assert.Equal(1, _pdf.SignatureCount());
             Assert.Equal(0, _deleted);
 
-            using (Answer(Scan()))
+            using (Answer(Scan(_server)))
                 remove.PerformClick();
             Assert.Equal(0, _pdf.SignatureCount());
             Assert.Equal(1, _deleted);

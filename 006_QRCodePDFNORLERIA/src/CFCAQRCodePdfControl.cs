@@ -3,7 +3,7 @@ using Comm.Library;
 using WELRITEC.SweepCodeSignService.Model;
 using WELRITEC.SweepCodeSignService.Package;
 using PDFViewerLib;
-using QRCodePDF.UI;
+using QRCodePDF1;
 using System;
 using System.Collections.Generic;
 using System.IO;

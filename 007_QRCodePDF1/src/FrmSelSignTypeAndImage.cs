@@ -26,6 +26,7 @@ namespace QRCodePDF1
         private static string _unifiedTransactionCode;
         private List<SignImage> _signImageList;
         private SignImage _selectedSignImage = null;
+        private static List<SignImage> _givenSignImageList;
 
         #endregion
 
@@ -58,6 +59,22 @@ namespace QRCodePDF1
             }
 
             return -1;
+        }
+
+        /// <summary>
+        /// 执行选择签章类型及签章图片，签章图片列表由调用者给出
+        /// </summary>
+        public static int ExecSelSignTypeAndImage(List<SignImage> signImageList, AxPDFViewerLib.AxAxPDFViewer axAxPDFViewer, out SignImage signImage, out string keyword, out int keywordCount)
+        {
+            _givenSignImageList = signImageList;
+            try
+            {
+                return ExecSelSignTypeAndImage(null, null, null, axAxPDFViewer, out signImage, out keyword, out keywordCount);
+            }
+            finally
+            {
+                _givenSignImageList = null;
+            }
         }
 
         #endregion
@@ -228,10 +245,10 @@ namespace QRCodePDF1
             pnlLoadingSignImage.Visible = true;
             Thread thread = new Thread(() =>
                 {
-                    string outInfo;
+                    string outInfo = "";
                     // Runs on a worker thread; the list is read later by the UI-thread callback,
-                    // which only runs after this assignment.
-                    _signImageList = GetSweepCodeSignService().GetSignaturePicListInfo1(_accessToken, _unifiedTransactionCode, out outInfo);
+                    // which only runs after this assignment. A list handed in is not fetched.
+                    _signImageList = _givenSignImageList ?? GetSweepCodeSignService().GetSignaturePicListInfo1(_accessToken, _unifiedTransactionCode, out outInfo);
 
                     // If the form was closed before the service answered, the handle is gone and
                     // Invoke would throw, so the result is dropped and the callback never runs.
