@@ -19,7 +19,11 @@ namespace TorbeRio
 		PRIDEVIO_TM_HASH_ERR = 1,
 		PRIDEVIO_TM_ESVALUE_ERR = 2,
 		ESRF_sf_photo_del_fail = 3,
-		FWLX_res_not_support = 4
+		FWLX_res_not_support = 4,
+		/// <summary>签章服务器拒绝用户名或密码</summary>
+		PRIDEVIO_USER_ERR = 5,
+		/// <summary>连不上签章服务器</summary>
+		PRIDEVIO_SERVER_ERR = 6
 	}
 
 	/// <summary>
