@@ -502,6 +502,36 @@ namespace NetUpgrade
             {
                 return process.Id;
             }
+            return GetMonoPidByProcessName(processName);
+        }
+
+        /// <summary>
+        /// Mono下程序以“mono 进程名称.exe”运行，进程名为mono：按命令行中的程序文件查找进程
+        /// </summary>
+        /// <param name="processName"></param>
+        /// <returns></returns>
+        private static int GetMonoPidByProcessName(string processName)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return 0;
+            }
+            foreach (Process process in Process.GetProcesses())
+            {
+                try
+                {
+                    string[] args = File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0');
+                    if (Path.GetFileName(args[0]).StartsWith("mono")
+                        && args.Skip(1).Any(arg => Path.GetFileName(arg).Equals(processName + ".exe", StringComparison.OrdinalIgnoreCase)))
+                    {
+                        return process.Id;
+                    }
+                }
+                catch (Exception)
+                {
+                    //进程已退出
+                }
+            }
             return 0;
         }
 
@@ -584,8 +614,9 @@ namespace NetUpgrade
 
         private static bool CompareVersionsOldMethod(string clientVersion, string serverVersion)
         {
-            System.Version csVersion = new System.Version(serverVersion);
-            System.Version boVersion = new System.Version(clientVersion);
+            //只有主版本号(如 V41 的 41)时补 .0，System.Version 至少要两段
+            System.Version csVersion = new System.Version(serverVersion.Contains(".") ? serverVersion : serverVersion + ".0");
+            System.Version boVersion = new System.Version(clientVersion.Contains(".") ? clientVersion : clientVersion + ".0");
 
             if (csVersion > boVersion)
             {

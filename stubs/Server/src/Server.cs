@@ -16,7 +16,8 @@
  * no '=' (<base>baseHS.do?getToolUpdateVersionInfo), else the last path segment
  * (<base>getQRCodeIsScaned?). `form` holds the POSTed UTF-8 form parameters. The returned object
  * is sent as the data of the envelope {"code":"0","msg":"","data":...}; an exception is sent as
- * {"code":"1","msg":message,"data":null}. Endpoints run one at a time (a lock), so plain fields
+ * {"code":"1","msg":message,"data":null}. A returned byte[] is sent as a file instead (honouring a
+ * Range header: "bytes=from-to"). Endpoints run one at a time (a lock), so plain fields
  * keep the state. Keep your fields and helper types in your own file.
  */
 using System;
@@ -161,6 +162,11 @@ namespace ServerStandIn
                     {
                         data = endpoint.Invoke(this, new object[] { form });
                     }
+                    if (data is byte[])
+                    {
+                        SendFile(context, (byte[])data);
+                        return;
+                    }
                     reply["data"] = data == null ? null : JToken.FromObject(data);
                 }
                 catch (TargetInvocationException ex)
@@ -173,6 +179,27 @@ namespace ServerStandIn
             context.Response.ContentType = "application/json; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        /// <summary>
+        /// Sends bytes as a file: all of them, or the part a Range header "bytes=from-to" asks (206).
+        /// </summary>
+        private static void SendFile(HttpListenerContext context, byte[] bytes)
+        {
+            long from = 0, to = bytes.Length - 1;
+            string range = context.Request.Headers["Range"];
+            if (range != null && range.StartsWith("bytes="))
+            {
+                string[] ends = range.Substring(6).Split('-');
+                from = long.Parse(ends[0]);
+                to = ends[1].Length > 0 ? Math.Min(to, long.Parse(ends[1])) : to;
+                context.Response.StatusCode = 206;
+                context.Response.AddHeader("Content-Range", string.Format("bytes {0}-{1}/{2}", from, to, bytes.Length));
+            }
+            context.Response.ContentType = "application/octet-stream";
+            context.Response.ContentLength64 = to - from + 1;
+            context.Response.OutputStream.Write(bytes, (int)from, (int)(to - from + 1));
             context.Response.Close();
         }
     }
