@@ -341,6 +341,7 @@ namespace PDF.Garvadex
 				if (result != 0) return false;
 
 				_axHWPostil.CurrAction = 2568;
+				return true;
 			}
 			return false;
 		}

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using CATest;
+using PDF.Garvadex;
+using PDF.Helper;
+using PdfViewerCore;
+using SoftKey;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// D7: 015 (PDF.Garvadex) created from PDF.config, on the HWPostil stand-in signed in with the soft
+    /// key: init, open, pages and views, seal by click, cross-page seal, count, save, close, events.
+    /// </summary>
+    public class GarvadexPdfControlTests : IDisposable
+    {
+        private readonly string _dir = RalviLinCATests.TempDir();
+        private readonly Form _host = new Form { Size = new Size(900, 900) };
+        private readonly List<ControlEventArgs> _deleted = new List<ControlEventArgs>();
+        private int _added;
+
+        public void Dispose()
+        {
+            _host.Dispose();
+            Directory.Delete(_dir, true);
+        }
+
+        private GarvadexPdfControl Open(int pages)
+        {
+            GarvadexPdfControl pdf = (GarvadexPdfControl)PdfHelper.GetPDF("015");
+            Assert.True(pdf.IsInitSuccess);
+            _host.Controls.Add(pdf.Control);
+            _host.Show();
+            pdf.OnAddSignature += (s, e) => _added++;
+            pdf.OnDelSignature += (s, e) => _deleted.Add(e);
+            Assert.True(pdf.LoadFile(QRCodePDF1Tests.MakePdf(_dir, pages)));
+            return pdf;
+        }
+
+        /// <summary>Runs the message loop (the control's event timers) until done, 5 s at most.</summary>
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void OpensShowsPagesAndSwitchesPreviewAndSignViews()
+        {
+            GarvadexPdfControl pdf = Open(3);
+            Assert.True(pdf.IsOpening);
+            Assert.Equal(3, pdf.PageCount);
+            pdf.CurrPage = 2;
+            Assert.Equal(2, pdf.CurrPage);
+            Image shown = QRCodePDF1Tests.Descendants(pdf).OfType<PictureBox>().First().Image;
+            Assert.InRange(shown.Height, 1120, 1126);
+
+            ToolStrip toolbar = QRCodePDF1Tests.Descendants(pdf).OfType<ToolStrip>().First();
+            ListBox sidebar = QRCodePDF1Tests.Descendants(pdf).OfType<ListBox>().First();
+            pdf.SetPreview();
+            Assert.False(toolbar.Visible || sidebar.Visible || pdf.ShowDefMenu);
+            pdf.SetSignView();
+            Assert.True(toolbar.Visible && sidebar.Visible);
+            Assert.Equal(128, pdf.ShowView);
+
+            Assert.False(pdf.LoadFile(Path.Combine(_dir, "missing.pdf")));
+            Assert.False(pdf.IsOpening);
+        }
+
+        [Fact]
+        public void SealsByClickWithTheKeysSealCountsAndTellsTheHost()
+        {
+            GarvadexPdfControl pdf = Open(3);
+            pdf.CurrPage = 2;
+            Assert.True(pdf.AddSeal());
+            Assert.False(pdf.IsHaveSigned);
+            QRCodePDF1Tests.ClickPage(pdf, 300, 400);
+            Assert.Equal(1, pdf.SignatureCount());
+            Assert.True(pdf.IsHaveSigned);
+            Assert.Equal(new[] { 2 }, QRCodePDF1Tests.StampedPages(pdf.PathName));
+            SealInfo seal = PdfFile.ReadSeals(pdf.PathName)[0];
+            Assert.Equal(SoftKeyStore.Certificates()[0].Certificate.SubjectDN.ToString(), seal.SignerSubject);
+            Assert.True(SoftKeyStore.VerifyCms(Convert.FromBase64String(seal.Signature), Convert.FromBase64String(seal.Hash)));
+            Pump(() => _added > 0);
+            Assert.Equal(1, _added);
+
+            // Sealing is armed for one click only.
+            QRCodePDF1Tests.ClickPage(pdf, 300, 400);
+            Assert.Equal(1, pdf.SignatureCount());
+        }
+
+        [Fact]
+        public void CrossPageSealIsOneSignatureOverThePagesItNames()
+        {
+            GarvadexPdfControl pdf = Open(3);
+            Assert.True(pdf.AddQiFengSeal());
+            Assert.Equal(1, pdf.SignatureCount());
+            Assert.Equal(new[] { 1, 2 }, QRCodePDF1Tests.StampedPages(pdf.PathName));
+
+            Assert.True(pdf.LoadFile(QRCodePDF1Tests.MakePdf(_dir, 1)));
+            Assert.False(pdf.AddQiFengSeal());
+            Assert.Equal(0, pdf.SignatureCount());
+        }
+
+        [Fact]
+        public void SavesAsPdfAndCloses()
+        {
+            GarvadexPdfControl pdf = Open(2);
+            Assert.True(pdf.AddQiFengSeal());
+            string copy = Path.Combine(_dir, "copy.pdf");
+            Assert.True(pdf.SaveAs(copy));
+            Assert.Equal(File.ReadAllBytes(pdf.PathName), File.ReadAllBytes(copy));
+            Assert.Equal(new[] { 1 }, QRCodePDF1Tests.StampedPages(copy));
+            Assert.True(pdf.CloseDoc(0));
+            Assert.False(pdf.IsOpening);
+            Assert.Equal(0, pdf.PageCount);
+            Assert.Equal("", pdf.PathName);
+        }
+
+        [Fact]
+        public void DeletingASealTellsTheHost()
+        {
+            GarvadexPdfControl pdf = Open(1);
+            Assert.True(pdf.AddSeal());
+            QRCodePDF1Tests.ClickPage(pdf, 300, 400);
+            QRCodePDF1Tests.Descendants(pdf).OfType<ToolStrip>().First().Items.Cast<ToolStripItem>().Single(i => i.Text == "删除签章").PerformClick();
+            Assert.Equal(0, pdf.SignatureCount());
+            Pump(() => _deleted.Count > 0);
+            Assert.Same(pdf, _deleted.Single().Control);
+        }
+
+        [Fact]
+        public void WithoutTheSealKeyNothingIsArmedOrSealed()
+        {
+            GarvadexPdfControl pdf = Open(2);
+            SoftKeyStore.KeyFolder = RalviLinCATests.TempDir();
+            try
+            {
+                Assert.False(pdf.AddSeal());
+                Assert.False(pdf.AddQiFengSeal());
+            }
+            finally
+            {
+                SoftKeyStore.KeyFolder = null;
+            }
+            QRCodePDF1Tests.ClickPage(pdf, 300, 400);
+            Assert.Equal(0, pdf.SignatureCount());
+        }
+
+        [Fact]
+        public void CATestSealButtonArmsSealingWithoutAFailureBox()
+        {
+            using (Dialogs dialogs = new Dialogs())
+            using (FrmMain form = new FrmMain { Tag = "PDF&x&015" })
+            {
+                form.Show();
+                GarvadexPdfControl pdf = QRCodePDF1Tests.Descendants(form).OfType<GarvadexPdfControl>().Single();
+                Assert.EndsWith("SignTest.pdf", pdf.PathName);
+                ((Button)form.Controls.Find("btnSeal", true)[0]).PerformClick();
+                Assert.Empty(dialogs.Messages);
+                Assert.Equal(2568, QRCodePDF1Tests.Field<AxHWPOSTILLib.AxHWPostil>(pdf, "_axHWPostil").CurrAction);
+            }
+        }
+    }
+}
