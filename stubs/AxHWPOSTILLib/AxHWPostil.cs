@@ -79,7 +79,7 @@ namespace AxHWPOSTILLib
         }
 
         /// <summary>
-        /// 登录印章系统：取插入的软KEY中的印章(用户名为空时以证书持有人为名)，成功返回0
+        /// 登录印章系统：取插入的软KEY中的印章(用户名为空时以证书持有人为名，CN中'@'前的部分)，成功返回0
         /// </summary>
         public int Login(string strName, int lType, int lFlag, string strPassword, string strMark)
         {
@@ -89,7 +89,7 @@ namespace AxHWPOSTILLib
                 LastError = "未找到印章：请插入印章KEY";
                 return -1;
             }
-            string name = string.IsNullOrEmpty(strName) ? _key.Certificate.SubjectDN.GetValueList(X509Name.CN).FirstOrDefault() : strName;
+            string name = string.IsNullOrEmpty(strName) ? _key.Certificate.SubjectDN.GetValueList(X509Name.CN).FirstOrDefault().Split('@')[0] : strName;
             _sealImage = DrawSeal(name);
             return 0;
         }
