@@ -284,7 +284,7 @@ namespace PDF.NORLERIA
                 xmlDoc.LoadXml(strSealInfo);
                 XmlNodeList ssInfoArray = xmlDoc.SelectNodes("//xssealinfo");
                 if (ssInfoArray == null || ssInfoArray.Count <= index) return "";
-                return ssInfoArray[index].SelectSingleNode("//xssealinfo").InnerText;
+                return ssInfoArray[index].InnerText;
             }
             catch
             {
