@@ -162,7 +162,7 @@ namespace AxXSPDFComSDKEpLib
             }
             using (SealDialog dialog = new SealDialog())
             {
-                if (dialog.ShowDialog() != DialogResult.OK)
+                if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
                     return;
                 _sealImage = dialog.SealImage;
             }
