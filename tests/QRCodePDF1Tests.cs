@@ -112,6 +112,16 @@ namespace Security.Tests
             });
         }
 
+        /// <summary>Steps that act and are done (a dialog still open afterwards is closed).</summary>
+        internal static Dialogs Answer(params Action<Form>[] steps)
+        {
+            return Answer(steps.Select(step => (Func<Form, bool?>)(form =>
+            {
+                step(form);
+                return false;
+            })).ToArray());
+        }
+
         internal static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);

@@ -95,7 +95,7 @@ namespace Security.Tests
             {
                 _main.Show();
                 IPdf pdf = Descendants(_main).OfType<IPdf>().Single();
-                using (Dialogs dialogs = Answer())
+                using (Dialogs dialogs = Answer(form => (bool?)null))
                 {
                     Field<Button>(_main, "btnSeal").PerformClick();
                     Assert.Contains("获取签章图片失败,请确定是否有签章权限!", dialogs.Messages);

@@ -30,6 +30,11 @@ namespace CATest
         private string _pdfId;
         private IPdf _pdf;
 
+        /// <summary>
+        /// 测试PDF副本所在的临时目录
+        /// </summary>
+        private string _testFolder;
+
         public FrmMain()
         {
             InitializeComponent();
@@ -99,8 +104,10 @@ namespace CATest
                 qrCode.SetAccessToken(Guid.NewGuid().ToString("N"));
                 qrCode.SetUnifiedTransactionCode(Guid.NewGuid().ToString("N"));
             }
-            // 签章写入打开的文件，所以打开测试PDF的副本
-            string testFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            // 签章写入打开的文件，所以打开测试PDF的副本(临时目录下)
+            _testFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_testFolder);
+            string testFile = Path.Combine(_testFolder, TestPdfFileName);
             File.Copy(Path.Combine(WELRITEC.BaseLibrary.Application.GetApplicationResConfigPath(), TestPdfFileName), testFile);
             if (!_pdf.LoadFile(testFile))
                 MessageBox.Show("打开测试文档失败：" + _pdf.GetLastErrorMsg());
@@ -114,10 +121,8 @@ namespace CATest
         {
             if (_pdf != null)
             {
-                string testFile = _pdf.PathName;
                 _pdf.CloseDoc(0);
-                if (testFile != null)
-                    File.Delete(testFile);
+                Directory.Delete(_testFolder, true);
                 _pdf = null;
             }
             foreach (Control control in pnlTest.Controls)
