@@ -161,8 +161,9 @@ namespace CATest
             encodingOptions.PureBarcode = false;
             writer.Options = encodingOptions;
 
-            Bitmap result = writer.Write(QRCodeStr);
-            return result;
+            // Copied to a 32-bit bitmap: Mono's GDI+ does not draw ZXing's 24-bit one on a PictureBox.
+            using (Bitmap result = writer.Write(QRCodeStr))
+                return new Bitmap(result);
         }
 
         /// <summary>
