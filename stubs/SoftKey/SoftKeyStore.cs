@@ -10,7 +10,7 @@
 // Setting: the key folder is the environment variable SOFTKEY_DIR, else softkey/key beside this
 // assembly. The key is inserted while the folder holds a .pfx, pulled when it holds none.
 // API (static SoftKeyStore; certificates are BouncyCastle X509Certificate, keys KeyCert):
-//   KeyFolder, Certificates(), Server(), Load(pfx), ParseCert(Base64 or PEM), ToBase64(cert),
+//   KeyFolder, Certificates(), Server(), ParseCert(Base64 or PEM), ToBase64(cert),
 //   Sign/Verify (PKCS#1), Encrypt/Decrypt (RSA PKCS#1 v1.5),
 //   SignCms/VerifyCms (PKCS#7 signed data, attached or detached),
 //   Envelope/OpenEnvelope (CMS enveloped data, AES-128-CBC).
@@ -84,7 +84,7 @@ namespace SoftKey
         /// <summary>
         /// Reads a PFX file with an empty password.
         /// </summary>
-        public static KeyCert Load(string pfxFile)
+        private static KeyCert Load(string pfxFile)
         {
             using (FileStream stream = File.OpenRead(pfxFile))
             {
@@ -124,9 +124,12 @@ namespace SoftKey
             return signer.GenerateSignature();
         }
 
-        public static bool Verify(X509Certificate cert, byte[] data, byte[] signature, string hash = "SHA-1")
+        /// <summary>
+        /// Checks a PKCS#1 SHA-1 signature.
+        /// </summary>
+        public static bool Verify(X509Certificate cert, byte[] data, byte[] signature)
         {
-            ISigner signer = SignerUtilities.GetSigner(hash.Replace("-", "") + "withRSA");
+            ISigner signer = SignerUtilities.GetSigner("SHA1withRSA");
             signer.Init(false, cert.GetPublicKey());
             signer.BlockUpdate(data, 0, data.Length);
             return signer.VerifySignature(signature);

@@ -5,7 +5,6 @@
 // signatures are Base64 PKCS#1 SHA-1 with RSA, symmetric encryption is AES-256-CBC under the
 // SHA-256 of the key text with the IV in front. Failures return ""/false and set the last error.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -47,13 +46,14 @@ namespace XTXAppCOMLib
         /// </summary>
         private const string KeySN = "SOFTKEY01";
 
-        private readonly Dictionary<int, string> _userConfig = new Dictionary<int, string>();
         private int _lastError;
         private string _lastErrMsg = "";
 
+        /// <summary>
+        /// Accepts the option: the soft key has none to set.
+        /// </summary>
         public bool SetUserConfig(int type, string config)
         {
-            _userConfig[type] = config;
             return true;
         }
 

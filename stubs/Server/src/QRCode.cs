@@ -16,8 +16,6 @@ namespace ServerStandIn
     /// </summary>
     public class QRCodeRequest
     {
-        public string TId { get; set; }
-
         public bool IsScaned { get; set; }
 
         public Dictionary<string, string> Fields { get; } = new Dictionary<string, string>();
@@ -39,7 +37,7 @@ namespace ServerStandIn
             QRCodeRequest request;
             if (!_qrCodeRequests.TryGetValue(tid, out request))
             {
-                request = new QRCodeRequest { TId = tid };
+                request = new QRCodeRequest();
                 _qrCodeRequests.Add(tid, request);
             }
             return request;
