@@ -123,6 +123,7 @@ namespace CATest
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "CA及签章测试";
             this.Load += new System.EventHandler(this.FrmMain_Load);
+            this.Disposed += new System.EventHandler(this.FrmMain_Disposed);
             this.pnlTool.ResumeLayout(false);
             this.ResumeLayout(false);
 

@@ -131,6 +131,15 @@ namespace CATest
             btnQRCode.Enabled = btnSeal.Enabled = btnSave.Enabled = false;
         }
 
+        /// <summary>
+        /// 释放窗体时删除测试PDF副本
+        /// </summary>
+        private void FrmMain_Disposed(object sender, EventArgs e)
+        {
+            if (Directory.Exists(_testFolder))
+                Directory.Delete(_testFolder, true);
+        }
+
         private void btnTestCA_Click(object sender, EventArgs e)
         {
             ShowCATest();
