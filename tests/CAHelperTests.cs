@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using CA.Helper;
@@ -10,16 +11,21 @@ namespace Security.Tests
     /// <summary>
     /// H5 bid envelopes and H6 CA.config lookups.
     /// </summary>
-    public class CAHelperTests
+    public class CAHelperTests : IDisposable
     {
+        private readonly string _dir = RalviLinCATests.TempDir();
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
         [Fact]
         public void BidEnvelopWithKeyAndCertificateRecordsReadsBack()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
             string file;
             Assert.False(BidEnvelopHelper.OpenBidEnvelop("", "P1", "B1", "1", "c", "e", "s", out file, true));
-            Assert.True(BidEnvelopHelper.OpenBidEnvelop(dir, "P1", "B1", "1", "cert", "enc", "sign", "ori", "val", out file, true, "org", "svcType", "svcId"));
+            Assert.True(BidEnvelopHelper.OpenBidEnvelop(_dir, "P1", "B1", "1", "cert", "enc", "sign", "ori", "val", out file, true, "org", "svcType", "svcId"));
             Assert.True(BidEnvelopHelper.AddEncryptFileInfoToBidEnvelop("f1", "zip", "key1", "kmd5", "emd5", "omd5", "esig", "osig"));
             Assert.True(BidEnvelopHelper.AddEncryptFileInfoToBidEnvelop("f1", "zip", "key2", "x", "x", "x", "x", "x"));
             List<EncCertInfo> certs = new List<EncCertInfo> { new EncCertInfo { CertID = "c1", EncryptKey = "k1" }, new EncCertInfo { CertID = "c2", EncryptKey = "k2" } };
@@ -37,7 +43,7 @@ namespace Security.Tests
             Assert.Equal("B1", BidEnvelopHelper.GetBidEvelopObject(BidEnvelopHelper.GetBidEvelopStr(read)).PackCode);
 
             // Reopening without newOpenBidEnvelop keeps the records and replaces the header.
-            Assert.True(BidEnvelopHelper.OpenBidEnvelop(dir, "P2", "B2", "1", "c", "e", "s", out file, false));
+            Assert.True(BidEnvelopHelper.OpenBidEnvelop(_dir, "P2", "B2", "1", "c", "e", "s", out file, false));
             BidEnvelopHelper.SaveBidEnvelop(file);
             read = BidEnvelopHelper.GetBidEvelopFromFile(file);
             Assert.Equal("P2", read.PrjCode);
@@ -47,10 +53,8 @@ namespace Security.Tests
         [Fact]
         public void GuaranteeEnvelopIsKeptApartFromTheBidEnvelop()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
             string file;
-            Assert.True(BidGuaranteeEnvelopHelper.OpenBidEnvelop(dir, "G1", "B1", "1", "cert", "enc", "sign", out file, true));
+            Assert.True(BidGuaranteeEnvelopHelper.OpenBidEnvelop(_dir, "G1", "B1", "1", "cert", "enc", "sign", out file, true));
             Assert.True(BidGuaranteeEnvelopHelper.AddEncryptFileInfoToBidEnvelop("g", "zip", "key", "k", "e", "o", "es", "os"));
             BidGuaranteeEnvelopHelper.SaveBidEnvelop(file);
             Assert.Equal(BidGuaranteeEnvelopHelper.BidGuaranteeEnvelopFileName, Path.GetFileName(file));

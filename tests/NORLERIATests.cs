@@ -10,10 +10,17 @@ namespace Security.Tests
     /// <summary>
     /// P2, P3 and H2-H4: the NORLERIA plug-ins 002 (CryptoKit) and 005 (NorveLio) through CAHelper on the soft key.
     /// </summary>
-    public class NORLERIATests
+    public class NORLERIATests : IDisposable
     {
         private const string CryptoKit = "CA.NORLERIA";
         private const string NorveLio = "CA.NORLERIA-NorveLio";
+
+        private readonly string _dir = RalviLinCATests.TempDir();
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
 
         private static string Tampered(string signature)
         {
@@ -31,7 +38,7 @@ namespace Security.Tests
                 string serial = SoftKeyStore.Certificates()[0].Certificate.SerialNumber.ToString(16).ToUpperInvariant();
                 Assert.Equal(serial, helper.GetCurrentCertID());
                 Assert.Equal(serial, helper.GetCurrentEncCertID());
-                SoftKeyStore.KeyFolder = RalviLinCATests.TempDir();
+                SoftKeyStore.KeyFolder = _dir;
                 try
                 {
                     Assert.False(helper.GetCertID());
@@ -62,7 +69,7 @@ namespace Security.Tests
             using (new Dialogs())
             {
                 CAHelper helper = RalviLinCATests.Open(caId);
-                string file = Path.Combine(RalviLinCATests.TempDir(), "bid.zip");
+                string file = Path.Combine(_dir, "bid.zip");
                 File.WriteAllText(file, "bid file");
                 string signature = helper.SignFile(file);
                 Assert.True(helper.VerifySignedFile(file, signature));
@@ -79,7 +86,7 @@ namespace Security.Tests
                 CAHelper helper = RalviLinCATests.Open(CryptoKit);
                 string password = helper.GetEncryptPassword();
                 Assert.Matches("^[0-9A-F]{32}$", password);
-                string file = Path.Combine(RalviLinCATests.TempDir(), "bid.zip");
+                string file = Path.Combine(_dir, "bid.zip");
                 File.WriteAllText(file, "标书内容");
                 string encFile;
                 Assert.Equal(password, helper.UsePasswordEncryptFile(file, out encFile, password));
@@ -97,7 +104,7 @@ namespace Security.Tests
                 CAHelper helper = RalviLinCATests.Open(NorveLio);
                 KeyCert[] server = { SoftKeyStore.Server() };
                 string password = helper.GetEncryptPassword();
-                string file = Path.Combine(RalviLinCATests.TempDir(), "bid.zip");
+                string file = Path.Combine(_dir, "bid.zip");
                 File.WriteAllText(file, "标书内容");
                 string encFile;
                 Assert.Equal(password, helper.UsePasswordEncryptFile(file, out encFile, password));

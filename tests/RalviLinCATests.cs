@@ -13,10 +13,17 @@ namespace Security.Tests
     /// <summary>
     /// P1 and H2-H4: the BJCA plug-in (001) through CAHelper on the soft key.
     /// </summary>
-    public class RalviLinCATests
+    public class RalviLinCATests : IDisposable
     {
         private const string CaId = "BJCA.RalviLin";
         private const string CertId = "user/SOFTKEY01";
+
+        private readonly string _dir = TempDir();
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
 
         /// <summary>
         /// Creates the helper for the CA type and chooses the certificate (FrmSelCert answered OK).
@@ -49,7 +56,7 @@ namespace Security.Tests
                 CAHelper helper = new CAHelper(CaId);
                 Assert.Equal("BJCA.RalviLin", helper.CaType);
                 Assert.True(helper.hasCAKey());
-                SoftKeyStore.KeyFolder = TempDir();
+                SoftKeyStore.KeyFolder = _dir;
                 try
                 {
                     Assert.False(helper.hasCAKey());
@@ -150,7 +157,7 @@ namespace Security.Tests
             using (new Dialogs(f => f.DialogResult = DialogResult.OK))
             {
                 CAHelper helper = Open(CaId);
-                string file = Path.Combine(TempDir(), "bid.zip");
+                string file = Path.Combine(_dir, "bid.zip");
                 File.WriteAllText(file, "bid file");
                 string signature = helper.SignFile(file);
                 Assert.True(helper.VerifySignedFile(file, signature));
@@ -168,7 +175,7 @@ namespace Security.Tests
                 string password = helper.GetEncryptPassword();
                 Assert.Matches("^[0-9A-F]{32}$", password);
                 Assert.NotEqual(password, helper.GetEncryptPassword());
-                string file = Path.Combine(TempDir(), "bid.zip");
+                string file = Path.Combine(_dir, "bid.zip");
                 byte[] content = Encoding.UTF8.GetBytes("标书内容");
                 File.WriteAllBytes(file, content);
                 string encFile;
