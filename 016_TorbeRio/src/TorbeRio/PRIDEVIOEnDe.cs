@@ -6,12 +6,11 @@ namespace TorbeRio
 {
 	/// <summary>
 	/// 印章实体文件格式的编解码与文件工具。
-	/// 加密：UTF-8 字节与密钥逐字节异或后转为 Base64，结果只含 ASCII 字母、数字与 "+/="，
+	/// 加密即 Base64 编码（字符串先转 UTF-8），结果只含 ASCII 字母、数字与 "+/="，
 	/// 可放入 PdfString、文件以及 "\r\n--END--\r\n" 分隔的字段中。
 	/// </summary>
 	public class PRIDEVIOEnDe
 	{
-		private static readonly byte[] _key = Encoding.ASCII.GetBytes("PRIDEVIO-UTCESeal");
 		// Latin-1 maps each byte to one char and back, so s2b and b2s are inverses for any bytes.
 		private static readonly Encoding _latin1 = Encoding.GetEncoding(28591);
 
@@ -38,7 +37,7 @@ namespace TorbeRio
 		{
 			if (b == null)
 				return "";
-			return Convert.ToBase64String(xor(b));
+			return Convert.ToBase64String(b);
 		}
 
 		/// <summary>
@@ -48,20 +47,12 @@ namespace TorbeRio
 		{
 			try
 			{
-				return xor(Convert.FromBase64String((s ?? "").Trim()));
+				return Convert.FromBase64String((s ?? "").Trim());
 			}
 			catch (FormatException)
 			{
 				return new byte[0];
 			}
-		}
-
-		private static byte[] xor(byte[] b)
-		{
-			byte[] r = new byte[b.Length];
-			for (int i = 0; i < b.Length; i++)
-				r[i] = (byte)(b[i] ^ _key[i % _key.Length]);
-			return r;
 		}
 
 		public static byte[] s2b(string s)
