@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
@@ -10,10 +11,15 @@ namespace Security.Tests
     /// <summary>
     /// S7: AdobeSeal signs visibly, lists, locates, removes and verifies seals.
     /// </summary>
-    public class AdobeSealTests
+    public class AdobeSealTests : IDisposable
     {
         private readonly SealFiles _f = new SealFiles();
         private readonly AdobeSeal _adobe = new AdobeSeal();
+
+        public void Dispose()
+        {
+            _f.Dispose();
+        }
 
         /// <summary>Seals with the PFX at (200, 300), then with the certificate by image path and
         /// by image bytes; the last one a second later so its signing time is the latest.</summary>

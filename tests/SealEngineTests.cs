@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using TorbeRio;
 using Xunit;
@@ -8,12 +9,17 @@ namespace Security.Tests
     /// S5: PRIDEVIOSeal seals through the seal server and in Word/Excel/AutoCAD files, deletes and verifies
     /// those seals, on the native seal engine's stand-in (stubs/SealEngine) and the server stand-in.
     /// </summary>
-    public class SealEngineTests
+    public class SealEngineTests : IDisposable
     {
         private const int Ok = (int)PRIDEVIOSealerErrorCode.PRIDEVIO_SUCCESS;
         private const int UserError = (int)PRIDEVIOSealerErrorCode.PRIDEVIO_USER_ERR;
         private readonly SealFiles _f = new SealFiles();
         private readonly PRIDEVIOSeal _seal = new PRIDEVIOSeal();
+
+        public void Dispose()
+        {
+            _f.Dispose();
+        }
 
         private string NewFile(string name)
         {

@@ -17,9 +17,9 @@ namespace Security.Tests
 {
     /// <summary>
     /// Makes the test inputs in a fresh folder: a one-page PDF with "Seal" on three lines, a
-    /// self-signed PFX (password 1234) and a red seal image.
+    /// self-signed PFX (password 1234) and a red seal image; Dispose deletes the folder.
     /// </summary>
-    public class SealFiles
+    public class SealFiles : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "seal" + Guid.NewGuid().ToString("N"));
         public string Pdf => Path.Combine(Dir, "doc.pdf");
@@ -65,6 +65,11 @@ namespace Security.Tests
             }
         }
 
+        public void Dispose()
+        {
+            Directory.Delete(Dir, true);
+        }
+
         /// <summary>The y positions (points from the page top) of the seal centres in the PDF.</summary>
         public static List<float> SealTops(string pdf)
         {
@@ -85,10 +90,15 @@ namespace Security.Tests
     /// <summary>
     /// S1-S4, S6: PRIDEVIOSeal stamps, finds and verifies seals; the seal entity and ink.
     /// </summary>
-    public class TorbeRioTests
+    public class TorbeRioTests : IDisposable
     {
         private readonly SealFiles _f = new SealFiles();
         private readonly PRIDEVIOSeal _seal = new PRIDEVIOSeal();
+
+        public void Dispose()
+        {
+            _f.Dispose();
+        }
 
         [Fact]
         public void SealWithPfxAndWithPfxEntityFileVerify()
