@@ -35,12 +35,12 @@ namespace Aspose.Words
             using (WordprocessingDocument package = WordprocessingDocument.Create(fileName, WordprocessingDocumentType.Document))
             {
                 DocxFormat f = new DocxFormat { _doc = doc, _main = package.AddMainDocumentPart() };
-                foreach (Style s in doc.Styles)
+                foreach (Style s in doc.Styles.List)
                 {
                     string id = Regex.Replace(s.Name, "[^A-Za-z0-9]", "");
                     f._ids[s] = id.Length == 0 || f._ids.ContainsValue(id) ? "S" + f._ids.Count : id;
                 }
-                Write(f._main.AddNewPart<StyleDefinitionsPart>(), new XElement(W + "styles", doc.Styles.Select(f.StyleXml)));
+                Write(f._main.AddNewPart<StyleDefinitionsPart>(), new XElement(W + "styles", doc.Styles.List.Select(f.StyleXml)));
                 XElement body = new XElement(W + "body");
                 List<Section> sections = doc.Sections.List;
                 foreach (Section s in sections)

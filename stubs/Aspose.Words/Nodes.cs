@@ -41,7 +41,7 @@ namespace Aspose.Words
         {
         }
 
-        public void Remove()
+        internal void Remove()
         {
             ParentNode?.Nodes.Remove(this);
             ParentNode = null;

@@ -75,7 +75,7 @@ namespace Aspose.Words
                         phrase.Add(new T.Chunk(code == "PAGE" ? number.ToString() : code == "NUMPAGES" ? pages.ToString() : r.Text, f.FontOf(p, r)));
                     }
                     float width = reader.GetPageSize(i).Width, x = (float)PageSetup.MarginX;
-                        ParagraphAlignment align = p.ParagraphFormat.Alignment;
+                    ParagraphAlignment align = p.ParagraphFormat.Alignment;
                     ColumnText.ShowTextAligned(stamper.GetOverContent(i), f.Align(align), phrase,
                         align == ParagraphAlignment.Center ? width / 2 : align == ParagraphAlignment.Right ? width - x : x, y, 0);
                     y -= phrase.Font.Size * 1.3f;

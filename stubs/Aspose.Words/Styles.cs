@@ -1,7 +1,6 @@
 // Stand-in for Aspose.Words styles and formats: paragraph styles, their font and paragraph format.
 // A paragraph's own format falls back to its style's.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,15 +12,12 @@ namespace Aspose.Words
 
     public class Style
     {
-        internal Style(StyleType type, string name)
+        internal Style(string name)
         {
-            Type = type;
             Name = name;
         }
 
         public string Name { get; }
-
-        public StyleType Type { get; }
 
         public Font Font { get; private set; } = new Font();
 
@@ -29,25 +25,25 @@ namespace Aspose.Words
 
         internal Style Copy()
         {
-            return new Style(Type, Name) { Font = (Font)Font.MemberwiseCopy(), ParagraphFormat = (ParagraphFormat)ParagraphFormat.MemberwiseCopy() };
+            return new Style(Name) { Font = (Font)Font.MemberwiseCopy(), ParagraphFormat = (ParagraphFormat)ParagraphFormat.MemberwiseCopy() };
         }
     }
 
     /// <summary>
     /// The styles of a document by name; "Normal" is always there.
     /// </summary>
-    public class StyleCollection : IEnumerable<Style>
+    public class StyleCollection
     {
-        private readonly List<Style> _styles = new List<Style> { new Style(StyleType.Paragraph, "Normal") };
+        internal readonly List<Style> List = new List<Style> { new Style("Normal") };
 
-        public Style this[string name] => _styles.FirstOrDefault(s => s.Name == name);
+        public Style this[string name] => List.FirstOrDefault(s => s.Name == name);
 
         public Style Add(StyleType type, string name)
         {
             if (this[name] != null)
                 throw new ArgumentException("A style named '" + name + "' already exists.");
-            Style style = new Style(type, name);
-            _styles.Add(style);
+            Style style = new Style(name);
+            List.Add(style);
             return style;
         }
 
@@ -58,18 +54,8 @@ namespace Aspose.Words
         {
             Style own = this[style.Name];
             if (own == null)
-                _styles.Add(own = style.Copy());
+                List.Add(own = style.Copy());
             return own;
-        }
-
-        public IEnumerator<Style> GetEnumerator()
-        {
-            return _styles.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 

@@ -13,11 +13,11 @@ namespace Aspose.Words.Tables
     {
         public override NodeType NodeType => NodeType.Table;
 
-        internal AutoFitBehavior AutoFitBehavior;
-
+        /// <summary>
+        /// Columns always keep the cells' widths (FixedColumnWidths).
+        /// </summary>
         public void AutoFit(AutoFitBehavior behavior)
         {
-            AutoFitBehavior = behavior;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for Gif.Components.AnimatedGifEncoder (the NGif library): only the members that
-// TorbeRio.PRIDEVIOInk calls. It writes the added frame as a GIF file with System.Drawing.
+// TorbeRio.PRIDEVIOInk calls. It writes the added frame as a GIF file with System.Drawing; a
+// single frame has no repeat count or delay to keep.
 using System.Drawing;
 using System.Drawing.Imaging;
 
@@ -10,17 +11,13 @@ namespace Gif.Components
         private string _file;
         private Bitmap _frame;
         private Color _transparent = Color.Empty;
-        private int _repeat = -1;
-        private int _delay;
 
         public void SetRepeat(int iter)
         {
-            _repeat = iter;
         }
 
         public void SetDelay(int ms)
         {
-            _delay = ms;
         }
 
         public void SetTransparent(Color c)

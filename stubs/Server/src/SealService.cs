@@ -25,7 +25,7 @@ namespace ServerStandIn
         private object IssueSeal(NameValueCollection form)
         {
             string user = form["userName"] ?? "";
-            string password = user.Contains("'") ? "" : GetSetting("SealUser." + user);
+            string password = GetSetting("SealUser." + user);
             if (password == "" || password != form["password"])
                 throw new ArgumentException("用户名或密码错误");
             string digest = form["digest"] ?? "";
