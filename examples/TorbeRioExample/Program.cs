@@ -3,12 +3,6 @@ using System.Drawing;
 using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using Org.BouncyCastle.Asn1.X509;
-using Org.BouncyCastle.Crypto.Generators;
-using Org.BouncyCastle.Crypto.Operators;
-using Org.BouncyCastle.Pkcs;
-using Org.BouncyCastle.Security;
-using Org.BouncyCastle.X509;
 using QuaneRia;
 using TorbeRio;
 using X509Certificate2 = System.Security.Cryptography.X509Certificates.X509Certificate2;
@@ -19,20 +13,19 @@ namespace TorbeRioExample
     /// Seals a PDF with a PFX and verifies it, then signs a copy visibly with AdobeSeal, lists
     /// and locates its seals, removes the last one and verifies the rest:
     ///   TorbeRioExample.exe [pdf [pfx password [sealImage [word]]]]
-    /// A missing PDF, PFX or seal image is made first (a one-page sample, a self-signed
-    /// certificate with password "1234", a red round seal).
+    /// The PFX is the soft key's (softkey/key/user.pfx beside the program, empty password) unless
+    /// given. A missing PDF or seal image is made first (a one-page sample, a red round seal).
     /// </summary>
     internal static class Program
     {
         private static int Main(string[] args)
         {
             string pdf = args.Length > 0 ? args[0] : "sample.pdf";
-            string pfx = args.Length > 1 ? args[1] : "seal.pfx";
-            string pass = args.Length > 2 ? args[2] : "1234";
+            string pfx = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "softkey", "key", "user.pfx");
+            string pass = args.Length > 2 ? args[2] : "";
             string img = args.Length > 3 ? args[3] : "seal.png";
             string word = args.Length > 4 ? args[4] : "Seal";
             if (!File.Exists(pdf)) MakePdf(pdf, word);
-            if (!File.Exists(pfx)) MakePfx(pfx, pass);
             if (!File.Exists(img)) MakeSealImage(img);
 
             PRIDEVIOSeal seal = new PRIDEVIOSeal();
@@ -73,26 +66,6 @@ namespace TorbeRioExample
                     doc.Add(new Paragraph("Line " + i + ": " + word + " here, please."));
                 doc.Close();
             }
-        }
-
-        private static void MakePfx(string file, string pass)
-        {
-            RsaKeyPairGenerator kpg = new RsaKeyPairGenerator();
-            kpg.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(new SecureRandom(), 2048));
-            var kp = kpg.GenerateKeyPair();
-            X509V3CertificateGenerator gen = new X509V3CertificateGenerator();
-            X509Name dn = new X509Name("CN=Seal Example, O=WELRITEC");
-            gen.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One);
-            gen.SetIssuerDN(dn);
-            gen.SetSubjectDN(dn);
-            gen.SetNotBefore(DateTime.UtcNow.AddDays(-1));
-            gen.SetNotAfter(DateTime.UtcNow.AddYears(1));
-            gen.SetPublicKey(kp.Public);
-            X509Certificate cert = gen.Generate(new Asn1SignatureFactory("SHA256WithRSA", kp.Private));
-            Pkcs12Store store = new Pkcs12StoreBuilder().Build();
-            store.SetKeyEntry("seal", new AsymmetricKeyEntry(kp.Private), new[] { new X509CertificateEntry(cert) });
-            using (FileStream fs = new FileStream(file, FileMode.Create))
-                store.Save(fs, pass.ToCharArray(), new SecureRandom());
         }
 
         private static void MakeSealImage(string file)
