@@ -22,7 +22,7 @@ namespace Aspose.Words
     /// </summary>
     public abstract class Node
     {
-        public CompositeNode ParentNode { get; internal set; }
+        internal CompositeNode ParentNode { get; set; }
 
         public abstract NodeType NodeType { get; }
 

@@ -26,7 +26,7 @@ namespace iTextSharp.text.pdf.parser
     {
         private readonly float _x1, _y1, _x2, _y2;
 
-        public LineSegment(float x1, float y1, float x2, float y2)
+        internal LineSegment(float x1, float y1, float x2, float y2)
         {
             _x1 = x1;
             _y1 = y1;
@@ -45,7 +45,7 @@ namespace iTextSharp.text.pdf.parser
         private readonly string _text;
         private readonly LineSegment _descent;
 
-        public TextRenderInfo(string text, LineSegment descent)
+        internal TextRenderInfo(string text, LineSegment descent)
         {
             _text = text;
             _descent = descent;
