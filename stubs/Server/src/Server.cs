@@ -1,7 +1,7 @@
 /*
- * Stand-in for every HTTP service the client calls (CATest's QR services, and later the sweep-code
- * signing service, the updater, the bid-opening server, the seal engine): one HttpListener on
- * 127.0.0.1, state in memory. Port and data files come from Server.config beside Server.exe.
+ * Stand-in for every HTTP service the client calls (CATest's QR services, the sweep-code signing
+ * service, the update server, the bid-opening server, the seal server): one HttpListener on
+ * 127.0.0.1, state in memory. Port and data come from Server.config beside Server.exe.
  *
  * Adding endpoints: write your area in a file of its own as `partial class Server` (see QRCode.cs),
  * one method per endpoint, found by reflection, nothing else to register:
@@ -52,7 +52,7 @@ namespace ServerStandIn
     /// <summary>
     /// The server stand-in: Start/Stop; each area adds its endpoints in a partial file.
     /// </summary>
-    public partial class Server : IDisposable
+    public partial class Server
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, MethodInfo> _endpoints;
@@ -110,11 +110,6 @@ namespace ServerStandIn
         public void Stop()
         {
             _listener.Close();
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         private void Listen()
