@@ -9,11 +9,6 @@ namespace WELRITEC.JsonHelper
     public class JsonResultPack
     {
         /// <summary>
-        /// 返回码
-        /// </summary>
-        public string Code { get; set; }
-
-        /// <summary>
         /// 返回信息
         /// </summary>
         public string Msg { get; set; }
@@ -23,13 +18,15 @@ namespace WELRITEC.JsonHelper
         /// </summary>
         public string Data { get; set; }
 
+        private string _code;
+
         private JObject _data;
 
         public static JsonResultPack GetInstance(string json)
         {
             JObject pack = JObject.Parse(json);
             JsonResultPack resultPack = new JsonResultPack();
-            resultPack.Code = (string)pack["code"];
+            resultPack._code = (string)pack["code"];
             resultPack.Msg = (string)pack["msg"];
             JToken data = pack["data"];
             if (data != null && data.Type != JTokenType.Null)
@@ -45,7 +42,7 @@ namespace WELRITEC.JsonHelper
         /// </summary>
         public bool RetIsOk()
         {
-            return Code == "0";
+            return _code == "0";
         }
 
         /// <summary>
