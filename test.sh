@@ -7,5 +7,4 @@ cd "$(dirname "$0")"
 dotnet build Security.sln -nologo -v q -clp:ErrorsOnly
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472"
 cp "$runner"/* bin/
-export MONO_IOMAP=all
 xvfb-run -a mono bin/xunit.console.exe bin/Security.Tests.dll -noshadow -parallel none "$@"
