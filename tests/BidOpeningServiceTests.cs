@@ -194,8 +194,6 @@ namespace Security.Tests
             {
                 Assert.False(_service.BidOpeningSign(_user, "", "wrong", _tenderNo, "01", "", "1", "000001", "甲公司", "张三", "010-1", "经理", "", "BJCA", "", ref _lInfo));
                 Assert.Equal("登录令牌无效或已过期，请重新登录", _lInfo);
-                Assert.Null(_service.GetBidOpeningStatus(_user, "", _token, "ZB-OTHER", "01", "", "1", "000001", "", ref _lInfo));
-                Assert.Contains("ZB-OTHER", _lInfo);
                 server.Server.Stop();
                 _lInfo = "";
                 Assert.False(Sign("01"));

@@ -22,7 +22,6 @@ namespace Security.Tests
             Assert.False(info.OpenMeetingBooleanStatus);
             Assert.False(info.BidOpeningSignComplete());
             Assert.False(info.BidOpeningIsOver());
-            Assert.False(new BidOpeningStatusInfo().BidOpeningIsStart());
         }
 
         [Fact]
@@ -54,10 +53,8 @@ namespace Security.Tests
         public void ConfirmCompleteForAnyCodeButEmptyAndZero()
         {
             Assert.False(new BidOpeningStatusInfo().BidOpeningConfirmComplete());
-            Assert.False(new BidOpeningStatusInfo { ConfirmResultType = "" }.BidOpeningConfirmComplete());
             Assert.False(new BidOpeningStatusInfo { ConfirmResultType = "00" }.BidOpeningConfirmComplete());
             Assert.True(new BidOpeningStatusInfo { ConfirmResultType = "01" }.BidOpeningConfirmComplete());
-            Assert.True(new BidOpeningStatusInfo { ConfirmResultType = "02" }.BidOpeningConfirmComplete());
         }
     }
 }

@@ -44,6 +44,14 @@ namespace Security.Tests
             return old;
         }
 
+        /// <summary>Waits until Regsvr32 (started and not awaited) has registered the class; its InprocServer32 key.</summary>
+        private static RegistryKey WaitForClass(string clsid)
+        {
+            for (int i = 0; i < 200 && Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid) == null; i++)
+                Thread.Sleep(100);
+            return Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid + @"\InprocServer32");
+        }
+
         [Fact]
         public void NetworkCheckConnectsToTheSelectedServiceUrl()
         {
@@ -110,9 +118,7 @@ namespace Security.Tests
                 string message;
                 Assert.True(Checks.CheckRegistredOcx(clsid, file, out message));
                 Assert.Equal("控件注册成功", message);
-                for (int i = 0; i < 200 && Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid) == null; i++)
-                    Thread.Sleep(100);
-                Assert.Equal(file, Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid + @"\InprocServer32").GetValue(""));
+                Assert.Equal(file, WaitForClass(clsid).GetValue(""));
                 Assert.True(Checks.CheckRegistredOcx(clsid, file, out message));
                 Assert.Equal("控件已经注册", message);
             }
@@ -206,6 +212,8 @@ namespace Security.Tests
             string dir = Environment.CurrentDirectory;
             Environment.CurrentDirectory = Application.StartupPath;
             Registry.LocalMachine.DeleteSubKeyTree(RpcKey, false);
+            string[] controls = { Consts.CLSID_DSOFRAMER, Consts.CLSID_DSOFILE };
+            Array.ForEach(controls, c => Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\" + c, false));
             try
             {
                 using (Dialogs dialogs = new Dialogs())
@@ -225,8 +233,10 @@ namespace Security.Tests
                     Assert.Equal(100, ((ProgressBar)field("progressBar1")).Value);
                     Assert.Equal("连接服务器成功", text("lblNetWorkMessage"));
                     Assert.Equal("需要重新安装RPC服务", text("lblRPCMessage"));
-                    Assert.Contains(text("lblDSOFramerMessage"), new[] { "控件注册成功", "控件已经注册" });
-                    Assert.Contains(text("lblDSOFileMessage"), new[] { "控件注册成功", "控件已经注册" });
+                    Assert.Equal("控件注册成功", text("lblDSOFramerMessage"));
+                    Assert.Equal("控件注册成功", text("lblDSOFileMessage"));
+                    // Regsvr32 has registered both before "检测" checks them again and the test removes them.
+                    Assert.All(controls, c => Assert.NotNull(WaitForClass(c)));
                     Assert.Equal("测试CA检测", text("lblTianWeiCAResult"));
                     Assert.Equal("测试CA未安装", text("lblTianWeiCAMessage"));
                     Assert.Equal("测试签章检测", text("lblJinGeResult"));
@@ -253,6 +263,7 @@ namespace Security.Tests
                 SetService("SelectedServiceUrl", oldUrl);
                 SetService("SelectedCAId", oldCa);
                 SetService("SelectedPDFId", oldPdf);
+                Array.ForEach(controls, c => Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\" + c, false));
                 CAConfig.CAConfigManager().CATypeList.Remove(ca);
                 pdfList.Remove(pdf);
             }

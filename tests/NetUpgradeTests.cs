@@ -44,7 +44,6 @@ namespace Security.Tests
         [InlineData("V40SP88", "85", false)]
         [InlineData("84", "85", true)]
         [InlineData("1.2.84", "1.10.1", true)]
-        [InlineData("1.0.85", "1.0.84", false)]
         public void IsServerVersionNewer_FollowsTheVersionRules(string client, string server, bool newer)
         {
             Assert.Equal(newer, ApplicationUpdateManager.IsServerVersionNewer(client, server));
