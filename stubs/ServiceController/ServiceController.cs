@@ -11,12 +11,7 @@ namespace System.ServiceProcess
     public enum ServiceControllerStatus
     {
         Stopped = 1,
-        StartPending = 2,
-        StopPending = 3,
-        Running = 4,
-        ContinuePending = 5,
-        PausePending = 6,
-        Paused = 7
+        Running = 4
     }
 
     /// <summary>A service of this machine, named by its service name or its display name.</summary>

@@ -63,12 +63,12 @@ namespace Microsoft.Office.Interop.Word
     /// <summary>An open document.</summary>
     public class Document
     {
+        private readonly string _fullName;
+
         internal Document(string fullName)
         {
-            FullName = fullName;
+            _fullName = fullName;
         }
-
-        public string FullName { get; private set; }
 
         /// <summary>Writes the document as PDF to OutputFileName (LibreOffice does the conversion).</summary>
         public void ExportAsFixedFormat(string OutputFileName, WdExportFormat ExportFormat)
@@ -80,7 +80,7 @@ namespace Microsoft.Office.Interop.Word
                 ProcessStartInfo info = new ProcessStartInfo("soffice")
                 {
                     Arguments = "--headless --norestore \"-env:UserInstallation=file://" + outDir + "/profile\" --convert-to pdf --outdir \""
-                        + outDir + "\" \"" + FullName + "\"",
+                        + outDir + "\" \"" + _fullName + "\"",
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
                     RedirectStandardError = true
@@ -93,7 +93,7 @@ namespace Microsoft.Office.Interop.Word
                         p.Kill();
                         throw new COMException("PDF export timed out");
                     }
-                    string pdf = Path.Combine(outDir, Path.GetFileNameWithoutExtension(FullName) + ".pdf");
+                    string pdf = Path.Combine(outDir, Path.GetFileNameWithoutExtension(_fullName) + ".pdf");
                     if (!File.Exists(pdf))
                         throw new COMException("PDF export failed: " + output.Trim());
                     if (File.Exists(OutputFileName))
