@@ -92,12 +92,10 @@ namespace Security.Tests
                 main.Show();
                 IPdf pdf = Descendants(main).OfType<IPdf>().Single();
                 bool chosen = false;
-                Func<Form, bool?> chooseSeal = ChooseSeal(0);
                 using (Answer(form =>
                 {
-                    bool? result = chooseSeal(form);
-                    chosen |= result != null;
-                    return result;
+                    chosen = true;
+                    return ChooseSeal(0)(form);
                 }))
                 {
                     Field<Button>(main, "btnSeal").PerformClick();

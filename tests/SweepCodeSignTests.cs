@@ -33,7 +33,7 @@ namespace Security.Tests
         }
 
         /// <summary>The phone reads the QR code shown and scans it.</summary>
-        internal static Func<Form, bool?> Scan(ServerFixture server)
+        internal static Func<Form, bool> Scan(ServerFixture server)
         {
             return form =>
             {
@@ -45,15 +45,11 @@ namespace Security.Tests
         }
 
         /// <summary>Ticks the given seal tile of FrmSelSignTypeAndImage, then picks single-page sealing.</summary>
-        internal static Func<Form, bool?> ChooseSeal(int tile)
+        internal static Func<Form, bool> ChooseSeal(int tile)
         {
             return form =>
             {
-                // Ready once the dialog has ticked its first tile (adding tiles lets the timer run).
-                Control.ControlCollection tiles = Field<FlowLayoutPanel>(form, "flowLayoutPanel1").Controls;
-                if (tiles.Count <= tile || !((CtrlSignImage)tiles[0]).cbSignImage.Checked)
-                    return null;
-                ((CtrlSignImage)tiles[tile]).cbSignImage.Checked = true;
+                ((CtrlSignImage)Field<FlowLayoutPanel>(form, "flowLayoutPanel1").Controls[tile]).cbSignImage.Checked = true;
                 return Choose("rbCurrPage")(form);
             };
         }
@@ -95,7 +91,7 @@ namespace Security.Tests
             {
                 _main.Show();
                 IPdf pdf = Descendants(_main).OfType<IPdf>().Single();
-                using (Dialogs dialogs = Answer(form => (bool?)null))
+                using (Dialogs dialogs = Answer(form => false))
                 {
                     Field<Button>(_main, "btnSeal").PerformClick();
                     Assert.Contains("获取签章图片失败,请确定是否有签章权限!", dialogs.Messages);

@@ -255,8 +255,8 @@ namespace QRCodePDF1
                     if (this.IsHandleCreated)
                     {
                         // Marshals back to the UI thread because the callback touches controls and
-                        // sets DialogResult.
-                        this.Invoke((MethodInvoker)(() =>
+                        // sets DialogResult. Posted: under Mono, Invoke during Load runs it on this thread.
+                        this.BeginInvoke((MethodInvoker)(() =>
                             {
                                 callBack();
                                 LogHelper.WriteLog("获取签章图片失败：" + outInfo);
