@@ -143,7 +143,7 @@ namespace Security.Tests
         public void WithoutTheSealKeyNothingIsArmedOrSealed()
         {
             GarvadexPdfControl pdf = Open(2);
-            SoftKeyStore.KeyFolder = RalviLinCATests.TempDir();
+            SoftKeyStore.KeyFolder = Path.Combine(_dir, "pulled");
             try
             {
                 Assert.False(pdf.AddSeal());
@@ -169,6 +169,7 @@ namespace Security.Tests
                 ((Button)form.Controls.Find("btnSeal", true)[0]).PerformClick();
                 Assert.Empty(dialogs.Messages);
                 Assert.Equal(2568, QRCodePDF1Tests.Field<AxHWPOSTILLib.AxHWPostil>(pdf, "_axHWPostil").CurrAction);
+                form.Close();
             }
         }
     }

@@ -110,6 +110,7 @@ namespace Security.Tests
                 Assert.Equal(1, pdf.SignatureCount());
                 var seal = Descendants(pdf.Control).OfType<AxPDFViewerLib.AxAxPDFViewer>().Single().Seals.Single();
                 Assert.Equal(SoftKeyStore.Certificates()[0].Certificate.SerialNumber.ToString(16), seal.SignerCertSN);
+                main.Close();
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -28,6 +29,7 @@ namespace Security.Tests
 
         public void Dispose()
         {
+            _main.Close();
             _main.Dispose();
             _server.Dispose();
         }
@@ -86,7 +88,7 @@ namespace Security.Tests
         [Fact]
         public void EmptySealListIsRefused()
         {
-            SoftKeyStore.KeyFolder = RalviLinCATests.TempDir();
+            SoftKeyStore.KeyFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             try
             {
                 _main.Show();

@@ -38,6 +38,7 @@ namespace CATest
         public FrmMain()
         {
             InitializeComponent();
+            FormClosed += (sender, e) => CloseTestPdf();
         }
 
         private void FrmMain_Load(object sender, EventArgs e)
@@ -119,16 +120,24 @@ namespace CATest
         /// </summary>
         private void ClosePdf()
         {
+            CloseTestPdf();
+            foreach (Control control in pnlTest.Controls)
+                control.Dispose();
+            pnlTest.Controls.Clear();
+            btnQRCode.Enabled = btnSeal.Enabled = btnSave.Enabled = false;
+        }
+
+        /// <summary>
+        /// 关闭已打开的签章组件，删除测试PDF副本(窗体关闭时也调用)
+        /// </summary>
+        private void CloseTestPdf()
+        {
             if (_pdf != null)
             {
                 _pdf.CloseDoc(0);
                 Directory.Delete(_testFolder, true);
                 _pdf = null;
             }
-            foreach (Control control in pnlTest.Controls)
-                control.Dispose();
-            pnlTest.Controls.Clear();
-            btnQRCode.Enabled = btnSeal.Enabled = btnSave.Enabled = false;
         }
 
         private void btnTestCA_Click(object sender, EventArgs e)
