@@ -32,7 +32,7 @@ namespace AxHWPOSTILLib
     public class AxHWPostil : PdfView, ISupportInitialize
     {
         /// <summary>CurrAction: the next click on a page places the seal of the signed-in user.</summary>
-        public const int ActionAddSeal = 2568;
+        private const int ActionAddSeal = 2568;
 
         private readonly ContextMenuStrip _defMenu = new ContextMenuStrip();
         private KeyCert _key;

@@ -105,11 +105,6 @@ namespace AxPDFViewerLib
         /// </summary>
         public AxHost.State OcxState { get; set; }
 
-        /// <summary>
-        /// Second-generation key compatibility: kept, the stand-in has no key.
-        /// </summary>
-        public bool Compatible2ndGenerationKey { get; private set; }
-
         public void BeginInit()
         {
         }
@@ -156,9 +151,9 @@ namespace AxPDFViewerLib
             RemoveEnabled = nMode != 0;
         }
 
+        /// <summary>二代KEY兼容：替身没有KEY，调用被接受</summary>
         public void CompatibleWith2ndGenerationKey(bool bCompatible)
         {
-            Compatible2ndGenerationKey = bCompatible;
         }
 
         /// <summary>外部签名算法：每次签名触发NotifySignHash</summary>

@@ -185,7 +185,7 @@ namespace AxXSPDFComSDKEpLib
         /// <summary>全部签章信息(XML)：每个签章一个xssealinfo元素，内容为签章人证书主题。nType不使用</summary>
         public string XSReadAllXMLSealInfoFromPDF(int nType)
         {
-            return new XElement("xssealinfos", Seals.Select(s => new XElement("xssealinfo", new XAttribute("index", s.Index), new XAttribute("page", s.Pages.First()), s.SignerSubject))).ToString();
+            return new XElement("xssealinfos", Seals.Select(s => new XElement("xssealinfo", s.SignerSubject))).ToString();
         }
 
         /// <summary>

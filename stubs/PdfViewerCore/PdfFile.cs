@@ -24,8 +24,6 @@ namespace PdfViewerCore
         /// <summary>Number of the signature in the file, from 1 in signing order.</summary>
         public int Index { get; set; }
         public List<int> Pages { get; } = new List<int>();
-        /// <summary>Box of the seal on its first page.</summary>
-        public RectangleF Bounds { get; set; }
         /// <summary>Signature value (Base64) handed back for the document hash.</summary>
         public string Signature { get; set; }
         /// <summary>SHA-256 (Base64) of the file as it was before this signature.</summary>
@@ -143,12 +141,9 @@ namespace PdfViewerCore
                         continue;
                     if (!seals.TryGetValue(seq.IntValue, out SealInfo seal))
                     {
-                        PdfArray rect = annot.GetAsArray(PdfName.Rect);
-                        float[] r = Enumerable.Range(0, 4).Select(i => rect.GetAsNumber(i).FloatValue).ToArray();
                         seal = new SealInfo
                         {
                             Index = seq.IntValue,
-                            Bounds = RectangleF.FromLTRB(r[0], r[1], r[2], r[3]),
                             Signature = Text(annot, SealSig),
                             Hash = Text(annot, SealHash),
                             SignerSubject = Text(annot, SealSubject),

@@ -8,7 +8,7 @@
 //              PageCount; CurrentPage (0 with no document); GoToPage(n) (clamped);
 //              GetPageSize(n); the open file is changed in place by every seal and removal.
 //   View:      ToolbarVisible, SidebarVisible, RemoveEnabled (the toolbar's "删除签章" button,
-//              which calls RemoveLast()); Dpi (rendering resolution, pdftoppm).
+//              which calls RemoveLast()); pages are rendered at 96 dpi (pdftoppm).
 //   Text:      FindText(text, matchCase) -> List<TextHit> (page, box).
 //   Placing:   ArmClick() - the next left click on the page raises PagePointClicked (page, x, y).
 //   Signing:   AddPosition(page, x, y) queues a seal centre (throws outside the page);
@@ -63,6 +63,7 @@ namespace PdfViewerCore
     /// </summary>
     public class PdfView : UserControl
     {
+        private const int Dpi = 96;
         private readonly ToolStrip _toolbar = new ToolStrip();
         private readonly ToolStripLabel _pageLabel = new ToolStripLabel();
         private readonly ToolStripButton _removeButton = new ToolStripButton("删除签章") { Visible = false };
@@ -96,7 +97,6 @@ namespace PdfViewerCore
             Controls.Add(_toolbar);
         }
 
-        public int Dpi { get; set; } = 96;
         public string SignAlgorithm { get; set; } = "RSA";
         public string FilePath { get; private set; }
         public string LastError { get; protected set; } = "";
