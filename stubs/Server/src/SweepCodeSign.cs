@@ -14,22 +14,10 @@ using System.IO;
 using System.Linq;
 using Org.BouncyCastle.Asn1.X509;
 using SoftKey;
+using WELRITEC.SweepCodeSignService.Model;
 
 namespace ServerStandIn
 {
-    /// <summary>
-    /// A seal of the signing service's lists (the fields of 023's SignImage that the list fills).
-    /// </summary>
-    public class SealImageEntry
-    {
-        public string SealImage { get; set; }
-        public string SealBelong { get; set; }
-        public string SealImageType { get; set; }
-        public string SealToOrgId { get; set; }
-        public string SignImageBase64Str { get; set; }
-        public string CertId { get; set; }
-    }
-
     public partial class Server
     {
         /// <summary>
@@ -64,7 +52,7 @@ namespace ServerStandIn
         [Endpoint("getSignaturePicInfo")]
         private object GetSignaturePicInfo(NameValueCollection form)
         {
-            SealImageEntry seal = SealImages(form, true).FirstOrDefault(s => s.SealBelong == "01");
+            SignImage seal = SealImages(form, true).FirstOrDefault(s => s.SealBelong == "01");
             if (seal == null)
                 throw new InvalidOperationException("没有签章权限");
             return new { signImageBase64Str = seal.SignImageBase64Str };
@@ -147,12 +135,12 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// The seals of the soft key's certificates: organisation (02, round, O=) and personal (01, square, CN=).
+        /// The seals of the soft key's certificates (as 023's SignImage): organisation (02, round, O=) and personal (01, square, CN=).
         /// </summary>
-        private static List<SealImageEntry> SealImages(NameValueCollection form, bool forUser)
+        private static List<SignImage> SealImages(NameValueCollection form, bool forUser)
         {
             CheckToken(form);
-            List<SealImageEntry> seals = new List<SealImageEntry>();
+            List<SignImage> seals = new List<SignImage>();
             foreach (KeyCert key in SealKeys().Where(k => !forUser || string.IsNullOrEmpty(form["certId"]) || CertId(k) == form["certId"]))
             {
                 // CN is "name@organisation@organisation id"
@@ -164,8 +152,8 @@ namespace ServerStandIn
                 {
                     string image = DrawSeal(seal.Text, seal.Round);
                     seals.Add(forUser
-                        ? new SealImageEntry { SealBelong = seal.Belong, SignImageBase64Str = image, CertId = CertId(key) }
-                        : new SealImageEntry { SealImage = image, SealBelong = seal.Belong, SealImageType = "01", SealToOrgId = orgId });
+                        ? new SignImage { SealBelong = seal.Belong, SignImageBase64Str = image, CertId = CertId(key) }
+                        : new SignImage { SealImage = image, SealBelong = seal.Belong, SealImageType = "01", SealToOrgId = orgId });
                 }
             }
             return seals;
