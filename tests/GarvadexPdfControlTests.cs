@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using CATest;
 using PDF.Garvadex;
@@ -43,17 +42,6 @@ namespace Security.Tests
             return pdf;
         }
 
-        /// <summary>Runs the message loop (the control's event timers) until done, 5 s at most.</summary>
-        private static void Pump(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(5);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         [Fact]
         public void OpensShowsPagesAndSwitchesPreviewAndSignViews()
         {
@@ -91,7 +79,7 @@ namespace Security.Tests
             SealInfo seal = PdfFile.ReadSeals(pdf.PathName)[0];
             Assert.Equal(SoftKeyStore.Certificates()[0].Certificate.SubjectDN.ToString(), seal.SignerSubject);
             Assert.True(SoftKeyStore.VerifyCms(Convert.FromBase64String(seal.Signature), Convert.FromBase64String(seal.Hash)));
-            Pump(() => _added > 0);
+            QRCodePDF1Tests.WaitFor(() => _added > 0);
             Assert.Equal(1, _added);
 
             // Sealing is armed for one click only.
@@ -135,7 +123,7 @@ namespace Security.Tests
             QRCodePDF1Tests.ClickPage(pdf, 300, 400);
             QRCodePDF1Tests.Descendants(pdf).OfType<ToolStrip>().First().Items.Cast<ToolStripItem>().Single(i => i.Text == "删除签章").PerformClick();
             Assert.Equal(0, pdf.SignatureCount());
-            Pump(() => _deleted.Count > 0);
+            QRCodePDF1Tests.WaitFor(() => _deleted.Count > 0);
             Assert.Same(pdf, _deleted.Single().Control);
         }
 

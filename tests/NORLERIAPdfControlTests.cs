@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using AxXSPDFComSDKEpLib;
 using PDF.Helper;
@@ -73,17 +72,6 @@ namespace Security.Tests
                 Assert.True(pdf.AddSeal());
                 ClickPage(pdf.Control, 300, 400);
             }
-        }
-
-        /// <summary>Pumps messages (the control's 500 ms event timers) until done.</summary>
-        private static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 300 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.True(done());
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using iTextSharp.text.pdf;
 using PDF.Helper;
@@ -115,6 +116,17 @@ namespace Security.Tests
                 step(form);
                 return false;
             })).ToArray());
+        }
+
+        /// <summary>Pumps messages (dialogs, the controls' event timers) until done, 10 s at most.</summary>
+        internal static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 400 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(25);
+            }
+            Assert.True(done());
         }
 
         internal static T Field<T>(object owner, string name)

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using CATest;
 using PDF.Helper;
@@ -99,11 +98,7 @@ namespace Security.Tests
                 }))
                 {
                     Field<Button>(main, "btnSeal").PerformClick();
-                    for (int i = 0; i < 400 && !(chosen && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)); i++)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(25);
-                    }
+                    WaitFor(() => chosen && !Application.OpenForms.Cast<Form>().Any(f => f.Modal));
                 }
                 using (Answer(Scan(server)))
                     ClickPage(pdf.Control, 300, 300);
