@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using iTextSharp.text.pdf;
 using PDF.Helper;
@@ -76,11 +77,11 @@ namespace Security.Tests
 
         /// <summary>
         /// Answers the control's dialogs in turn: message boxes are closed; each new dialog, once no
-        /// message box is open and it has loaded, takes the next step. A step returns null when the
-        /// dialog is not ready yet (it is tried again), true to leave its dialog open (it closes
-        /// itself); else a dialog still open half a second later is closed, as is any past the last step.
+        /// message box is open and it has loaded, takes the next step. A step returns true to leave its
+        /// dialog open (it closes itself); else a dialog still open half a second later is closed, as is
+        /// any past the last step.
         /// </summary>
-        internal static Dialogs Answer(params Func<Form, bool?>[] steps)
+        internal static Dialogs Answer(params Func<Form, bool>[] steps)
         {
             int next = 0, seen = 0;
             Form answered = null;
@@ -100,14 +101,9 @@ namespace Security.Tests
                 }
                 else
                 {
-                    bool? result = steps[next](form);
-                    if (result != null)
-                    {
-                        answered = form;
-                        seen = 0;
-                        wait = result.Value;
-                        next++;
-                    }
+                    answered = form;
+                    seen = 0;
+                    wait = steps[next++](form);
                 }
             });
         }
@@ -115,11 +111,22 @@ namespace Security.Tests
         /// <summary>Steps that act and are done (a dialog still open afterwards is closed).</summary>
         internal static Dialogs Answer(params Action<Form>[] steps)
         {
-            return Answer(steps.Select(step => (Func<Form, bool?>)(form =>
+            return Answer(steps.Select(step => (Func<Form, bool>)(form =>
             {
                 step(form);
                 return false;
             })).ToArray());
+        }
+
+        /// <summary>Pumps messages (dialogs, the controls' event timers) until done, 10 s at most.</summary>
+        internal static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 400 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(25);
+            }
+            Assert.True(done());
         }
 
         internal static T Field<T>(object owner, string name)
@@ -128,7 +135,7 @@ namespace Security.Tests
         }
 
         /// <summary>Picks a sign type in FrmSelSignType (or FrmSelSignTypeAndImage) and confirms.</summary>
-        internal static Func<Form, bool?> Choose(string radio, string keyword = null)
+        internal static Func<Form, bool> Choose(string radio, string keyword = null)
         {
             return form =>
             {

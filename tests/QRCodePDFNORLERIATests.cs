@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using CATest;
 using PDF.Helper;
@@ -92,26 +91,21 @@ namespace Security.Tests
                 main.Show();
                 IPdf pdf = Descendants(main).OfType<IPdf>().Single();
                 bool chosen = false;
-                Func<Form, bool?> chooseSeal = ChooseSeal(0);
                 using (Answer(form =>
                 {
-                    bool? result = chooseSeal(form);
-                    chosen |= result != null;
-                    return result;
+                    chosen = true;
+                    return ChooseSeal(0)(form);
                 }))
                 {
                     Field<Button>(main, "btnSeal").PerformClick();
-                    for (int i = 0; i < 400 && !(chosen && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)); i++)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(25);
-                    }
+                    WaitFor(() => chosen && !Application.OpenForms.Cast<Form>().Any(f => f.Modal));
                 }
                 using (Answer(Scan(server)))
                     ClickPage(pdf.Control, 300, 300);
                 Assert.Equal(1, pdf.SignatureCount());
                 var seal = Descendants(pdf.Control).OfType<AxPDFViewerLib.AxAxPDFViewer>().Single().Seals.Single();
                 Assert.Equal(SoftKeyStore.Certificates()[0].Certificate.SerialNumber.ToString(16), seal.SignerCertSN);
+                main.Close();
             }
         }
 
