@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 using QuaneRia;
 using Xunit;
 
@@ -47,6 +49,35 @@ namespace Security.Tests
             Assert.True(_adobe.CheckSealNameIsLast(_f.Pdf, "Signature3"));
             foreach (string name in _adobe.GetAllSealNames(_f.Pdf))
                 Assert.True(_adobe.SealDetailsAndVerify(_f.Pdf, name).Verify());
+        }
+
+        [Fact]
+        public void SealOnALandscapePageLiesOnItWithTheImageByRelativePath()
+        {
+            Document doc = new Document(PageSize.A4);
+            using (FileStream fs = new FileStream(_f.Pdf, FileMode.Create))
+            {
+                PdfWriter.GetInstance(doc, fs);
+                doc.Open();
+                doc.Add(new Paragraph("Portrait"));
+                doc.SetPageSize(new Rectangle(842, 595));
+                doc.NewPage();
+                doc.Add(new Paragraph("Landscape"));
+                doc.Close();
+            }
+            string dir = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = _f.Dir;
+                _adobe.SignWithPFXCert(_f.Pdf, _f.Pfx, SealFiles.Pass, "seal.png", 2, 700, 100);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = dir;
+            }
+            // Centred on x = 700 and on y = 100 from the top of the 842 x 595 page.
+            Dictionary<string, float> pos = _adobe.GetSealPosition(_f.Pdf, "Signature1")[0];
+            Assert.Equal(new[] { 2f, 660f, 455f }, new[] { pos["page"], pos["left"], pos["bottom"] });
         }
 
         [Fact]

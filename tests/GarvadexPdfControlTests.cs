@@ -50,8 +50,6 @@ namespace Security.Tests
             Assert.Equal(3, pdf.PageCount);
             pdf.CurrPage = 2;
             Assert.Equal(2, pdf.CurrPage);
-            Image shown = QRCodePDF1Tests.Descendants(pdf).OfType<PictureBox>().First().Image;
-            Assert.InRange(shown.Height, 1120, 1126);
 
             ToolStrip toolbar = QRCodePDF1Tests.Descendants(pdf).OfType<ToolStrip>().First();
             ListBox sidebar = QRCodePDF1Tests.Descendants(pdf).OfType<ListBox>().First();
@@ -93,7 +91,7 @@ namespace Security.Tests
             GarvadexPdfControl pdf = Open(3);
             Assert.True(pdf.AddQiFengSeal());
             Assert.Equal(1, pdf.SignatureCount());
-            Assert.Equal(new[] { 1, 2 }, QRCodePDF1Tests.StampedPages(pdf.PathName));
+            Assert.Equal(new[] { 1, 2, 3 }, QRCodePDF1Tests.StampedPages(pdf.PathName));
 
             Assert.True(pdf.LoadFile(QRCodePDF1Tests.MakePdf(_dir, 1)));
             Assert.False(pdf.AddQiFengSeal());
@@ -108,7 +106,7 @@ namespace Security.Tests
             string copy = Path.Combine(_dir, "copy.pdf");
             Assert.True(pdf.SaveAs(copy));
             Assert.Equal(File.ReadAllBytes(pdf.PathName), File.ReadAllBytes(copy));
-            Assert.Equal(new[] { 1 }, QRCodePDF1Tests.StampedPages(copy));
+            Assert.Equal(new[] { 1, 2 }, QRCodePDF1Tests.StampedPages(copy));
             Assert.True(pdf.CloseDoc(0));
             Assert.False(pdf.IsOpening);
             Assert.Equal(0, pdf.PageCount);

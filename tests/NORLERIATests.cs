@@ -111,6 +111,9 @@ namespace Security.Tests
                 Assert.Equal("标书内容", Encoding.UTF8.GetString(SoftKeyStore.OpenEnvelope(File.ReadAllBytes(encFile), server)));
                 string enc = helper.PubKeyEnc("投标报价 123.45");
                 Assert.Equal("投标报价 123.45", Encoding.UTF8.GetString(SoftKeyStore.OpenEnvelope(Convert.FromBase64String(enc), server)));
+                KeyCert[] user = { SoftKeyStore.Certificates()[0] };
+                enc = helper.Base64PubCertEncryptMsg(SoftKeyStore.ToBase64(user[0].Certificate), "投标报价 123.45");
+                Assert.Equal("投标报价 123.45", Encoding.UTF8.GetString(SoftKeyStore.OpenEnvelope(Convert.FromBase64String(enc), user)));
             }
         }
 

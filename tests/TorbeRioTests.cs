@@ -204,7 +204,7 @@ namespace Security.Tests
         [Fact]
         public void SealEntityExportsAndImportsEveryField()
         {
-            UTCESData d = new UTCESData { m_lSealFunction = 1, m_lEntityShow = 1, m_sDigest = "abc", m_sUserName = "张三", m_sReason = "投标", m_dtUserTime = 1700000000 };
+            UTCESData d = new UTCESData { m_lSealFunction = 1, m_lEntityShow = 1, m_sDigest = "abc", m_sUserName = "张三", m_sReason = "投标", m_dtUserTime = 1700000000, m_lSealPageNo = 3 };
             d.m_sResealLines[3] = "李四";
             string file = Path.Combine(_f.Dir, "entity.dat");
             Assert.True(d.ExportFile(file));
@@ -220,9 +220,9 @@ namespace Security.Tests
         [Fact]
         public void InkIsDrawnToGifAndSealedAsAnInkSeal()
         {
-            // One red stroke of three points, in per-mille of a 200 x 100 box.
+            // An empty stroke, then a red V from the top-left corner, in per-mille of a 200 x 100 box.
             List<byte> raw = new List<byte>();
-            foreach (int v in new[] { 1, 200, 100, 3, 0x0000FF, 3, 200, 100, 100, 100, 500, 900, 900, 100, 512, 512, 512 })
+            foreach (int v in new[] { 2, 200, 100, 0, 0x0000FF, 3, 200, 100, 3, 0x0000FF, 3, 200, 100, 0, 0, 500, 1000, 1000, 0, 512, 512, 512 })
                 raw.AddRange(BitConverter.GetBytes(v));
             string payload = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(raw.ToArray());
 
@@ -238,12 +238,14 @@ namespace Security.Tests
                     Assert.Equal(80, bmp.Height);
                     Color c = bmp.GetPixel(40, 40);
                     Assert.True(c.R > 200 && c.G < 50 && c.B < 50 && c.A == 255, c.ToString());
+                    c = bmp.GetPixel(80, 10);
+                    Assert.True(c.R > 200 && c.G > 200 && c.B > 200, c.ToString());
                 }
             }
             Assert.False(new PRIDEVIOInk().StreamIn("OtherInk Data" + payload));
 
             string inkFile = Path.Combine(_f.Dir, "ink.dat");
-            File.WriteAllText(inkFile, "ZYCInk Data" + payload);
+            File.WriteAllText(inkFile, "PRIDEVIOInk Data" + payload);
             Assert.True(_seal.DoSealWithPfx(_f.Pdf, 1, 300, 300, _f.Pfx, SealFiles.Pass, inkFile));
             Assert.True(_seal.VerifySeal(_f.Pdf));
         }

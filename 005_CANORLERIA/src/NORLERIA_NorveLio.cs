@@ -473,19 +473,9 @@ namespace CA.NORLERIA
             return DateTime.Now;
         }
 
-        public string EncryptData(string key, string data)
-        {
-            throw new NotImplementedException();
-        }
-
-        public string DecryptData(string key, string data)
-        {
-            throw new NotImplementedException();
-        }
-
         public string Base64PubCertEncryptMsg(string base64Cert, string data)
         {
-            throw new NotImplementedException();
+            return _PRIDEVIOCrypt.PRIDEVIOEnvelopeMessage(data, "", base64Cert);
         }
 
     }

@@ -1000,7 +1000,7 @@ namespace TorbeRio
             {
                 string utcstr = esdata.m_sSignatureBody.Substring(0, 6);
                 utcstr = utcstr.ToLower();
-                if (utcstr.Equals("utcink") || utcstr.Equals("zycink"))
+                if (utcstr.Equals("utcink") || utcstr.Equals("zycink") || utcstr.Equals("pridev"))
                 {
                     PRIDEVIOInk ink = new PRIDEVIOInk();
                     ink.StreamIn(esdata.m_sSignatureBody);
@@ -1109,7 +1109,7 @@ namespace TorbeRio
                 System.Array.Copy(sealImgBytes, forstr, 6);
                 String utcstr = PRIDEVIOEnDe.b2s(forstr);
                 utcstr = utcstr.ToLower();
-                if (utcstr == "zycink" || utcstr=="utcink")
+                if (utcstr == "zycink" || utcstr=="utcink" || utcstr == "pridev")
                 {
                     PRIDEVIOInk ink = new PRIDEVIOInk();
                     ink.StreamIn(PRIDEVIOEnDe.b2s(sealImgBytes));

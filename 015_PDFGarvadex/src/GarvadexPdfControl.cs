@@ -297,9 +297,9 @@ namespace PDF.Garvadex
 				int count = _axHWPostil.PageCount;
 
 				string pages = "";
-				// Builds a comma-terminated list from page 1 to count - 1; for 4 pages this is
-				// "1,2,3,".
-				for (int i = 1; i < count; i++)
+				// Builds a comma-terminated list from page 1 to count; for 4 pages this is
+				// "1,2,3,4,".
+				for (int i = 1; i <= count; i++)
 				{
 					pages += i + ",";
 				}

@@ -105,16 +105,6 @@ namespace CA.Interface
         string GenRandomKey();
 
         /// <summary>
-        /// 对称加密数据
-        /// </summary>
-        string EncryptData(string key, string data);
-
-        /// <summary>
-        /// 对称解密数据
-        /// </summary>
-        string DecryptData(string key, string data);
-
-        /// <summary>
         /// 标书文件加密密码
         /// </summary>
         string GetEncryptPassword(string certID);

@@ -1,6 +1,7 @@
 // Stand-in for Gif.Components.AnimatedGifEncoder (the NGif library): only the members that
 // TorbeRio.PRIDEVIOInk calls. It writes the added frame as a GIF file with System.Drawing; a
-// single frame has no repeat count or delay to keep.
+// single frame has no repeat count or delay to keep. The transparent colour is not written: Mono's
+// GDI+ saves it as black, so the background stays as drawn.
 using System.Drawing;
 using System.Drawing.Imaging;
 
@@ -10,7 +11,6 @@ namespace Gif.Components
     {
         private string _file;
         private Bitmap _frame;
-        private Color _transparent = Color.Empty;
 
         public void SetRepeat(int iter)
         {
@@ -22,7 +22,6 @@ namespace Gif.Components
 
         public void SetTransparent(Color c)
         {
-            _transparent = c;
         }
 
         public bool Start(string file)
@@ -39,8 +38,6 @@ namespace Gif.Components
             if (im == null || _file == null)
                 return false;
             _frame = new Bitmap(im);
-            if (!_transparent.IsEmpty)
-                _frame.MakeTransparent(_transparent);
             return true;
         }
 

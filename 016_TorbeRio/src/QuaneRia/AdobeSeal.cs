@@ -138,9 +138,9 @@ namespace QuaneRia
             // The description text is emptied below, so the seal is drawn as the image alone.
             appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
             //为客户的印章  
-            iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgpath);
-            // Width, height and origin are taken from page 1, whatever page the seal goes on.
-            Rectangle r = reader.GetPageSize(1);
+            iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(Path.GetFullPath(imgpath));
+            // Width, height and origin are taken from the page the seal goes on.
+            Rectangle r = reader.GetPageSize(page);
             float rw = r.Width;
             float rh = r.Height;
 
@@ -236,8 +236,8 @@ namespace QuaneRia
                 appearance.Location = "braderex";
                 appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
                 //为客户的印章  
-                iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgpath);
-                Rectangle r = reader.GetPageSize(1);
+                iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(Path.GetFullPath(imgpath));
+                Rectangle r = reader.GetPageSize(page);
                 float rw = r.Width;
                 float rh = r.Height;
                 //计算坐标
@@ -321,8 +321,8 @@ namespace QuaneRia
                 appearance.Location = "braderex";
                 appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
                 //为客户的印章  
-                iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgpath);
-                Rectangle r = pdfReader.GetPageSize(1);
+                iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(Path.GetFullPath(imgpath));
+                Rectangle r = pdfReader.GetPageSize(page);
                 float rw = r.Width;
                 float rh = r.Height;
                 //计算坐标
@@ -412,7 +412,7 @@ namespace QuaneRia
                 appearance.Render = PdfSignatureAppearance.SignatureRender.Description;
                 //为客户的印章  
                 iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(imgdata);
-                Rectangle r = reader.GetPageSize(1);
+                Rectangle r = reader.GetPageSize(page);
                 float rw = r.Width;
                 float rh = r.Height;
 

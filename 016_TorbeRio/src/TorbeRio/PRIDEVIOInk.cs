@@ -76,8 +76,8 @@ namespace TorbeRio
 				list.Add(stroke);
 			}
 			//分析笔迹最大最小宽高
-			int nMinX = 0;		//水平最小坐标
-			int nMinY = 0;		//垂直最小坐标
+			int nMinX = -1;		//水平最小坐标
+			int nMinY = -1;		//垂直最小坐标
 			int nMaxX = 0;		//水平最大坐标
 			int nMaxY = 0;		//垂直最大坐标
 			POINT point = new POINT();
@@ -101,9 +101,9 @@ namespace TorbeRio
 					//按百分比换算象素坐标
 					point.x = point.x * stroke.m_nXExtent / 1000;
 					point.y = point.y * stroke.m_nYExtent / 1000;
-					// A minimum of 0 counts as not yet set, so any point landing on 0 restarts
-					// both the minimum and the maximum.
-					if (nMinX == 0)
+					// A minimum of -1 counts as not yet set: the first point starts both the minimum
+					// and the maximum.
+					if (nMinX == -1)
 					{
 						nMinX = point.x;
 						nMaxX = point.x;
@@ -115,7 +115,7 @@ namespace TorbeRio
 						if (nMaxX < point.x)
 							nMaxX = point.x;
 					}
-					if (nMinY == 0)
+					if (nMinY == -1)
 					{
 						nMinY = point.y;
 						nMaxY = point.y;
@@ -299,7 +299,7 @@ namespace TorbeRio
 					m_nYExtent = byte2int(tmpBytes);
 					// A stroke with no points still consumes its five header fields.
 					if (m_nNumPoints <= 0)
-						return 0;
+						return offsetIndex;
 					//笔迹点序列
 					for(int i=0;i<m_nNumPoints;i++)
 					{

@@ -69,7 +69,7 @@ namespace TorbeRio
 			m_sResealLines[3]="";
 			m_sResealLines[4]="";
 			m_sResealLines[5]="";
-			for(  int i=0;i<m && i<=48; i++)
+			for(  int i=0;i<m && i<=49; i++)
 			{
 				if( arr[i].Length ==0 )continue;
 		
