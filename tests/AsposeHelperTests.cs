@@ -181,8 +181,11 @@ namespace Security.Tests
             DocumentBuilder ab = new DocumentBuilder(att);
             AsposeHelper.InsertTextToDoc(att, ab, AsposeHelper.STYLE_LEVEL1, "Own heading");
             AsposeHelper.InsertTextToDoc(att, ab, AsposeHelper.STYLE_CONTENT, "Attachment body");
+            // Full-page pictures keep their place: text, picture, text, break, picture are four pages.
+            ab.InsertImage(Image.FromFile(Picture("tall.png", 553, 930)));
+            AsposeHelper.InsertTextToDoc(att, ab, AsposeHelper.STYLE_CONTENT, "Attachment end");
             ab.InsertBreak(BreakType.PageBreak);
-            ab.InsertImage(Image.FromFile(Picture("tall.png", 300, 1000)));
+            ab.InsertImage(Image.FromFile(PathOf("tall.png")));
             att.Save(PathOf("att.docx"));
 
             Document doc = AsposeHelper.CreateDocument(out msg);
@@ -199,13 +202,13 @@ namespace Security.Tests
             Assert.Contains("Attachment body", Text(doc));
             Assert.DoesNotContain("Own heading", Text(doc));
             Shape[] shapes = doc.GetChildNodes(NodeType.Shape, true).Cast<Shape>().ToArray();
-            Assert.Equal(2, shapes.Length);
+            Assert.Equal(3, shapes.Length);
             // The photo is fitted on a 540x800 canvas; the tall picture is capped at 600 points.
             Assert.Equal(540 * 0.75, shapes[0].Width, 3);
             Assert.Equal(600, shapes[1].Height);
 
             int sections = doc.Sections.Count;
-            Assert.Equal(2, AsposeHelper.AppendDocumentByPath(doc, PathOf("att.docx")));
+            Assert.Equal(4, AsposeHelper.AppendDocumentByPath(doc, PathOf("att.docx")));
             Assert.Equal(sections + 1, doc.Sections.Count);
             Assert.Equal(0, AsposeHelper.AppendDocumentByPath(doc, PathOf("missing.docx")));
         }

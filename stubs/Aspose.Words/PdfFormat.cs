@@ -34,6 +34,7 @@ namespace Aspose.Words
             PdfFormat f = new PdfFormat { _doc = doc, _pdf = new T.Document() };
             MemoryStream ms = new MemoryStream();
             PdfWriter writer = PdfWriter.GetInstance(f._pdf, ms);
+            writer.StrictImageSequence = true;
             List<KeyValuePair<int, Section>> starts = new List<KeyValuePair<int, Section>>();
             bool empty = true;
             foreach (Section s in doc.Sections.List)
