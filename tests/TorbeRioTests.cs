@@ -164,6 +164,21 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void SealOnAWordOfEveryPageOfALibreOfficePdf()
+        {
+            // LibreOffice writes subset fonts: codes 1, 2, ... read through /ToUnicode and /Widths.
+            string html = Path.Combine(_f.Dir, "two.html"), pdf = Path.Combine(_f.Dir, "two.pdf"), message;
+            File.WriteAllText(html, "<p>First page: Seal here</p><p style=\"page-break-before:always\">Second page: Seal</p>");
+            Assert.True(new Base.HtmlToPdf.WpsToPdf().ToPdf(html, out message, pdf), message);
+            string dat = Path.Combine(_f.Dir, "seal.dat");
+            File.WriteAllText(dat, _seal.BuildSealDatFromPfx(_f.Pfx, SealFiles.Pass, _f.Png, _seal.getHashCode(pdf)));
+            Assert.True(_seal.DoSealOnString(pdf, dat, "Seal"));
+            int[] pages = Array.ConvertAll(_seal.VerifyResultToEsData(pdf), s => s.m_lSealPageNo);
+            Array.Sort(pages);
+            Assert.Equal(new[] { 1, 2 }, pages);
+        }
+
+        [Fact]
         public void ChangedPdfFailsVerificationInEveryResultForm()
         {
             Assert.True(_seal.DoSealWithPfx(_f.Pdf, 1, 300, 300, _f.Pfx, SealFiles.Pass, _f.Png));

@@ -1,8 +1,9 @@
 // Stand-in for the text parser of iTextSharp 5 (namespace iTextSharp.text.pdf.parser), which
 // iTextSharp.LGPLv2.Core lacks: only the members TorbeRio.PRIDEVIOSeal calls. It reads a page's
 // content stream with the served PdfContentParser and reports each text run (Tj, TJ, ', ") with
-// its text and descent line in user space. Simple fonts and the UCS2-coded CJK fonts are
-// decoded; form XObjects are not entered.
+// its text and descent line in user space. Text comes from the font's /ToUnicode CMap, else from
+// its encoding (simple fonts) or as UCS2 (CJK fonts); simple fonts measure by their /Widths from
+// /FirstChar. Form XObjects are not entered.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -76,6 +77,7 @@ namespace iTextSharp.text.pdf.parser
         {
             public float[] Ctm = { 1, 0, 0, 1, 0, 0 };
             public BaseFont Font;
+            public Dictionary<int, string> ToUnicode;
             public bool TwoByte;
             public float Size = 1, CharSpacing, WordSpacing, HScale = 1, Leading, Rise;
             public State Clone() { State s = (State)MemberwiseClone(); s.Ctm = (float[])Ctm.Clone(); return s; }
@@ -172,6 +174,42 @@ namespace iTextSharp.text.pdf.parser
             PdfDictionary fontDict = (PdfDictionary)PdfReader.GetPdfObject(fontRef);
             _gs.TwoByte = PdfName.Type0.Equals(fontDict.GetAsName(PdfName.Subtype));
             _gs.Font = BaseFont.CreateFont(fontRef);
+            _gs.ToUnicode = ReadToUnicode(fontDict.GetAsStream(PdfName.Tounicode) as PrStream);
+        }
+
+        /// <summary>The texts of the character codes in a /ToUnicode CMap (bfchar, bfrange); null without one.</summary>
+        private static Dictionary<int, string> ReadToUnicode(PrStream cmap)
+        {
+            if (cmap == null)
+                return null;
+            Dictionary<int, string> map = new Dictionary<int, string>();
+            PdfContentParser parser = new PdfContentParser(new PrTokeniser(PdfReader.GetStreamBytes(cmap)));
+            List<PdfObject> ops = new List<PdfObject>();
+            while (parser.Parse(ops).Count > 0)
+            {
+                string op = ops[ops.Count - 1].ToString();
+                for (int i = 0; op == "endbfchar" && i + 2 < ops.Count; i += 2)
+                    map[Code(ops[i])] = Text(ops[i + 1], 0);
+                for (int i = 0; op == "endbfrange" && i + 3 < ops.Count; i += 3)
+                    for (int c = Code(ops[i]), n = 0; c <= Code(ops[i + 1]); c++, n++)
+                        map[c] = ops[i + 2] is PdfArray ? Text(((PdfArray)ops[i + 2])[n], 0) : Text(ops[i + 2], n);
+            }
+            return map;
+        }
+
+        private static int Code(PdfObject s)
+        {
+            int code = 0;
+            foreach (byte b in ((PdfString)s).GetOriginalBytes())
+                code = (code << 8) | b;
+            return code;
+        }
+
+        /// <summary>The UTF-16BE text of a CMap string, its last character moved on by n (bfrange).</summary>
+        private static string Text(PdfObject s, int n)
+        {
+            string t = Encoding.BigEndianUnicode.GetString(((PdfString)s).GetOriginalBytes());
+            return t.Substring(0, t.Length - 1) + (char)(t[t.Length - 1] + n);
         }
 
         private void Advance(float tx)
@@ -188,11 +226,13 @@ namespace iTextSharp.text.pdf.parser
             for (int i = 0; i + step <= b.Length; i += step)
             {
                 int code = _gs.TwoByte ? (b[i] << 8) | b[i + 1] : b[i];
-                char c = (char)code;
-                if (!_gs.TwoByte && _gs.Font != null && _gs.Font.UnicodeDifferences != null && _gs.Font.UnicodeDifferences[code] != 0)
-                    c = _gs.Font.UnicodeDifferences[code];
+                string c = ((char)code).ToString();
+                if (_gs.ToUnicode != null && _gs.ToUnicode.ContainsKey(code))
+                    c = _gs.ToUnicode[code];
+                else if (!_gs.TwoByte && _gs.Font != null && _gs.Font.UnicodeDifferences != null && _gs.Font.UnicodeDifferences[code] != 0)
+                    c = _gs.Font.UnicodeDifferences[code].ToString();
                 text.Append(c);
-                float w = _gs.Font == null ? 0 : _gs.Font.GetWidth(c) / 1000f * _gs.Size;
+                float w = _gs.Font == null ? 0 : (_gs.TwoByte ? _gs.Font.GetWidth(c) : _gs.Font.Widths[code]) / 1000f * _gs.Size;
                 width += (w + _gs.CharSpacing + (code == 32 && step == 1 ? _gs.WordSpacing : 0)) * _gs.HScale;
             }
             float descent = (_gs.Font == null ? 0 : _gs.Font.GetFontDescriptor(BaseFont.DESCENT, _gs.Size)) + _gs.Rise;
