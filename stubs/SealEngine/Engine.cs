@@ -8,11 +8,15 @@
  * The seal server is the URL the caller gives (the server stand-in's "common.do"): it checks the user
  * and password and issues the user's seal for a document digest: certificate, RSA signature of the
  * digest text, seal image. A Word, Excel or AutoCAD file keeps its seals after its own bytes, each as
- * "UTCESDB:" + seal entity, the digest being the MD5 of the bytes before them.
+ * "UTCESDB:" + seal entity, the digest being the MD5 of the bytes before them. A zip package (.docx, .xlsx)
+ * keeps them inside the package: an entry of its own ("UTCESeals") after the package's bytes, listed with the
+ * package's entries in a central directory written after it; the package's bytes stay as they are, so they
+ * are the digest's bytes, and the package comes back exactly once its last seal is deleted.
  */
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
@@ -29,6 +33,8 @@ namespace SealEngine
     {
         private const string SealMark = "UTCESDB:";
         private const string CadSeparator = "\r\n--SEALLIST--\r\n";
+        private const string SealEntry = "UTCESeals";
+        private const string ZipMark = "PK\u0003\u0004";
         private static readonly string[] Word = { ".doc", ".docx" };
         private static readonly string[] Excel = { ".xls", ".xlsx" };
         private static readonly string[] Cad = { ".dwg" };
@@ -123,8 +129,9 @@ namespace SealEngine
             if (names.Length == 0 || names.Length != pwds.Length)
                 return (int)PRIDEVIOSealerErrorCode.PRIDEVIO_TM_ESVALUE_ERR;
             string[] entities;
-            string digest = Digest(Read(file, out entities));
-            StringBuilder seals = new StringBuilder();
+            string content = Read(file, out entities);
+            string digest = Digest(content);
+            StringBuilder seals = new StringBuilder(string.Concat(entities.Select(e => SealMark + e)));
             for (int i = 0; i < names.Length; i++)
             {
                 UTCESData seal = new UTCESData
@@ -137,7 +144,7 @@ namespace SealEngine
                     return ret;
                 seals.Append(SealMark).Append(seal.GetSealEntity());
             }
-            PRIDEVIOEnDe.writefile(file, PRIDEVIOEnDe.s2b(seals.ToString()), true);
+            Write(file, content, seals.ToString());
             return 0;
         }
 
@@ -159,7 +166,7 @@ namespace SealEngine
             if (ret != 0)
                 return ret;
             string kept = string.Concat(entities.Where(e => Parse(e).m_sUserName != user).Select(e => SealMark + e));
-            PRIDEVIOEnDe.writefile(file, PRIDEVIOEnDe.s2b(content + kept));
+            Write(file, content, kept);
             return 0;
         }
 
@@ -193,15 +200,64 @@ namespace SealEngine
         }
 
         /// <summary>
-        /// The file's own bytes (as Latin-1 text) and the seal entities after them.
+        /// The file's own bytes (as Latin-1 text) and the seal entities after them (in a zip package, in the seal
+        /// entry, whose local header follows the package's bytes).
         /// </summary>
         private static string Read(string file, out string[] entities)
         {
-            string text = PRIDEVIOEnDe.b2s(File.ReadAllBytes(file));
-            int at = text.IndexOf(SealMark, StringComparison.Ordinal);
-            entities = at < 0 ? new string[0]
-                : text.Substring(at).Split(new[] { SealMark }, StringSplitOptions.RemoveEmptyEntries);
+            byte[] bytes = File.ReadAllBytes(file);
+            string text = PRIDEVIOEnDe.b2s(bytes);
+            bool zip = text.StartsWith(ZipMark, StringComparison.Ordinal);
+            int at = zip ? text.IndexOf(SealEntry, StringComparison.Ordinal) - 30 : text.IndexOf(SealMark, StringComparison.Ordinal);
+            string seals = at < 0 ? "" : zip ? ZipSeals(bytes) : text.Substring(at);
+            entities = seals.Split(new[] { SealMark }, StringSplitOptions.RemoveEmptyEntries);
             return at < 0 ? text : text.Substring(0, at);
+        }
+
+        private static string ZipSeals(byte[] bytes)
+        {
+            using (ZipArchive archive = new ZipArchive(new MemoryStream(bytes)))
+            using (StreamReader reader = new StreamReader(archive.GetEntry(SealEntry).Open(), Encoding.GetEncoding(28591)))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        /// <summary>
+        /// Writes the file's own bytes and its seals after them; a zip package's seals go into the seal entry
+        /// after the package's bytes, then the package's central directory records, the entry's record and a new
+        /// end record (the package's own stay unused in front).
+        /// </summary>
+        private static void Write(string file, string content, string seals)
+        {
+            if (seals == "" || !content.StartsWith(ZipMark, StringComparison.Ordinal))
+            {
+                PRIDEVIOEnDe.writefile(file, PRIDEVIOEnDe.s2b(content + seals));
+                return;
+            }
+            byte[] package = PRIDEVIOEnDe.s2b(content), data = PRIDEVIOEnDe.s2b(seals);
+            int end = package.Length - 22, count = BitConverter.ToUInt16(package, end + 10) + 1, size = BitConverter.ToInt32(package, end + 12);
+            using (MemoryStream zip = new MemoryStream())
+            {
+                zip.Write(package, 0, package.Length);
+                using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                using (Stream entry = archive.CreateEntry(SealEntry).Open())
+                {
+                    entry.Write(data, 0, data.Length);
+                }
+                byte[] tail = zip.ToArray();
+                int directory = BitConverter.ToInt32(tail, tail.Length - 6), record = tail.Length - 22 - directory;
+                using (BinaryWriter writer = new BinaryWriter(File.Create(file)))
+                {
+                    writer.Write(tail, 0, directory);
+                    writer.Write(package, BitConverter.ToInt32(package, end + 16), size);
+                    writer.Write(tail, directory, record + 8);
+                    writer.Write((short)count);
+                    writer.Write((short)count);
+                    writer.Write(size + record);
+                    writer.Write(tail, tail.Length - 6, 6);
+                }
+            }
         }
 
         private static string Digest(string content)
