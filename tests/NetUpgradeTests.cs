@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Comm.Library.FileTransfer;
 using NetUpgrade;
+using ServerStandIn;
 using Xunit;
 
 namespace Security.Tests
@@ -92,6 +93,10 @@ namespace Security.Tests
                 string isForceUpdate = null;
                 Assert.True(ApplicationUpdateManager.CheckUpdateFromRENTENO(ref isForceUpdate));
                 url = ApplicationUpdateManager.updateUrl;
+                // The server is restarted between the version check and the download.
+                server.Server.Stop();
+                Server restarted = new Server(server.Server.Port) { UpdateFolder = server.Server.UpdateFolder };
+                restarted.Start();
 
                 string package = Path.Combine(_folder, "V41.zip");
                 IDownloadFile download = ApplicationUpdateManager.GetDownloadBiddingFileInf(url, package);
@@ -103,6 +108,7 @@ namespace Security.Tests
                 Assert.Equal("keep", File.ReadAllText("keep.txt"));
                 Assert.False(Directory.Exists("V41.version"));
                 Assert.False(ApplicationUpdateManager.CheckUpdateFromRENTENO(ref isForceUpdate));
+                restarted.Stop();
             }
 
             // the server is gone: the download fails after its retries and leaves no file

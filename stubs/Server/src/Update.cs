@@ -4,7 +4,7 @@
  * toolVersionUpdateController.do?getToolUpdateVersionInfo) and its package. The new version is the
  * update tree in UpdateFolder (Server.config, beside the server): the program folder's new files,
  * its UpdateFiles.config naming the version (Update/Version, DescribeText, IsForceUpdate). The
- * package is a zip of that tree.
+ * package is a zip of that tree, made when it is asked for.
  */
 using System;
 using System.Collections.Specialized;
@@ -21,32 +21,16 @@ namespace ServerStandIn
         /// </summary>
         public string UpdateFolder = GetPath(GetSetting("UpdateFolder"));
 
-        private byte[] _updatePackage;
-
         /// <summary>
-        /// versionInfo of the update tree (NewVersion, DescribeText, DownUrl, IsForceUpdate) for a toolType;
-        /// makes the package that getToolUpdatePackage sends.
+        /// versionInfo of the update tree (NewVersion, DescribeText, DownUrl, IsForceUpdate) for a toolType.
         /// </summary>
         [Endpoint("getToolUpdateVersionInfo")]
         private object GetToolUpdateVersionInfo(NameValueCollection form)
         {
             if (string.IsNullOrEmpty(form["toolType"]))
                 throw new ArgumentException("toolType为空");
-            string folder = Path.GetFullPath(UpdateFolder);
-            string config = Path.Combine(folder, "UpdateFiles.config");
-            if (!File.Exists(config))
-                throw new InvalidOperationException("没有更新包");
             XmlDocument doc = new XmlDocument();
-            doc.Load(config);
-            using (MemoryStream stream = new MemoryStream())
-            {
-                using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
-                {
-                    foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
-                        zip.CreateEntryFromFile(file, file.Substring(folder.Length + 1).Replace('\\', '/'));
-                }
-                _updatePackage = stream.ToArray();
-            }
+            doc.Load(UpdateConfig());
             return new
             {
                 versionInfo = new
@@ -60,14 +44,29 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// The package of the version last announced, as a file.
+        /// The package of the current update tree, as a file.
         /// </summary>
         [Endpoint("getToolUpdatePackage")]
         private object GetToolUpdatePackage(NameValueCollection form)
         {
-            if (_updatePackage == null)
+            string folder = Path.GetDirectoryName(UpdateConfig());
+            using (MemoryStream stream = new MemoryStream())
+            {
+                using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
+                {
+                    foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+                        zip.CreateEntryFromFile(file, file.Substring(folder.Length + 1).Replace('\\', '/'));
+                }
+                return stream.ToArray();
+            }
+        }
+
+        private string UpdateConfig()
+        {
+            string config = Path.Combine(Path.GetFullPath(UpdateFolder), "UpdateFiles.config");
+            if (!File.Exists(config))
                 throw new InvalidOperationException("没有更新包");
-            return _updatePackage;
+            return config;
         }
     }
 }
