@@ -68,7 +68,11 @@ namespace Security.Tests
         {
             GarvadexPdfControl pdf = Open(3);
             pdf.CurrPage = 2;
-            Assert.True(pdf.AddSeal());
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Assert.True(pdf.AddSeal());
+                Assert.Empty(dialogs.Messages);
+            }
             Assert.False(pdf.IsHaveSigned);
             QRCodePDF1Tests.ClickPage(pdf, 300, 400);
             Assert.Equal(1, pdf.SignatureCount());
@@ -144,17 +148,14 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void CATestSealButtonArmsSealingWithoutAFailureBox()
+        public void CATestHostsTheControlOnTheTestPdfFillingTheTestArea()
         {
-            using (Dialogs dialogs = new Dialogs())
             using (FrmMain form = new FrmMain { Tag = "PDF&x&015" })
             {
                 form.Show();
                 GarvadexPdfControl pdf = QRCodePDF1Tests.Descendants(form).OfType<GarvadexPdfControl>().Single();
                 Assert.EndsWith("SignTest.pdf", pdf.PathName);
-                ((Button)form.Controls.Find("btnSeal", true)[0]).PerformClick();
-                Assert.Empty(dialogs.Messages);
-                Assert.Equal(2568, QRCodePDF1Tests.Field<AxHWPOSTILLib.AxHWPostil>(pdf, "_axHWPostil").CurrAction);
+                Assert.Equal(pdf.Parent.ClientSize, pdf.Size);
                 form.Close();
             }
         }

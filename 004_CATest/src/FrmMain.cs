@@ -94,7 +94,7 @@ namespace CATest
             }
             ClosePdf();
             _pdf = pdf;
-            _pdf.Dock = DockStyle.Fill;
+            _pdf.Control.Dock = DockStyle.Fill;
             pnlTest.Controls.Add(_pdf.Control);
             // 扫码签章组件：所选服务、测试用户、新的凭证和业务流水号
             IPdfQRCode qrCode = _pdf as IPdfQRCode;
