@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -249,6 +250,20 @@ namespace Security.Tests
                     detect.PerformClick();
                     Assert.Equal("检测", detect.Text);
                     Assert.Equal("检测客户端联网状态中发生异常", text("lblNetWorkMessage"));
+
+                    // "下载驱动" hands the download URL to xdg-open (a recording one here).
+                    string bin = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), got = Path.Combine(bin, "url");
+                    Directory.CreateDirectory(bin);
+                    File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + got + ".tmp && mv " + got + ".tmp " + got + "\n");
+                    Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+                    string path = Environment.GetEnvironmentVariable("PATH");
+                    Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+                    typeof(FrmMainNew).GetMethod("btnJinGeDriverDown_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    Environment.SetEnvironmentVariable("PATH", path);
+                    for (int i = 0; i < 100 && !File.Exists(got); i++)
+                        Thread.Sleep(50);
+                    Assert.Equal(WELRITEC.BaseLibrary.SettingConfig.SystemConfigManager().GetSoftDownloadsUrl() + "\n", File.ReadAllText(got));
+                    Directory.Delete(bin, true);
 
                     // Dragging goes through the user32 stand-in; the close button closes the window.
                     typeof(FrmMainNew).GetMethod("panel1_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });

@@ -676,7 +676,18 @@ namespace EnvironmentalMonitoringTool
         private void btnTianWeiCADriverDown_Click(object sender, EventArgs e)
         {
             string softDownloadUrl = WELRITEC.BaseLibrary.SettingConfig.SystemConfigManager().GetSoftDownloadsUrl();
-            Process.Start(softDownloadUrl);
+            OpenUrl(softDownloadUrl);
+        }
+
+        /// <summary>
+        /// 打开网址（Mono 不再把网址交给 xdg-open，由这里交给它）
+        /// </summary>
+        private static void OpenUrl(string url)
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+                Process.Start("xdg-open", url);
+            else
+                Process.Start(url);
         }
 
         private void btnCASetHelp_Click(object sender, EventArgs e)
@@ -713,7 +724,7 @@ namespace EnvironmentalMonitoringTool
         private void btnJinGeDriverDown_Click(object sender, EventArgs e)
         {
             var softDownloadUrl = WELRITEC.BaseLibrary.SettingConfig.SystemConfigManager().GetSoftDownloadsUrl();
-            Process.Start(softDownloadUrl);
+            OpenUrl(softDownloadUrl);
         }
 
         private void panel1_MouseDown(object sender, MouseEventArgs e)
