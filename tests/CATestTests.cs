@@ -11,7 +11,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// T1 FrmMain choosing its test from the Tag; T4 the QR services and dialog on the server stand-in.
+    /// T1 FrmMain choosing its test from the Tag; T2/T3 encrypt and decrypt; T4 the QR dialog on the server stand-in.
     /// </summary>
     public class CATestTests
     {
@@ -46,6 +46,25 @@ namespace Security.Tests
             }))
             {
                 Assert.Equal(SoftKey.SoftKeyStore.ToBase64(SoftKey.SoftKeyStore.Certificates()[0].Certificate), FrmShowQRCode.ExecShowQRCode(server.Server.Url, "T1", "x"));
+            }
+        }
+
+        [Fact]
+        public void CATestEncryptsATextAndDecryptsItBack()
+        {
+            using (Dialogs dialogs = new Dialogs())
+            using (FrmMain form = new FrmMain { Tag = "CA&CA.NORLERIA&x" })
+            {
+                form.Show();
+                Func<string, Control> find = name => form.Controls.Find(name, true)[0];
+                ((Button)find("btnEncStr")).PerformClick();
+                Assert.Equal(new[] { "要加密的字符串为空!" }, dialogs.Messages);
+                find("tbSourceStr").Text = "投标报价 123.45";
+                ((Button)find("btnEncStr")).PerformClick();
+                ((Button)find("btnDecStr")).PerformClick();
+                Assert.NotEqual("", find("tbEncString").Text);
+                Assert.Equal("投标报价 123.45", find("tbDecStr").Text);
+                form.Close();
             }
         }
 

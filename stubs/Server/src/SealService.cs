@@ -6,9 +6,6 @@
  */
 using System;
 using System.Collections.Specialized;
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Text;
 using SoftKey;
 
@@ -38,28 +35,8 @@ namespace ServerStandIn
                 sealName = user + "的印章",
                 certBody = SoftKeyStore.ToBase64(key.Certificate),
                 signature = Convert.ToBase64String(SoftKeyStore.Sign(key, Encoding.ASCII.GetBytes(digest), "NONE")),
-                sealImage = Convert.ToBase64String(DrawSeal(user))
+                sealImage = DrawSeal(user, false)
             };
-        }
-
-        /// <summary>
-        /// A round red seal with the user's name.
-        /// </summary>
-        private static byte[] DrawSeal(string user)
-        {
-            using (Bitmap bitmap = new Bitmap(120, 120))
-            using (Graphics g = Graphics.FromImage(bitmap))
-            using (Pen pen = new Pen(Color.Red, 6))
-            using (Font font = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Bold))
-            using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
-            using (MemoryStream stream = new MemoryStream())
-            {
-                g.Clear(Color.White);
-                g.DrawEllipse(pen, 4, 4, 112, 112);
-                g.DrawString(user, font, Brushes.Red, new RectangleF(8, 8, 104, 104), format);
-                bitmap.Save(stream, ImageFormat.Png);
-                return stream.ToArray();
-            }
         }
     }
 }
