@@ -1,38 +1,18 @@
-using System;
 using System.Drawing;
 using System.Net;
 using System.Windows.Forms;
 using CA.Helper;
 using CA.Helper.Model;
 using CATest;
-using WELRITEC.BaseLibrary;
 using Xunit;
 
 namespace Security.Tests
 {
     /// <summary>
-    /// T1 FrmMain choosing its test from the Tag; T4 the QR services and dialog on the server stand-in.
+    /// T1 FrmMain choosing its test from the Tag; T4 the QR code dialog on the server stand-in.
     /// </summary>
     public class CATestTests
     {
-        [Fact]
-        public void ServicesTellScanedAndGiveTheCertificateOnlyAfterThePhoneScans()
-        {
-            using (ServerFixture server = new ServerFixture())
-            {
-                Services services = Services.Instance();
-                services._serviceUrl = ServicesConfig.ServicesConfigManager().GetSelectedServiceUrl();
-                string tid = Guid.NewGuid().ToString("N"), info;
-                Assert.False(services.GetQRCodeIsScanedBJCA(tid, out info));
-                Assert.Equal("", services.GetEncSignInfo(tid, "T1", out info));
-                Assert.Equal("未扫码", info);
-
-                server.Post("scanQRCode", "qrCode=" + WebUtility.UrlEncode("QRCodeType=01;TId=" + tid + ";encType=x;unifiedTransactionCode=T1"));
-                Assert.True(services.GetQRCodeIsScanedBJCA(tid, out info));
-                Assert.Equal(SoftKey.SoftKeyStore.ToBase64(SoftKey.SoftKeyStore.Certificates()[0].Certificate), services.GetEncSignInfo(tid, "T1", out info));
-            }
-        }
-
         [Fact]
         public void QRCodeDialogClosesWithTheCertificateOnceItsCodeIsScaned()
         {

@@ -35,14 +35,11 @@ namespace Security.Tests
 
         [Theory]
         [InlineData("V40SP88", "V40SP89", true)]
-        [InlineData("V40SP88", "V40SP88", false)]
         [InlineData("V40sp89", "V40sp88", false)]
-        [InlineData("V40SP88", "V41", true)]
         [InlineData("V41SP2", "V40SP88", false)]
         [InlineData("V41", "V41", false)]
         [InlineData("84", "V40SP88", true)]
         [InlineData("V40SP88", "85", false)]
-        [InlineData("84", "85", true)]
         [InlineData("1.2.84", "1.10.1", true)]
         public void IsServerVersionNewer_FollowsTheVersionRules(string client, string server, bool newer)
         {

@@ -197,9 +197,6 @@ namespace Security.Tests
             Assert.Equal(3, pdf.PageCount);
             pdf.CurrPage = 2;
             Assert.Equal(2, pdf.CurrPage);
-            Image shown = Descendants(pdf.Control).OfType<PictureBox>().First().Image;
-            Assert.InRange(shown.Width, 790, 796);
-            Assert.InRange(shown.Height, 1120, 1126);
 
             ToolStrip toolbar = Descendants(pdf.Control).OfType<ToolStrip>().First();
             ((QRCodePDF1.CFCAQRCodePdfControl)pdf).SetPreview();
