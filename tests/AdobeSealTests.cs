@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
 using QuaneRia;
 using Xunit;
 
@@ -54,17 +52,6 @@ namespace Security.Tests
         [Fact]
         public void SealOnALandscapePageLiesOnItWithTheImageByRelativePath()
         {
-            Document doc = new Document(PageSize.A4);
-            using (FileStream fs = new FileStream(_f.Pdf, FileMode.Create))
-            {
-                PdfWriter.GetInstance(doc, fs);
-                doc.Open();
-                doc.Add(new Paragraph("Portrait"));
-                doc.SetPageSize(new Rectangle(842, 595));
-                doc.NewPage();
-                doc.Add(new Paragraph("Landscape"));
-                doc.Close();
-            }
             string dir = Environment.CurrentDirectory;
             try
             {
@@ -75,7 +62,7 @@ namespace Security.Tests
             {
                 Environment.CurrentDirectory = dir;
             }
-            // Centred on x = 700 and on y = 100 from the top of the 842 x 595 page.
+            // Centred on x = 700 and on y = 100 from the top of the 842 x 595 page 2.
             Dictionary<string, float> pos = _adobe.GetSealPosition(_f.Pdf, "Signature1")[0];
             Assert.Equal(new[] { 2f, 660f, 455f }, new[] { pos["page"], pos["left"], pos["bottom"] });
         }

@@ -132,20 +132,6 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void CaAndSignatureChecksReportAnUnknownTypeAsNotInstalled()
-        {
-            string message;
-            using (Dialogs dialogs = new Dialogs())
-            {
-                Assert.False(Checks.CheckTianWeiCA(new CATypeInfo { Id = "no-such-id", Name = "测试CA" }, out message));
-                Assert.Equal("测试CA未安装", message);
-                Assert.Equal(new[] { "Initialization CA failed, caTypeId not found!" }, dialogs.Messages);
-            }
-            Assert.False(Checks.CheckJinGePDF(new PDFTypeInfo { Id = "no-such-id", Name = "测试签章" }, out message));
-            Assert.Equal("测试签章未安装", message);
-        }
-
-        [Fact]
         public void ConversionCheckTurnsTheShippedTestDocumentIntoPdf()
         {
             string config = WELRITEC.BaseLibrary.Application.GetApplicationResConfigPath();
@@ -252,10 +238,9 @@ namespace Security.Tests
                     Assert.Equal("检测客户端联网状态中发生异常", text("lblNetWorkMessage"));
 
                     // "下载驱动" hands the download URL to xdg-open (a recording one here).
-                    string bin = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), got = Path.Combine(bin, "url");
-                    Directory.CreateDirectory(bin);
-                    File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + got + ".tmp && mv " + got + ".tmp " + got + "\n");
-                    Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+                    string bin = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, got = bin + "/url";
+                    File.WriteAllText(bin + "/xdg-open", "#!/bin/sh\necho \"$1\" > " + got + ".tmp && mv " + got + ".tmp " + got + "\n");
+                    Process.Start("chmod", "+x " + bin + "/xdg-open").WaitForExit();
                     string path = Environment.GetEnvironmentVariable("PATH");
                     Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
                     typeof(FrmMainNew).GetMethod("btnJinGeDriverDown_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });

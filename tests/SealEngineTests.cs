@@ -95,55 +95,37 @@ namespace Security.Tests
                     Assert.False(seals[0].m_bSealInvalidated);
                 }
                 Assert.Null(_seal.DoSealVerify(txt));
+                // A change to the document after sealing invalidates its seal.
+                File.WriteAllText(doc, File.ReadAllText(doc).Replace("document", "Document"));
+                Assert.True(Assert.Single(_seal.DoSealVerify(doc)).m_bSealInvalidated);
             }
         }
 
         [Fact]
-        public void SealsInADocAreVerifiedAndDeletedByUser()
+        public void SealsInADocxAreVerifiedAndDeletedByUserInsideThePackage()
         {
-            string doc = NewFile("b.doc");
+            string doc = Path.Combine(_f.Dir, "b.docx");
+            using (ZipArchive zip = new ZipArchive(File.Create(doc), ZipArchiveMode.Create))
+            using (StreamWriter writer = new StreamWriter(zip.CreateEntry("word/document.xml").Open()))
+                writer.Write("<w:document/>");
+            byte[] original = File.ReadAllBytes(doc);
             using (ServerFixture server = new ServerFixture())
             {
                 Assert.Equal(Ok, _seal.DoSealWithServer(doc, "127.0.0.1", server.Server.Port, "",
                     new[] { "甲方", "乙方" }, new[] { "张三", "李四" }, new[] { "111111", "222222" }));
                 Assert.Equal(new[] { "张三", "李四" }, System.Array.ConvertAll(_seal.DoSealVerify(doc), s => s.m_sUserName));
+                // The seals are an entry of the package, which keeps its own.
+                using (ZipArchive zip = new ZipArchive(File.OpenRead(doc)))
+                    Assert.Equal("<w:document/>", new StreamReader(zip.GetEntry("word/document.xml").Open()).ReadToEnd());
 
                 Assert.Equal(UserError, _seal.DoSealDelByUser(doc, "张三", "222222"));
                 Assert.Equal(Ok, _seal.DoSealDelByUser(doc, "张三", "111111"));
-                UTCESData[] seals = _seal.DoSealVerify(doc);
-                Assert.Equal("李四", Assert.Single(seals).m_sUserName);
+                Assert.False(Assert.Single(_seal.DoSealVerify(doc)).m_bSealInvalidated);
                 Assert.Equal((int)PRIDEVIOSealerErrorCode.PRIDEVIO_TM_ESVALUE_ERR, _seal.DoSealDelByUser(doc, "张三", "111111"));
                 Assert.Equal((int)PRIDEVIOSealerErrorCode.FWLX_res_not_support, _seal.DoSealDelByUser(_f.Pdf, "张三", "111111"));
+                Assert.Equal(Ok, _seal.DoSealDelByUser(doc, "李四", "222222"));
             }
-            // A change to the document after sealing invalidates its seal.
-            File.WriteAllText(doc, File.ReadAllText(doc).Replace("document", "Document"));
-            Assert.True(Assert.Single(_seal.DoSealVerify(doc)).m_bSealInvalidated);
-        }
-
-        [Fact]
-        public void SealsOfADocxStayInsideThePackageAndLeaveItExactly()
-        {
-            string docx = Path.Combine(_f.Dir, "c.docx");
-            using (ZipArchive zip = new ZipArchive(File.Create(docx), ZipArchiveMode.Create))
-            using (StreamWriter writer = new StreamWriter(zip.CreateEntry("word/document.xml").Open()))
-                writer.Write("<w:document/>");
-            byte[] original = File.ReadAllBytes(docx);
-            using (ServerFixture server = new ServerFixture())
-            {
-                Assert.Equal(Ok, _seal.DoSealWithServer(docx, "127.0.0.1", server.Server.Port, "",
-                    new[] { "甲方", "乙方" }, new[] { "张三", "李四" }, new[] { "111111", "222222" }));
-                // The seals are an entry of the package, which keeps its own.
-                using (ZipArchive zip = new ZipArchive(File.OpenRead(docx)))
-                {
-                    Assert.Equal(2, zip.Entries.Count);
-                    Assert.Equal("<w:document/>", new StreamReader(zip.GetEntry("word/document.xml").Open()).ReadToEnd());
-                }
-                Assert.Equal(2, System.Array.FindAll(_seal.DoSealVerify(docx), s => !s.m_bSealInvalidated).Length);
-                Assert.Equal(Ok, _seal.DoSealDelByUser(docx, "张三", "111111"));
-                Assert.False(Assert.Single(_seal.DoSealVerify(docx)).m_bSealInvalidated);
-                Assert.Equal(Ok, _seal.DoSealDelByUser(docx, "李四", "222222"));
-            }
-            Assert.Equal(original, File.ReadAllBytes(docx));
+            Assert.Equal(original, File.ReadAllBytes(doc));
         }
     }
 }

@@ -16,7 +16,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// Makes the test inputs in a fresh folder: a one-page PDF with "Seal" on three lines, a
+    /// Makes the test inputs in a fresh folder: a PDF with "Seal" on three lines and a landscape page 2, a
     /// self-signed PFX (password 1234) and a red seal image; Dispose deletes the folder.
     /// </summary>
     public class SealFiles : IDisposable
@@ -38,6 +38,9 @@ namespace Security.Tests
                 doc.Add(new Paragraph("Bid document"));
                 for (int i = 0; i < 3; i++)
                     doc.Add(new Paragraph("Line " + i + ": Seal here"));
+                doc.SetPageSize(new iTextSharp.text.Rectangle(842, 595));
+                doc.NewPage();
+                doc.Add(new Paragraph("Landscape"));
                 doc.Close();
             }
             RsaKeyPairGenerator kpg = new RsaKeyPairGenerator();
