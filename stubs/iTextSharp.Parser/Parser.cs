@@ -167,6 +167,7 @@ namespace iTextSharp.text.pdf.parser
         {
             _gs.Size = size;
             _gs.Font = null;
+            _gs.ToUnicode = null;
             PdfDictionary fonts = _resources == null ? null : _resources.GetAsDict(PdfName.Font);
             PrIndirectReference fontRef = fonts == null ? null : fonts.Get(name) as PrIndirectReference;
             if (fontRef == null)
