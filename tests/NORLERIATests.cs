@@ -93,6 +93,8 @@ namespace Security.Tests
                 Assert.True(helper.DecryptFile(encFile, file + ".out", password));
                 Assert.Equal("标书内容", File.ReadAllText(file + ".out"));
                 Assert.Equal("投标报价 123.45", helper.PriKeyDec(helper.PubKeyEnc("投标报价 123.45")));
+                string cert = SoftKeyStore.ToBase64(SoftKeyStore.Certificates()[0].Certificate);
+                Assert.Equal("投标报价 123.45", helper.PriKeyDec(helper.Base64PubCertEncryptMsg(cert, "投标报价 123.45")));
             }
         }
 

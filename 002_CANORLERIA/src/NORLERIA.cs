@@ -7,6 +7,8 @@ using System.Security.Cryptography;
 using CryptoKitLib;
 using System.IO;
 using CA.Interface.Model;
+using Org.BouncyCastle.Cms;
+using Org.BouncyCastle.X509;
 
 namespace CA.NORLERIA
 {
@@ -357,7 +359,10 @@ namespace CA.NORLERIA
 
         public string Base64PubCertEncryptMsg(string base64Cert, string data)
         {
-            throw new NotImplementedException();
+            CmsEnvelopedDataGenerator generator = new CmsEnvelopedDataGenerator();
+            generator.AddKeyTransRecipient(new X509CertificateParser().ReadCertificate(Convert.FromBase64String(base64Cert)));
+            CmsEnvelopedData envelope = generator.Generate(new CmsProcessableByteArray(Encoding.UTF8.GetBytes(data)), CmsEnvelopedGenerator.Aes256Cbc);
+            return Convert.ToBase64String(envelope.GetEncoded());
         }
         #endregion
 
