@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using iTextSharp.text;
@@ -16,8 +17,8 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// Makes the test inputs in a fresh folder: a PDF with "Seal" on three lines and a landscape page 2, a
-    /// self-signed PFX (password 1234) and a red seal image; Dispose deletes the folder.
+    /// Makes the test inputs in a fresh folder: a PDF with "Seal" on three lines, then an empty text block, and a
+    /// landscape page 2, a self-signed PFX (password 1234) and a red seal image; Dispose deletes the folder.
     /// </summary>
     public class SealFiles : IDisposable
     {
@@ -33,11 +34,13 @@ namespace Security.Tests
             Document doc = new Document(PageSize.A4);
             using (FileStream fs = new FileStream(Pdf, FileMode.Create))
             {
-                PdfWriter.GetInstance(doc, fs);
+                PdfWriter writer = PdfWriter.GetInstance(doc, fs);
                 doc.Open();
                 doc.Add(new Paragraph("Bid document"));
                 for (int i = 0; i < 3; i++)
                     doc.Add(new Paragraph("Line " + i + ": Seal here"));
+                writer.DirectContent.BeginText();
+                writer.DirectContent.EndText();
                 doc.SetPageSize(new iTextSharp.text.Rectangle(842, 595));
                 doc.NewPage();
                 doc.Add(new Paragraph("Landscape"));
@@ -108,23 +111,15 @@ namespace Security.Tests
         {
             string hash = _seal.getHashCode(_f.Pdf);
             Assert.True(_seal.DoSealWithPfx(_f.Pdf, 1, 300, 400, _f.Pfx, SealFiles.Pass, _f.Png, "公司", "", "张三", "", "", ""));
-            string dir = Environment.CurrentDirectory;
-            try
-            {
-                // DoSealWithPfxDat writes the PFX and image beside the entity file's name.
-                Environment.CurrentDirectory = _f.Dir;
-                UTCESData pfxData = new UTCESData();
-                pfxData.m_lSealFunction = 0;
-                pfxData.m_sPrintPassword = SealFiles.Pass;
-                pfxData.m_sCertBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(File.ReadAllBytes(_f.Pfx));
-                pfxData.m_sSealBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(File.ReadAllBytes(_f.Png));
-                Assert.True(pfxData.ExportFile("pfx.dat"));
-                Assert.True(_seal.DoSealWithPfxDat(_f.Pdf, 1, 200, 600, "pfx.dat"));
-            }
-            finally
-            {
-                Environment.CurrentDirectory = dir;
-            }
+            // DoSealWithPfxDat writes the PFX and image beside the entity file, in its folder.
+            UTCESData pfxData = new UTCESData();
+            pfxData.m_lSealFunction = 0;
+            pfxData.m_sPrintPassword = SealFiles.Pass;
+            pfxData.m_sCertBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(File.ReadAllBytes(_f.Pfx));
+            pfxData.m_sSealBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(File.ReadAllBytes(_f.Png));
+            string pfxDat = Path.Combine(_f.Dir, "pfx.dat");
+            Assert.True(pfxData.ExportFile(pfxDat));
+            Assert.True(_seal.DoSealWithPfxDat(_f.Pdf, 1, 200, 600, pfxDat));
 
             Assert.Equal(hash, _seal.getHashCode(_f.Pdf));
             Assert.True(_seal.VerifySeal(_f.Pdf));
@@ -135,15 +130,35 @@ namespace Security.Tests
             List<float> tops = SealFiles.SealTops(_f.Pdf).ConvertAll(t => (float)Math.Round(t));
             tops.Sort();
             Assert.Equal(new List<float> { 400f, 600f }, tops);
+
+            // Where the temp folder (of the debug trace) is missing, the example still seals and verifies.
+            ProcessStartInfo info = new ProcessStartInfo("mono", "TorbeRioExample.exe \"" + Path.Combine(_f.Dir, "example.pdf") + "\" \""
+                + _f.Pfx + "\" " + SealFiles.Pass + " \"" + _f.Png + "\"")
+            { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            info.EnvironmentVariables["TMPDIR"] = Path.Combine(_f.Dir, "missing");
+            using (Process p = Process.Start(info))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.Contains("DoSealWithPfx True", output);
+                Assert.Contains("VerifySeal    True", output);
+            }
         }
 
         [Fact]
-        public void SealDataBuiltForAnotherFileIsRefused()
+        public void SealDataBuiltForAnotherFileOrUnsignedIsRefused()
         {
             string dat = _seal.BuildSealDatFromPfx(_f.Pfx, SealFiles.Pass, _f.Png, "0123456789abcdef0123456789abcdef");
             Assert.False(_seal.DoSealWithKeyString(_f.Pdf, 1, 300, 300, dat));
             Assert.Empty(_seal.VerifyResultToEsData(_f.Pdf));
             Assert.False(_seal.VerifySeal(_f.Pdf));
+
+            // A seal for this file with no certificate and signature is stamped, but does not verify.
+            UTCESData unsigned = new UTCESData { m_lSealFunction = 1, m_lEntityShow = 1, m_sDigest = _seal.getHashCode(_f.Pdf) };
+            unsigned.m_sSealBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(File.ReadAllBytes(_f.Png));
+            Assert.True(_seal.DoSeal(_f.Pdf, 1, 300, 300, unsigned));
+            Assert.False(_seal.VerifySeal(_f.Pdf));
+            Assert.True(Assert.Single(_seal.VerifyResultToEsData(_f.Pdf)).m_bSealInvalidated);
         }
 
         [Fact]

@@ -207,9 +207,9 @@ namespace TorbeRio
             esdata.ImportFile(sealInfoFile);
             if (esdata.m_lSealFunction == 0)
             {
-                String pfxFile = "pfx" + sealInfoFile;
+                String pfxFile = Path.Combine(Path.GetDirectoryName(sealInfoFile), "pfx" + Path.GetFileName(sealInfoFile));
                 String pfxPass = esdata.m_sPrintPassword;
-                String sealImg = "sealImg" + sealInfoFile;
+                String sealImg = Path.Combine(Path.GetDirectoryName(sealInfoFile), "sealImg" + Path.GetFileName(sealInfoFile));
                 PRIDEVIOEnDe.writefile(pfxFile, PRIDEVIOEnDe.PRIDEVIODecryptToBytes(esdata.m_sCertBody));
                 PRIDEVIOEnDe.writefile(sealImg, PRIDEVIOEnDe.PRIDEVIODecryptToBytes(esdata.m_sSealBody));
                 return DoSealWithPfx(pdfFile,pageNo,xPosition,yPosition,pfxFile,pfxPass,sealImg);
@@ -256,7 +256,10 @@ namespace TorbeRio
                 esdata.m_lSealYPosition = this.yPoint.ToString();
             }
             if (esdata.m_lEntityShow != (int)TorbeRio.PRIDEVIOSealType.UTCST_ObjectReference && !esdata.m_sDigest.Equals(hashCode))
+            {
+                reader.Close();
                 return false;
+            }
             String tempPDF = pdfFileName + ".tmp.pdf";
             Stream ostream = new FileStream(tempPDF, FileMode.OpenOrCreate);
             PdfStamper stamper = new PdfStamper(reader, ostream, '\0',true);
@@ -290,6 +293,7 @@ namespace TorbeRio
             xPoint = xPosition;
             yPoint = yPosition;
 
+            if (System.IO.Directory.Exists(Path.GetTempPath()))
             if (!System.IO.File.Exists(Path.Combine(Path.GetTempPath(), "TestTxt.txt")))
             {
                 //Create a file to write to.
@@ -487,6 +491,7 @@ namespace TorbeRio
             System.IO.FileStream fss;
 
             System.IO.StreamWriter mm;
+            if (System.IO.Directory.Exists(Path.GetTempPath()))
             if (!System.IO.File.Exists(Path.Combine(Path.GetTempPath(), "TestTxt2.txt")))
             {
                 fss = new System.IO.FileStream(Path.Combine(Path.GetTempPath(), "TestTxt2.txt"), System.IO.FileMode.Create,
@@ -685,7 +690,10 @@ namespace TorbeRio
             PdfReader pdfReader = new PdfReader(sourcepdf);
             int NumberOfPages = pdfReader.NumberOfPages;
             if (NumberOfPages <= 0 || NumberOfPages < pageno)
+            {
+                pdfReader.Close();
                 return 0;
+            }
             String temppath = System.IO.Path.GetTempPath();
             if (
                 (!temppath.EndsWith("\\")) &&
@@ -833,7 +841,7 @@ namespace TorbeRio
                 this.rotation = rotation;
                 this.pageRectangle = pageRectangle;
             }
-            public void BeginTextBlock() { textRectangle = null; }
+            public void BeginTextBlock() { textRectangle = null; retString = null; }
             public void EndTextBlock()
             {
                 if (retString == null)
@@ -1350,7 +1358,7 @@ namespace TorbeRio
                 esinfo.SetEntryData(PRIDEVIOEnDe.s2b(datString));
                 if (esinfo.m_sVerifyMessageBody.Equals("") || esinfo.m_sCertBody.Equals(""))
                 {
-                    return checkDatWithHashNoSec(datString, hash);
+                    return false;
                 }
                 byte[] cert = PRIDEVIOEnDe.PRIDEVIODecryptToBytes(esinfo.m_sCertBody);
                 byte[] ver = PRIDEVIOEnDe.PRIDEVIODecryptToBytes(esinfo.m_sVerifyMessageBody);
@@ -1796,7 +1804,10 @@ namespace TorbeRio
                         bhasSeal = _DoSeal(hashCode, esdata, reader, stamper, 1, (detail.x1 + detail.x2) / 2, 
                             (detail.y1 + detail.y2)/2, Math.Abs(detail.x1-detail.x2),false);
                         if (!bhasSeal)
+                        {
+                            iRet = (int)PRIDEVIOSealerErrorCode.ESRF_sf_photo_del_fail;
                             break;
+                        }
                     }
                 }
                 stamper.Close();
