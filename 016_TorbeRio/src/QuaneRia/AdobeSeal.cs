@@ -214,6 +214,8 @@ namespace QuaneRia
             // "200" means success. Any exception replaces it with the error text, so callers must
             // compare against "200" rather than expect an exception.
             string sealnum = "200";
+            PdfReader reader = null;
+            FileStream os = null;
             try
             {
                 string source = sourcefile;
@@ -228,8 +230,8 @@ namespace QuaneRia
                 IExternalSignature externalSignature
                              = new X509Certificate2Signature(cert, "SHA-256");
 
-                PdfReader reader = new PdfReader(source);
-                FileStream os = new FileStream(dest, FileMode.Create);
+                reader = new PdfReader(source);
+                os = new FileStream(dest, FileMode.Create);
                 PdfStamper stamper = PdfStamper.CreateSignature(reader, os, '\0', null, true);
                 PdfSignatureAppearance appearance = stamper.SignatureAppearance;
                 appearance.Reason = "braderexsafeseal";
@@ -283,6 +285,14 @@ namespace QuaneRia
             catch (Exception e)
             {
                 sealnum = e.Message + "||" + e.Source + "||" + e.StackTrace;
+                if (os != null)
+                {
+                    os.Close();
+                }
+                if (reader != null)
+                {
+                    reader.Close();
+                }
             }
             return sealnum;
         }
@@ -389,6 +399,8 @@ namespace QuaneRia
             // Same as the path-based overload, but the seal image comes from a byte array instead
             // of a file.
             string sealnum = "200";
+            PdfReader reader = null;
+            FileStream os = null;
             try
             {
                 string source = sourcefile;
@@ -403,8 +415,8 @@ namespace QuaneRia
                 IExternalSignature externalSignature
                              = new X509Certificate2Signature(cert, "SHA-256");
 
-                PdfReader reader = new PdfReader(source);
-                FileStream os = new FileStream(dest, FileMode.Create);
+                reader = new PdfReader(source);
+                os = new FileStream(dest, FileMode.Create);
                 PdfStamper stamper = PdfStamper.CreateSignature(reader, os, '\0', null, true);
                 PdfSignatureAppearance appearance = stamper.SignatureAppearance;
                 appearance.Reason = "braderexsafeseal";
@@ -460,6 +472,14 @@ namespace QuaneRia
             catch (Exception e)
             {
                 sealnum = e.Message + "||" + e.Source + "||" + e.StackTrace;
+                if (os != null)
+                {
+                    os.Close();
+                }
+                if (reader != null)
+                {
+                    reader.Close();
+                }
             }
             return sealnum;
         }
@@ -475,10 +495,12 @@ namespace QuaneRia
             // is not the most recently signed one and the file is left unchanged.
             string rs = "200";
             string filetmp = filepath + ".tmp";
+            PdfReader reader = null;
+            FileStream os = null;
             try
             {
-                PdfReader reader = new PdfReader(filepath);
-                FileStream os = new FileStream(filetmp, FileMode.Create);
+                reader = new PdfReader(filepath);
+                os = new FileStream(filetmp, FileMode.Create);
                 // Append mode keeps the remaining signatures valid after this seal's value is
                 // cleared.
                 PdfStamper stamper = new PdfStamper(reader, os, '\0', true);
@@ -549,6 +571,14 @@ namespace QuaneRia
             catch (Exception e)
             {
                 rs = e.Message + "||" + e.Source + "||" + e.StackTrace;
+                if (os != null)
+                {
+                    os.Close();
+                }
+                if (reader != null)
+                {
+                    reader.Close();
+                }
                 File.Delete(filetmp);
             }
             return rs;
@@ -624,10 +654,12 @@ namespace QuaneRia
             if (deleteseal.Equals("1"))
             {
                 string filetmp = filepath + ".tmp";
+                PdfReader reader = null;
+                FileStream os = null;
                 try
                 {
-                    PdfReader reader = new PdfReader(filepath);
-                    FileStream os = new FileStream(filetmp, FileMode.Create);
+                    reader = new PdfReader(filepath);
+                    os = new FileStream(filetmp, FileMode.Create);
                     PdfStamper stamper = new PdfStamper(reader, os, '\0', true);
                     AcroFields fld = stamper.AcroFields;
                     //删除印章框
@@ -648,6 +680,14 @@ namespace QuaneRia
                 catch (Exception e)
                 {
                     rs = e.Message + "||" + e.Source + "||" + e.StackTrace;
+                    if (os != null)
+                    {
+                        os.Close();
+                    }
+                    if (reader != null)
+                    {
+                        reader.Close();
+                    }
                     File.Delete(filetmp);
                 }
             }

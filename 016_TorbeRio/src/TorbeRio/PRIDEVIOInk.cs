@@ -182,6 +182,8 @@ namespace TorbeRio
 			gifEndCoder.SetTransparent(Color.White);
 			gifEndCoder.AddFrame(objBitmap);
 			bool rtnBool = gifEndCoder.Finish();
+			objBitmap.Dispose();
+			backBrush.Dispose();
 			if(rtnBool)
 			{
 				byte[] byteRtn =  PRIDEVIOEnDe.readfile(tmpFile);
@@ -234,6 +236,8 @@ namespace TorbeRio
 			gifEndCoder.SetTransparent(Color.White);
 			gifEndCoder.AddFrame(objBitmap);
 			bool rtnBool = gifEndCoder.Finish();
+			objBitmap.Dispose();
+			backBrush.Dispose();
 			return rtnBool;		
 		}
 
@@ -454,6 +458,7 @@ namespace TorbeRio
 					Pen pen = new Pen(Color.FromArgb(255, (nColor)&0xff, (nColor&0xff00)>>8, (nColor & 0xff0000)>>16));
 					pen.Width = nStrokeWidth;
 					g2d.DrawLine(pen, pointFrom.x, pointFrom.y, pointTo.x , pointTo.y);
+					pen.Dispose();
 				}
 				return true;
 			}
