@@ -107,6 +107,7 @@ namespace Security.Tests
         {
             GarvadexPdfControl pdf = Open(2);
             Assert.True(pdf.AddQiFengSeal());
+            Assert.False(pdf.SaveAs(Path.Combine(_dir, "missing", "copy.pdf")));
             string copy = Path.Combine(_dir, "copy.pdf");
             Assert.True(pdf.SaveAs(copy));
             Assert.Equal(File.ReadAllBytes(pdf.PathName), File.ReadAllBytes(copy));

@@ -149,6 +149,7 @@ namespace Security.Tests
             Assert.InRange(hits[0].X0, 99, 101);
             Assert.InRange(hits[0].Y0, 290, 305);
 
+            Assert.False(pdf.SaveAs(Path.Combine(_dir, "missing", "copy.pdf")));
             string copy = Path.Combine(_dir, "copy.pdf");
             Assert.True(pdf.SaveAs(copy));
             Assert.Equal(File.ReadAllBytes(pdf.PathName), File.ReadAllBytes(copy));

@@ -227,9 +227,7 @@ namespace PDF.NORLERIA
             // A null or empty name saves over the currently loaded file.
             if(string.IsNullOrEmpty(filename))
                 filename = _currFileName;
-            axActiveX1.SaveAs(filename);
-            // This returns true whatever SaveAs did.
-            return true;
+            return axActiveX1.SaveAs(filename);
         }
 
         public bool CloseDoc(int closeType)

@@ -367,9 +367,9 @@ namespace PDF.Garvadex
 		{
 			// A null or empty name saves over the currently loaded file.
 			if (string.IsNullOrEmpty(filename)) filename = currFileName;
-			_axHWPostil.SaveTo(filename, "pdf", 0);
+			if (_axHWPostil.SaveTo(filename, "pdf", 0) != 0) return false;
 			int isSaved = _axHWPostil.IsSaved();
-			return true;
+			return isSaved != 0;
 		}
 
 		
