@@ -106,9 +106,9 @@ namespace PDF.NORLERIA
 
         public override DockStyle Dock
         {
-            // Docking is forwarded to the hosted ActiveX; this control's own Dock is left alone.
+            // Docking applies to this control and is forwarded to the hosted ActiveX inside it.
             get { return axActiveX1.Dock; }
-            set { axActiveX1.Dock = value; }
+            set { base.Dock = value; axActiveX1.Dock = value; }
         }
 
         public UserControl Control
