@@ -297,6 +297,7 @@ namespace QRCodePDF.NORLERIA
                     }
                     catch (Exception ex)
                     {
+                        _lastErrorMsg = ex.Message;
                         return false;
                     }
                     if (axAxPDFViewer1.GetSignatureCount() != currSigCount)
@@ -493,6 +494,7 @@ namespace QRCodePDF.NORLERIA
                             // approval, which leaves the count unchanged, does not raise
                             // OnAddSignature.
                             int currSigCount = axAxPDFViewer1.GetSignatureCount();
+                            isCancelSign = false;
 
                             try
                             {
@@ -503,6 +505,8 @@ namespace QRCodePDF.NORLERIA
                             }
                             catch (Exception ex)
                             {
+                                _lastErrorMsg = ex.Message;
+                                if (!isCancelSign) MessageBox.Show(ex.Message);
                                 return;
                             }
                             if (axAxPDFViewer1.GetSignatureCount() != currSigCount)
@@ -692,6 +696,7 @@ namespace QRCodePDF.NORLERIA
 
         public void Dispose()
         {
+            base.Dispose();
         }
 
         public void SetSignImageByStr(string signImageBase64Str)
@@ -703,6 +708,7 @@ namespace QRCodePDF.NORLERIA
         {
             try
             {
+                isCancelSign = false;
                 string imageBase64Str = _signImageBase64Str;
                 // A seal chosen from the service list takes precedence over the locally set image.
                 if (_selectedSignImage!=null && !string.IsNullOrEmpty(_selectedSignImage.SignImageBase64Str))

@@ -311,8 +311,9 @@ namespace QRCodePDF1
                         // queued above in one call.
                         axAxPDFViewer1.SignFile_Image(0, 0, 0, _signImageBase64Str);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        this._lastErrorMsg = ex.Message;
                         return false;
                     }
                     
@@ -387,13 +388,16 @@ namespace QRCodePDF1
                         result = null;
                     }
                     int iSigCount = axAxPDFViewer1.GetSignatureCount();
+                    isCancelSign = false;
 
                     try
                     {
                         axAxPDFViewer1.SignFile_Image(0, 0, 0, _selectedSignImage.SealImage);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        this._lastErrorMsg = ex.Message;
+                        if (!isCancelSign) MessageBox.Show(axAxPDFViewer1.GetLastErrorDesc());
                         return;
                     }
 
@@ -564,6 +568,7 @@ namespace QRCodePDF1
 
         public void Dispose()
         {
+            base.Dispose();
         }
 
         /// <summary>
@@ -589,6 +594,7 @@ namespace QRCodePDF1
         {
             try
             {
+                isCancelSign = false;
                 string signImageBase64Str = _signImageBase64Str;
                 if (_selectedSignImage != null && !string.IsNullOrEmpty(_selectedSignImage.SealImage))
                 {

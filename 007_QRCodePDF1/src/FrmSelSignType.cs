@@ -29,16 +29,18 @@ namespace QRCodePDF1
             // The viewer is kept in a static field because the confirm handler searches it; each
             // call overwrites it, so only one dialog should be open at a time.
             _axAxPDFViewer = axAxPDFViewer;
-            var sel = new FrmSelSignType();
-            keyword = "";
-            keywordCount = 0;
-            if (sel.ShowDialog() == DialogResult.OK)
+            using (var sel = new FrmSelSignType())
             {
-                keyword = sel._keyword;
-                // _keywordCount is static and is only set on a successful keyword search, so after
-                // a non-keyword choice it may still hold the count from an earlier call.
-                keywordCount = _keywordCount;
-                return sel.GetSignType();
+                keyword = "";
+                keywordCount = 0;
+                if (sel.ShowDialog() == DialogResult.OK)
+                {
+                    keyword = sel._keyword;
+                    // _keywordCount is static and is only set on a successful keyword search, so after
+                    // a non-keyword choice it may still hold the count from an earlier call.
+                    keywordCount = _keywordCount;
+                    return sel.GetSignType();
+                }
             }
             return -1;//Cancel
         }

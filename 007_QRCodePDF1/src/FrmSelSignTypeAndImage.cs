@@ -40,22 +40,24 @@ namespace QRCodePDF1
             // The viewer and service settings are static and are set before ShowDialog, because
             // the Load handler and the worker thread read them from there.
             _axAxPDFViewer = axAxPDFViewer;
-            FrmSelSignTypeAndImage frm = new FrmSelSignTypeAndImage();
-            signImage = null;
-            keyword = "";
-            keywordCount = 0;
-
-            _serviceUrl = serviceUrl;
-            _accessToken = accessToken;
-            _unifiedTransactionCode = unifiedTransactionCode;
-
-            // Results are read only on OK; on cancel the out values stay null, "" and 0.
-            if (frm.ShowDialog() == DialogResult.OK)
+            using (FrmSelSignTypeAndImage frm = new FrmSelSignTypeAndImage())
             {
-                signImage = frm._selectedSignImage;
-                keyword = frm._keyword;
-                keywordCount = _keywordCount;
-                return frm.GetSignType();
+                signImage = null;
+                keyword = "";
+                keywordCount = 0;
+
+                _serviceUrl = serviceUrl;
+                _accessToken = accessToken;
+                _unifiedTransactionCode = unifiedTransactionCode;
+
+                // Results are read only on OK; on cancel the out values stay null, "" and 0.
+                if (frm.ShowDialog() == DialogResult.OK)
+                {
+                    signImage = frm._selectedSignImage;
+                    keyword = frm._keyword;
+                    keywordCount = _keywordCount;
+                    return frm.GetSignType();
+                }
             }
 
             return -1;

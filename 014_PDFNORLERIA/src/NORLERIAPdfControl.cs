@@ -367,6 +367,11 @@ namespace PDF.NORLERIA
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _timerForFireAddSign.Dispose();
+                _timerForFireDelSign.Dispose();
+            }
             base.Dispose(disposing);
         }
 

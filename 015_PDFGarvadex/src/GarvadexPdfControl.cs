@@ -59,6 +59,11 @@ namespace PDF.Garvadex
 			{
                 components.Dispose();
 			}
+			if (disposing)
+			{
+				_timerForFireAddSign.Dispose();
+				_timerForFireDelSign.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -272,8 +277,9 @@ namespace PDF.Garvadex
 				currFileName = filename;
 				return true;
 			}
-			catch
+			catch (Exception ex)
 			{
+				_lastErrorMsg = ex.Message;
 				return false;
 			}
 		}
@@ -444,8 +450,7 @@ namespace PDF.Garvadex
 		#region IDisposable 成员
 
 		/// <summary>
-		/// Hides Control.Dispose; a call through a base-type reference runs the base Dispose
-		/// instead.
+		/// Hides Control.Dispose: releases the viewer, then runs the base Dispose.
 		/// </summary>
 		public new void Dispose()
 		{
@@ -454,6 +459,7 @@ namespace PDF.Garvadex
 				_axHWPostil.Dispose();
 				_axHWPostil = null;
 			}
+			base.Dispose();
 		}
 
 		#endregion
