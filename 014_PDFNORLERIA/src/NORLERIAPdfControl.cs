@@ -106,9 +106,9 @@ namespace PDF.NORLERIA
 
         public override DockStyle Dock
         {
-            // Docking is forwarded to the hosted ActiveX; this control's own Dock is left alone.
+            // Docking applies to this control and is forwarded to the hosted ActiveX inside it.
             get { return axActiveX1.Dock; }
-            set { axActiveX1.Dock = value; }
+            set { base.Dock = value; axActiveX1.Dock = value; }
         }
 
         public UserControl Control
@@ -227,9 +227,7 @@ namespace PDF.NORLERIA
             // A null or empty name saves over the currently loaded file.
             if(string.IsNullOrEmpty(filename))
                 filename = _currFileName;
-            axActiveX1.SaveAs(filename);
-            // This returns true whatever SaveAs did.
-            return true;
+            return axActiveX1.SaveAs(filename);
         }
 
         public bool CloseDoc(int closeType)
@@ -368,6 +366,11 @@ namespace PDF.NORLERIA
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                _timerForFireAddSign.Dispose();
+                _timerForFireDelSign.Dispose();
             }
             base.Dispose(disposing);
         }
