@@ -139,6 +139,12 @@ namespace Security.Tests
             Assert.False(Directory.Exists(Path.Combine("V40", "V41.version")));
             Assert.False(Directory.Exists(Path.Combine("V40", "V40")));
             Assert.True(File.Exists("a.txt"));
+
+            // a file that cannot be moved (a folder of its name is in the way) stays in the tree
+            Write("tree/c.txt", "c");
+            Directory.CreateDirectory("c.txt");
+            Assert.ThrowsAny<IOException>(() => ApplicationUpdateManager.MoveDirectory(Path.Combine(_folder, "tree"), _folder));
+            Assert.Equal("c", File.ReadAllText(Path.Combine("tree", "c.txt")));
         }
 
         [Fact]

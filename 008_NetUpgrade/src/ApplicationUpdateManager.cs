@@ -314,7 +314,7 @@ namespace NetUpgrade
                 string lInfo = null;
                 //请求服务器获取版本更新信息
                 VersionInfo modelVersion = GetTBGJVersionFromRENTENO(ref lInfo);
-                LogHelper.WriteLog(modelVersion.NewVersion);
+                LogHelper.WriteLog(modelVersion?.NewVersion);
 
                 if (modelVersion != null)
                 {
@@ -413,7 +413,8 @@ namespace NetUpgrade
                 MoveDirectory(Path.Combine(sourceDirectoryName, fileName), destDirectory);
             }
 
-            Directory.Delete(sourceDirectoryName, true);
+            //只删除已移空的目录：未能移走的文件留在下载目录中，删除时抛出异常
+            Directory.Delete(sourceDirectoryName, false);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace NetUpgrade
         public FrmInstall(string installPath)
         {
             InitializeComponent();
-             SetupHelper(installPath);
+            Shown += (sender, e) => SetupHelper(installPath);
         }
 
         #region SetupHelper 程序安装函数
@@ -52,6 +52,8 @@ namespace NetUpgrade
                     {
                         bool isSucSetUp = true;
                         isSucSetUp = InstallHelper.InstallGXTBGJ(filePath);
+                        if (!isSucSetUp)
+                            MessageBox.Show("安装更新包失败", "在线升级");
 
                         LogHelper.WriteLog(filePath);
 
