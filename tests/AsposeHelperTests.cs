@@ -119,12 +119,14 @@ namespace Security.Tests
                 data.Add(row);
             }
             AsposeHelper.InsertTableToDoc(doc, builder, null, cells, left, left, headers, data);
+            // without headers: the main and detail rows alone
+            AsposeHelper.InsertTableToDoc(doc, builder, null, cells, left, left, null, data);
 
             Paragraph title = (Paragraph)doc.GetChildNodes(NodeType.Paragraph, true)[0];
             Assert.Equal("Title", Text(title));
             Assert.Equal(AsposeHelper.STYLE_LEVEL1, title.ParagraphFormat.Style.Name);
             Table[] tables = doc.GetChildNodes(NodeType.Table, true).Cast<Table>().ToArray();
-            Assert.Equal(3, tables.Length);
+            Assert.Equal(4, tables.Length);
             Assert.Equal(new[] { "A", "B", "C", "1", "", "3" }, Texts(tables[0], NodeType.Cell));
             Cell header = (Cell)tables[0].GetChildNodes(NodeType.Cell, true)[0];
             Assert.Equal(595.3 / 3, header.CellFormat.Width, 3);
@@ -142,6 +144,7 @@ namespace Security.Tests
             Assert.Equal(new[] { CellMerge.None, CellMerge.First, CellMerge.Previous }, detail.Select(c => c.CellFormat.HorizontalMerge).ToArray());
             Assert.Equal("detail2", Text(detail[0]));
             Assert.Equal("a;b;", Text(detail[1]));
+            Assert.Equal(4, tables[3].GetChildNodes(NodeType.Row, false).Count);
         }
 
         [Fact]
@@ -161,14 +164,18 @@ namespace Security.Tests
             Document other = AsposeHelper.CreateDocument(out msg);
             DocumentBuilder ob = new DocumentBuilder(other);
             AsposeHelper.InsertTextToDoc(other, ob, AsposeHelper.STYLE_LEVEL5, "Other heading");
+            AsposeHelper.InsertTextToDoc(other, ob, AsposeHelper.STYLE_LEVEL6, "Sub heading");
             AsposeHelper.InsertTextToDoc(other, ob, AsposeHelper.STYLE_CONTENT, "Other body");
             doc.AppendDocument(other, ImportFormatMode.UseDestinationStyles);
             Assert.Equal(2, doc.Sections.Count);
             Assert.True(AsposeHelper.CombinedSection(doc));
             Assert.Equal(1, doc.Sections.Count);
-            Assert.Equal("HeadingBodyOther headingOther body", Text(doc));
+            Assert.Equal("HeadingBodyOther headingSub headingOther body", Text(doc));
 
-            // -1 removes the headings of every level and keeps the body text.
+            // A level removes the headings of that level alone; -1 removes the headings of every
+            // level, one after another too, and keeps the body text.
+            AsposeHelper.RemoveDocumnetLevelTitle(doc, (int)OutlineLevel.Level2);
+            Assert.Equal("BodyOther headingSub headingOther body", Text(doc));
             AsposeHelper.RemoveDocumnetLevelTitle(doc, -1);
             Assert.Equal("BodyOther body", Text(doc));
         }

@@ -336,7 +336,7 @@ namespace Comm.Library.AsposeHelper
         public static void RemoveDocumnetLevelTitle(Document doc, int level)
         {
             NodeCollection paragraphs = doc.GetChildNodes(NodeType.Paragraph, true);
-            foreach (Paragraph para in paragraphs)
+            foreach (Paragraph para in paragraphs.ToArray())
             {
                 if (level == -1)
                 {
@@ -367,14 +367,15 @@ namespace Comm.Library.AsposeHelper
                 }
                 else
                 {
-                    // Casting the enum gives 0 for Level1 up to 5 for Level6, so this branch
-                    // targets the six heading levels whatever value is passed.
-                    if ((int)para.ParagraphFormat.OutlineLevel == 0
+                    // Casting the enum gives 0 for Level1 up to 5 for Level6: level names one of
+                    // these six heading levels, and only its headings are removed.
+                    if (((int)para.ParagraphFormat.OutlineLevel == 0
                         || (int)para.ParagraphFormat.OutlineLevel == 1
                         || (int)para.ParagraphFormat.OutlineLevel == 2
                         || (int)para.ParagraphFormat.OutlineLevel == 3
                         || (int)para.ParagraphFormat.OutlineLevel == 4
                         || (int)para.ParagraphFormat.OutlineLevel == 5)
+                        && (int)para.ParagraphFormat.OutlineLevel == level)
                     {
                         paragraphs.Remove(para);
                     }
@@ -591,66 +592,64 @@ namespace Comm.Library.AsposeHelper
                 }
                 //end row and initial for new row add.
                 builder.EndRow();
+            }
 
-                //Insert Content
-                foreach (TableWithDetailData td in tableData)
+            //Insert Content
+            foreach (TableWithDetailData td in tableData)
+            {
+                for (int i = 0; i < td.MainRowData.Count; i++)
                 {
-                    // Rows and detail rows are written only when headerList is not null. With no
-                    // headers, the table is started and nothing more is added.
-                    for (int i = 0; i < td.MainRowData.Count; i++)
+                    builder.InsertCell();
+                    builder.CellFormat.HorizontalMerge = CellMerge.None;
+                    builder.CellFormat.Width = cellStyleList[i].CellWidth;
+                    builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
+                    // Null values are replaced with empty strings in the caller's data.
+                    td.MainRowData[i] = (td.MainRowData[i] == null ? "" : td.MainRowData[i]);
+                    builder.Write(td.MainRowData[i]);//add cell data to row
+                    builder.ParagraphFormat.Style = doc.Styles[cellStyleList[i].CellStyle];
+                }
+                //end row and initial for new row add.
+                builder.EndRow();
+                //is have detail data
+                if (td.ListDetails != null)
+                {
+                    foreach (DetailDataModel item in td.ListDetails)
                     {
+                        //if have detail Text
                         builder.InsertCell();
                         builder.CellFormat.HorizontalMerge = CellMerge.None;
-                        builder.CellFormat.Width = cellStyleList[i].CellWidth;
                         builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
-                        // Null values are replaced with empty strings in the caller's data.
-                        td.MainRowData[i] = (td.MainRowData[i] == null ? "" : td.MainRowData[i]);
-                        builder.Write(td.MainRowData[i]);//add cell data to row
-                        builder.ParagraphFormat.Style = doc.Styles[cellStyleList[i].CellStyle];
-                    }
-                    //end row and initial for new row add.
-                    builder.EndRow();
-                    //is have detail data
-                    if (td.ListDetails != null)
-                    {
-                        foreach (DetailDataModel item in td.ListDetails)
-                        {
-                            //if have detail Text
-                            builder.InsertCell();
-                            builder.CellFormat.HorizontalMerge = CellMerge.None;
-                            builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
-                            builder.Write(item.DetailText);//add cell data to row
-                            builder.ParagraphFormat.Style = doc.Styles[detailHeaderStyle.CellStyle];
+                        builder.Write(item.DetailText);//add cell data to row
+                        builder.ParagraphFormat.Style = doc.Styles[detailHeaderStyle.CellStyle];
 
-                            //merge detail Title
-                            builder.InsertCell();
-                            // The detail row has the text cell, this merged cell, and
-                            // MainRowData.Count - 2 continuation cells, so it spans as many
-                            // columns as the main row. For a 5-column row, that is 1 + 1 + 3
-                            // cells.
-                            builder.CellFormat.HorizontalMerge = CellMerge.First;
-                            builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
-                            //if have detail data
-                            foreach (string s in item.DetailData)
-                            {
-                                builder.ParagraphFormat.Style = doc.Styles[detailCellStyle.CellStyle];
-                                // Each detail value gets a trailing ";" and its own paragraph
-                                // inside the merged cell.
-                                builder.Writeln(s + ";");//add cell data to row
-                            }
-                            //merge cell
-                            for (int i = 0; i < td.MainRowData.Count - 2; i++)
-                            {
-                                builder.InsertCell();
-                                builder.CellFormat.HorizontalMerge = CellMerge.Previous;
-                            }
-                            builder.EndRow();
+                        //merge detail Title
+                        builder.InsertCell();
+                        // The detail row has the text cell, this merged cell, and
+                        // MainRowData.Count - 2 continuation cells, so it spans as many
+                        // columns as the main row. For a 5-column row, that is 1 + 1 + 3
+                        // cells.
+                        builder.CellFormat.HorizontalMerge = CellMerge.First;
+                        builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
+                        //if have detail data
+                        foreach (string s in item.DetailData)
+                        {
+                            builder.ParagraphFormat.Style = doc.Styles[detailCellStyle.CellStyle];
+                            // Each detail value gets a trailing ";" and its own paragraph
+                            // inside the merged cell.
+                            builder.Writeln(s + ";");//add cell data to row
                         }
+                        //merge cell
+                        for (int i = 0; i < td.MainRowData.Count - 2; i++)
+                        {
+                            builder.InsertCell();
+                            builder.CellFormat.HorizontalMerge = CellMerge.Previous;
+                        }
+                        builder.EndRow();
                     }
                 }
-                //close table
-                builder.EndTable();
             }
+            //close table
+            builder.EndTable();
         }
 
         /// <summary>
@@ -716,11 +715,17 @@ namespace Comm.Library.AsposeHelper
                     {
                         System.Drawing.Image image = System.Drawing.Image.FromFile(path);
                         // Images are fitted onto a 540 by 800 canvas before insertion. ZoomPicture
-                        // disposes the loaded image, and a null result means the image is skipped.
+                        // disposes the loaded image, and a null result means the image is skipped
+                        // (its file is then released here).
                         System.Drawing.Image picture = ZoomPicture(image, 540, 800);
                         if (picture != null)
                         {
                             builder.InsertImage(picture);
+                            picture.Dispose();
+                        }
+                        else
+                        {
+                            image.Dispose();
                         }
                     }
                 }
@@ -815,6 +820,7 @@ namespace Comm.Library.AsposeHelper
                 // 540*400/1080 = 200 high, drawn at x = 0, y = (800-200)/2 = 300, with white bands
                 // above and below.
                 g.DrawImage(SourceImage, (TargetWidth - targetWidth) / 2, (TargetHeight - targetHeight) / 2, targetWidth, targetHeight);
+                g.Dispose();
                 // The source image is disposed here, so callers must not use it after a successful
                 // call. On failure the source is left undisposed and null is returned.
                 SourceImage.Dispose();
@@ -946,13 +952,15 @@ namespace Comm.Library.AsposeHelper
                                                         break;
                                                     }
                                                 }
+                                                // A failure on one image is ignored, and the loop
+                                                // moves on to the next shape. Without a JPEG encoder
+                                                // the image stays as it is.
                                                 if (jpegICIinfo != null)
                                                 {
                                                     img.Save(msout, jpegICIinfo, eps);//img即为压缩后图像。  
+                                                    msout.Position = 0;
+                                                    shape.ImageData.SetImage(msout);
                                                 }
-                                                // A failure on one image is ignored, and the loop
-                                                // moves on to the next shape.
-                                                shape.ImageData.SetImage(msout);
                                             }
                                             catch
                                             {

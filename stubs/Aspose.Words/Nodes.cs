@@ -117,11 +117,21 @@ namespace Aspose.Words
         }
 
         /// <summary>
-        /// Enumerates a snapshot, so nodes may be removed while iterating.
+        /// Copies the nodes into an array, which may be iterated while nodes are added or removed.
+        /// </summary>
+        public Node[] ToArray()
+        {
+            return Items.ToArray();
+        }
+
+        /// <summary>
+        /// Enumerates the live selection by position: removing the current node makes the next one
+        /// take its place, so that one is skipped (iterate ToArray() to remove nodes).
         /// </summary>
         public IEnumerator GetEnumerator()
         {
-            return Items.GetEnumerator();
+            for (int i = 0; i < Count; i++)
+                yield return this[i];
         }
     }
 
