@@ -179,6 +179,21 @@ namespace Security.Tests
             Assert.Equal("Microsoft Office 2016", message);
             Assert.False(Checks.GetInstalledWpsVersionName(out message));
             Assert.Equal("没有安装wps", message);
+
+            // The PDF add-in installer of the program folder (a script here, succeeding after a
+            // second) is awaited.
+            string dir = Path.Combine(Application.StartupPath, "Data"), installer = Path.Combine(dir, "PDFAddin", "SaveAsPDFandXPS.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(installer));
+            File.WriteAllText(installer, "#!/bin/sh\nsleep 1\n");
+            Process.Start("chmod", "+x \"" + installer + "\"").WaitForExit();
+            try
+            {
+                Assert.True(Checks.CheckAndInstallPDFAddin());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
@@ -254,6 +269,25 @@ namespace Security.Tests
                     typeof(FrmMainNew).GetMethod("panel1_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
                     typeof(FrmMainNew).GetMethod("picClose_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
                     Assert.True(form.IsDisposed);
+                }
+
+                // Selected ids with no type info: both checks say so, and each test button opens
+                // the test form with that id empty (it names the missing type).
+                SetService("SelectedCAId", "env-test-none");
+                SetService("SelectedPDFId", "env-test-none");
+                using (Dialogs dialogs = new Dialogs())
+                using (FrmMainNew form = new FrmMainNew())
+                {
+                    Func<string, object> field = name => typeof(FrmMainNew).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    form.Show();
+                    for (DateTime end = DateTime.Now.AddSeconds(120); ((Button)field("btnImmediateDetection")).Text != "检测" && DateTime.Now < end; Thread.Sleep(20))
+                        Application.DoEvents();
+                    Assert.Equal("未安装", ((System.Windows.Forms.Control)field("lblTianWeiCAMessage")).Text);
+                    Assert.Equal("未安装", ((System.Windows.Forms.Control)field("lblJinGeMessage")).Text);
+                    foreach (string button in new[] { "btnTestCA_Click", "btnTestSIgnature_Click" })
+                        typeof(FrmMainNew).GetMethod(button, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    Assert.Contains("未找到CA类型：", dialogs.Messages);
+                    Assert.Contains("签章组件初始化失败：", dialogs.Messages);
                 }
             }
             finally

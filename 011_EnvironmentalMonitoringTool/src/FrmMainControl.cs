@@ -81,17 +81,19 @@ namespace EnvironmentalMonitoringTool
                 // Opening the TcpClient performs the connect; an unreachable host throws and is
                 // reported through the catch block, so the Connected check only sees successful
                 // connections.
-                TcpClient socket = new TcpClient(ur.Host, ur.Port);//判定服务器是否已经启动服务
-                if (socket.Connected)
+                using (TcpClient socket = new TcpClient(ur.Host, ur.Port))//判定服务器是否已经启动服务
                 {
-                    message = "连接服务器成功";
-                    return true;
+                    if (socket.Connected)
+                    {
+                        message = "连接服务器成功";
+                        return true;
 
-                }
-                else
-                {
-                    message = "无法连接服务器";
-                    return false;
+                    }
+                    else
+                    {
+                        message = "无法连接服务器";
+                        return false;
+                    }
                 }
             }
             catch (Exception ex)
@@ -226,7 +228,7 @@ namespace EnvironmentalMonitoringTool
         /// <returns>检测结果，true：成功，false：失败</returns>
         public bool CheckTianWeiCA(CA.Helper.Model.CATypeInfo cti, out string message)
         {
-            CA.Helper.CAHelper helper = new CA.Helper.CAHelper(cti);
+            CA.Helper.CAHelper helper = new CA.Helper.CAHelper(cti?.Id);
             if (helper != null && helper.CAComObjInitSuccess)
             {
                 message = cti.Name + "已安装";
@@ -234,14 +236,14 @@ namespace EnvironmentalMonitoringTool
             }
             else
             {
-                message = cti.Name + "未安装";
+                message = cti?.Name + "未安装";
                 return false;
             }
         }
 
         public bool CheckJinGePDF(PDF.Helper.Model.PDFTypeInfo pti, out string message)
         {
-            PDF.Interface.IPdf pdf = PDF.Helper.PdfHelper.GetPDF(pti.Id);
+            PDF.Interface.IPdf pdf = PDF.Helper.PdfHelper.GetPDF(pti?.Id);
             if (pdf != null)
             {
                 message = pti.Name + "已安装";
@@ -249,7 +251,7 @@ namespace EnvironmentalMonitoringTool
             }
             else
             {
-                message = pti.Name + "未安装";
+                message = pti?.Name + "未安装";
                 return false;
             }
         }
@@ -285,8 +287,9 @@ namespace EnvironmentalMonitoringTool
                     if (tempMax > max)
                     {
                         max = tempMax;
-                        // The returned key is open and must be closed by the caller; previously
-                        // chosen keys that get superseded are not closed.
+                        // The returned key is open and must be closed by the caller; a previously
+                        // chosen key that gets superseded is closed here.
+                        maxSubkey?.Close();
                         maxSubkey = registryKey.OpenSubKey(name);
                     }
                 }
@@ -451,12 +454,13 @@ namespace EnvironmentalMonitoringTool
             Thread th = new Thread(() =>
             {
                 string path = CurrentStartupPath + "\\Data\\PDFAddin\\SaveAsPDFandXPS.exe";
-                // isSuc is assigned on the worker thread after the installer exits, but the method
-                // returns right after Start, so the caller almost always sees false.
+                // isSuc is assigned on the worker thread after the installer exits; the method
+                // waits for the thread, so the caller gets the installer's result.
                 isSuc= StartProcessAndWait(path);
             });
 
             th.Start();
+            th.Join();
             return isSuc;
         }
 
@@ -475,9 +479,8 @@ namespace EnvironmentalMonitoringTool
                 p1.Start();
                 // Blocks the calling thread until the installer closes.
                 p1.WaitForExit();
-                // A non-zero exit code yields true and a zero exit code yields false; callers rely
-                // on this mapping as written.
-                if (p1.ExitCode != 0)
+                // A zero exit code (the installer succeeded) yields true, any other yields false.
+                if (p1.ExitCode == 0)
                 {
                     return true;
                 }

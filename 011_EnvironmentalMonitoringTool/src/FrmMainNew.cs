@@ -491,9 +491,13 @@ namespace EnvironmentalMonitoringTool
                     ConvertToPdf();
                     this.BeginInvoke((MethodInvoker)delegate
                     {
-                        progress += 10;
-                        progressBar1.Value = progress;
-                        lblHtmlToWordMessage.ForeColor = System.Drawing.Color.FromArgb(161, 197, 14);
+                        // Only a successful conversion (its result in the Tag) counts.
+                        if ((bool)pbHtmlToWord.Tag)
+                        {
+                            progress += 10;
+                            progressBar1.Value = progress;
+                            lblHtmlToWordMessage.ForeColor = System.Drawing.Color.FromArgb(161, 197, 14);
+                        }
                     });
                 }
                 catch (Exception ex)
@@ -551,11 +555,11 @@ namespace EnvironmentalMonitoringTool
                 IHtmlToPdf htmlToPdfTool = GetHtmlToPdfInterface();
                 string sourceFile = Path.Combine(WELRITEC.BaseLibrary.Application.GetApplicationResConfigPath(), "test.doc");
                 string targetFile = Path.Combine(WELRITEC.BaseLibrary.Application.GetApplicationResConfigPath(), "test.pdf");
-                // A missing source file only changes the icon. ToPdf is still called, and its
-                // result and message decide the row.
+                // A missing source file only changes the icon (on the UI thread). ToPdf is still
+                // called, and its result and message decide the row.
                 if (!File.Exists(sourceFile))
                 {
-                    pbHtmlToWord.Image = ErrorImage;
+                    this.BeginInvoke((MethodInvoker)delegate { pbHtmlToWord.Image = ErrorImage; });
                 }
                 flag = htmlToPdfTool.ToPdf(sourceFile, out message, targetFile);
                 pbHtmlToWord.Tag = flag;
@@ -635,6 +639,7 @@ namespace EnvironmentalMonitoringTool
             pbHtmlToWord.Tag = false;
             System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(DetectionHtmlToWord), htmlToWordReset);
             htmlToWordReset.WaitOne();
+            htmlToWordReset.Close();
             // DoEvents runs the queued updates, including CompleteCheck, before the one-second
             // pause. Without it they would run only after StartCheck returns.
             System.Windows.Forms.Application.DoEvents();
@@ -705,10 +710,11 @@ namespace EnvironmentalMonitoringTool
             // The type name is matched case-sensitively, because ignoreCase is false.
             System.Windows.Forms.Form frmMain = a.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
             // The test form receives "CA&", then the CA Id, then "&" and the PDF Id. The signature
-            // test differs only in its "PDF&" prefix. Both Tags must hold their info objects here,
-            // because Id is read without a check.
-            frmMain.Tag = "CA&" + (lblTianWeiCAResult.Tag as CA.Helper.Model.CATypeInfo).Id + "&" + (lblJinGeResult.Tag as PDF.Helper.Model.PDFTypeInfo).Id;
+            // test differs only in its "PDF&" prefix. An Id whose info is missing (null Tag) is
+            // passed empty.
+            frmMain.Tag = "CA&" + (lblTianWeiCAResult.Tag as CA.Helper.Model.CATypeInfo)?.Id + "&" + (lblJinGeResult.Tag as PDF.Helper.Model.PDFTypeInfo)?.Id;
             frmMain.ShowDialog();
+            frmMain.Dispose();
         }
 
         private void btnTestSIgnature_Click(object sender, EventArgs e)
@@ -717,8 +723,9 @@ namespace EnvironmentalMonitoringTool
             string testExe = System.IO.Path.Combine(destPath, "CATest.exe");
             System.Reflection.Assembly a = System.Reflection.Assembly.LoadFile(testExe);
             System.Windows.Forms.Form frmMain = a.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
-            frmMain.Tag = "PDF&" + (lblTianWeiCAResult.Tag as CA.Helper.Model.CATypeInfo).Id + "&" + (lblJinGeResult.Tag as PDF.Helper.Model.PDFTypeInfo).Id;
+            frmMain.Tag = "PDF&" + (lblTianWeiCAResult.Tag as CA.Helper.Model.CATypeInfo)?.Id + "&" + (lblJinGeResult.Tag as PDF.Helper.Model.PDFTypeInfo)?.Id;
             frmMain.ShowDialog();
+            frmMain.Dispose();
         }
 
         private void btnJinGeDriverDown_Click(object sender, EventArgs e)
