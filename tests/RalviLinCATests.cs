@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using CA.Helper;
+using CA.Interface;
 using CA.Interface.Model;
 using SoftKey;
 using Xunit;
@@ -84,6 +85,10 @@ namespace Security.Tests
                 Assert.Equal(new[] { "选择证书" }, dialogs.Messages);
                 Assert.Equal(CertId, helper.GetCurrentCertID());
                 Assert.Equal(CertId, helper.GetCurrentEncCertID());
+                // A certificate of a key that is not inserted: no encryption certificate for it.
+                helper.SetCurrentCertByID("user/SOFTKEY02");
+                Assert.Equal("", helper.GetCurrentEncCertID());
+                Assert.Equal("", helper.ExportExchangeCert());
             }
         }
 
@@ -148,6 +153,13 @@ namespace Security.Tests
                 Assert.True(helper.VerifySignedData("<bid>100</bid>", signature));
                 Assert.False(helper.VerifySignedData("<bid>101</bid>", signature));
                 Assert.Equal("验证签名失败", helper.GetLastErrorMsg());
+                // Another signer's signature checks against the certificate given, not the chosen one.
+                InterfaceCA ca = FrmSelCAType.GetCA(CaId);
+                ca.InitializeCAComObj();
+                ca.GetCertID();
+                KeyCert server = SoftKeyStore.Server();
+                signature = Convert.ToBase64String(SoftKeyStore.Sign(server, Encoding.UTF8.GetBytes("<bid>100</bid>")));
+                Assert.True(ca.VerifySignedData(SoftKeyStore.ToBase64(server.Certificate), "<bid>100</bid>", signature));
             }
         }
 

@@ -40,12 +40,13 @@ namespace CA.BeiJing.RalviLin {
                 // CaType, i.e. "BJCA.RalviLin.cer".
                 string sCertName = Path.Combine(Path.GetDirectoryName(this.GetType().Assembly.Location), this.CaType + ".cer");
                 if (File.Exists(sCertName)) {
-                    StreamReader sr = new StreamReader(sCertName, Encoding.UTF8);
-                    string inputTxt = sr.ReadToEnd();
-                    // An empty file leaves _serverPubCert as "", the same state as a missing file
-                    // but without the message box.
-                    if (!string.IsNullOrEmpty(inputTxt)) {
-                        _serverPubCert = inputTxt;
+                    using (StreamReader sr = new StreamReader(sCertName, Encoding.UTF8)) {
+                        string inputTxt = sr.ReadToEnd();
+                        // An empty file leaves _serverPubCert as "", the same state as a missing file
+                        // but without the message box.
+                        if (!string.IsNullOrEmpty(inputTxt)) {
+                            _serverPubCert = inputTxt;
+                        }
                     }
                 } else {
                     MessageBox.Show("Not found encryption cert!");
@@ -133,9 +134,9 @@ namespace CA.BeiJing.RalviLin {
                     return sCert;
                 }
                 // 取所有签名和加密的容器别名
-                sCert = _XTXAppObj.SOF_GetAllContainerName(certID);
+                string sAllContainer = _XTXAppObj.SOF_GetAllContainerName(certID);
                 // 遍历容器尝试导出加密证书
-                string[] aContainer = Regex.Split(sCert, "&&&", RegexOptions.IgnoreCase);
+                string[] aContainer = Regex.Split(sAllContainer, "&&&", RegexOptions.IgnoreCase);
                 for (int i = 0; i < aContainer.Length; i++) {
                     string sCertTemp = _XTXAppObj.SOF_ExportExChangeUserCert(aContainer[i] + "/" + sUID);
                     if (sCertTemp.Length > 5) {
@@ -144,9 +145,8 @@ namespace CA.BeiJing.RalviLin {
                 }
             }
 
-            // When the part after "/" is 5 characters or shorter, this returns the first export
-            // result even if it is short; when the container search finds nothing, it returns the
-            // raw "&&&"-joined container list instead of a certificate.
+            // When the part after "/" is 5 characters or shorter, or the container search finds
+            // nothing, this returns the first export result even if it is short.
             return sCert;
 
         }
@@ -170,9 +170,8 @@ namespace CA.BeiJing.RalviLin {
         }
 
         public void SetCurrentCertByID(string certID) {
-            // Only the signing certificate ID changes here; the encryption certificate ID from the
-            // last GetCertID call is left as it was.
             _currCertID = certID;
+            _currEncCertID = GetExportCertID(certID);
         }
 
         /// <summary>
@@ -252,7 +251,7 @@ namespace CA.BeiJing.RalviLin {
         }
 
         public string ExportUserCert(string certID) {
-            return this.Get_ExChangeUserCert(certID);
+            return _XTXAppObj.SOF_ExportUserCert(certID);
         }
 
         public string GetCertInfo(string cert, short type) {
@@ -276,10 +275,6 @@ namespace CA.BeiJing.RalviLin {
         }
 
         public bool VerifySignedData(string cert, string data, string signValue) {
-            // The cert argument is overwritten with the current certificate, so verification
-            // always uses the certificate picked by GetCertID or SetCurrentCertByID, whatever the
-            // caller passes.
-            cert = _XTXAppObj.SOF_ExportUserCert(_currCertID);
             return _XTXAppObj.SOF_VerifySignedData(cert, data, signValue);
         }
 

@@ -187,7 +187,7 @@ namespace CA.Helper
         /// <returns>true:验证成功; false:验证失败</returns>
         public bool VerifySignedData(string signData, string signedValue)
         {
-            string pubKey = _CA.ExportExchangeCert(_CertID);
+            string pubKey = _CA.ExportUserCert(_CertID);
             return _CA.VerifySignedData(pubKey, signData, signedValue);
         }
 
@@ -198,7 +198,7 @@ namespace CA.Helper
 
         public bool VerifySignedFile(string file, string signValue)
         {
-            string certid = _CA.ExportExchangeCert(_CertID);
+            string certid = _CA.ExportUserCert(_CertID);
             return _CA.VerifySignedFile(certid, file, signValue);
         }
 
