@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using CA.Helper;
+using Org.BouncyCastle.Cms;
 using SoftKey;
 using Xunit;
 
@@ -60,6 +61,7 @@ namespace Security.Tests
                 string signature = helper.SignData("<bid>100</bid>");
                 Assert.True(helper.VerifySignedData("<bid>100</bid>", signature));
                 Assert.False(helper.VerifySignedData("<bid>100</bid>", Tampered(signature)));
+                Assert.False(helper.VerifySignedData("<bid>101</bid>", signature));
             }
         }
 
@@ -92,7 +94,10 @@ namespace Security.Tests
                 Assert.Equal(password, helper.UsePasswordEncryptFile(file, out encFile, password));
                 Assert.True(helper.DecryptFile(encFile, file + ".out", password));
                 Assert.Equal("标书内容", File.ReadAllText(file + ".out"));
-                Assert.Equal("投标报价 123.45", helper.PriKeyDec(helper.PubKeyEnc("投标报价 123.45")));
+                Assert.Equal(CmsEnvelopedGenerator.Aes256Cbc, new CmsEnvelopedData(File.ReadAllBytes(encFile)).EncryptionAlgOid);
+                string enc = helper.PubKeyEnc("投标报价 123.45");
+                Assert.Equal(CmsEnvelopedGenerator.Aes256Cbc, new CmsEnvelopedData(Convert.FromBase64String(enc)).EncryptionAlgOid);
+                Assert.Equal("投标报价 123.45", helper.PriKeyDec(enc));
                 string cert = SoftKeyStore.ToBase64(SoftKeyStore.Certificates()[0].Certificate);
                 Assert.Equal("投标报价 123.45", helper.PriKeyDec(helper.Base64PubCertEncryptMsg(cert, "投标报价 123.45")));
             }

@@ -92,7 +92,7 @@ namespace CA.NORLERIA
         {
             if (string.IsNullOrEmpty(_currEncCertSN))
             {
-                return GetCertID();
+                GetCertID();
             }
             return this._currEncCertSN;
         }
@@ -152,7 +152,8 @@ namespace CA.NORLERIA
         /// <returns></returns>
         public bool VerifySignedData(string cert, string data, string signValue)
         {
-            return this._cryptoAgent.VerifyMsgSignaturePKCS7Attached(signValue, "RSA");
+            return this._cryptoAgent.VerifyMsgSignaturePKCS7Attached(signValue, "RSA")
+                && Encoding.UTF8.GetString(((CmsProcessableByteArray)new CmsSignedData(Convert.FromBase64String(signValue)).SignedContent).GetByteArray()) == data;
         }
 
         /// <summary>
@@ -248,8 +249,10 @@ namespace CA.NORLERIA
             {
                 if (File.Exists(outFile))
                     File.Delete(outFile);
-                if (_cryptoAgent.EncryptFileCMSEnvelope(inFile, "RC4", outFile))
-                    return key;
+                CmsEnvelopedDataGenerator generator = new CmsEnvelopedDataGenerator();
+                generator.AddKeyTransRecipient(new X509CertificateParser().ReadCertificate(Convert.FromBase64String(this._encCertStr)));
+                File.WriteAllBytes(outFile, generator.Generate(new CmsProcessableFile(new FileInfo(inFile)), CmsEnvelopedGenerator.Aes256Cbc).GetEncoded());
+                return key;
             }
             catch (Exception e)
             {
@@ -296,7 +299,7 @@ namespace CA.NORLERIA
         /// <returns></returns>
         public string PubKeyEnc(string cert, string data)
         {
-            return this._cryptoAgent.EncryptMsgCMSEnvelope(data, "RC4");
+            return this.Base64PubCertEncryptMsg(this._encCertStr, data);
         }
 
         /// <summary>
