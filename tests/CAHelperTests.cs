@@ -30,6 +30,7 @@ namespace Security.Tests
             Assert.True(BidEnvelopHelper.AddEncryptFileInfoToBidEnvelop("f1", "zip", "key2", "x", "x", "x", "x", "x"));
             List<EncCertInfo> certs = new List<EncCertInfo> { new EncCertInfo { CertID = "c1", EncryptKey = "k1" }, new EncCertInfo { CertID = "c2", EncryptKey = "k2" } };
             Assert.True(BidEnvelopHelper.AddEncryptFileInfoToBidEnvelop("f2", "pdf", certs, "kmd5", "emd5", "omd5", "esig", "osig"));
+            Assert.True(BidEnvelopHelper.AddEncryptFileInfoToBidEnvelop("f2", "pdf", certs, "kmd5", "emd5b", "omd5", "esig", "osig"));
             BidEnvelopHelper.SaveBidEnvelop(file);
 
             BidEnvelop read = BidEnvelopHelper.GetBidEvelopFromFile(file);
@@ -38,8 +39,9 @@ namespace Security.Tests
             Assert.Equal("val", read.SignVal);
             Assert.Equal(2, read.EncryptFileInfoList.Count);
             Assert.Equal("key2", read.EncryptFileInfoList[0].EncryptKey);
-            Assert.Equal("emd5", read.EncryptFileInfoList[0].EncFileMd5);
+            Assert.Equal("x", read.EncryptFileInfoList[0].EncFileMd5);
             Assert.Equal("k2", read.EncryptFileInfoList[1].EncCertInfoList[1].EncryptKey);
+            Assert.Equal("emd5b", read.EncryptFileInfoList[1].EncFileMd5);
             Assert.Equal("B1", BidEnvelopHelper.GetBidEvelopObject(BidEnvelopHelper.GetBidEvelopStr(read)).PackCode);
 
             // Reopening without newOpenBidEnvelop keeps the records and replaces the header.
@@ -56,11 +58,14 @@ namespace Security.Tests
             string file;
             Assert.True(BidGuaranteeEnvelopHelper.OpenBidEnvelop(_dir, "G1", "B1", "1", "cert", "enc", "sign", out file, true));
             Assert.True(BidGuaranteeEnvelopHelper.AddEncryptFileInfoToBidEnvelop("g", "zip", "key", "k", "e", "o", "es", "os"));
+            Assert.True(BidGuaranteeEnvelopHelper.AddEncryptFileInfoToBidEnvelop("g", "zip", "key2", "k2", "e2", "o2", "es2", "os2"));
             BidGuaranteeEnvelopHelper.SaveBidEnvelop(file);
             Assert.Equal(BidGuaranteeEnvelopHelper.BidGuaranteeEnvelopFileName, Path.GetFileName(file));
             BidEnvelop read = BidGuaranteeEnvelopHelper.GetBidEvelopFromFile(file);
             Assert.Equal("G1", read.PrjCode);
-            Assert.Equal("key", Assert.Single(read.EncryptFileInfoList).EncryptKey);
+            EncryptFileInfo entry = Assert.Single(read.EncryptFileInfoList);
+            Assert.Equal("key2", entry.EncryptKey);
+            Assert.Equal("e2", entry.EncFileMd5);
         }
 
         [Fact]

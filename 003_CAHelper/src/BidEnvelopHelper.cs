@@ -177,12 +177,17 @@ namespace CA.Helper
                 // Fails with false, after logging, if no envelope has been opened yet.
                 foreach (EncryptFileInfo ef in bidEnvelop.EncryptFileInfoList)
                 {
-                    // When the file is already recorded, only the time and key are updated; the
-                    // MD5 and signature arguments are ignored.
+                    // When the file is already recorded, its time, key, MD5 and signature values are
+                    // updated.
                     if (ef.FileID == fileID)
                     {
                         ef.EncryptTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                         ef.EncryptKey = encryptPwd;
+                        ef.KeyMD5 = keyMd5;
+                        ef.EncFileMd5 = encFileMd5;
+                        ef.OriFileMd5 = oriFIleMd5;
+                        ef.EncFileSignValue = encFileSignValue;
+                        ef.OriFileSignValue = oriFileSignValue;
                         return true;
                     }
                 }
@@ -229,6 +234,11 @@ namespace CA.Helper
                         // Replaces the whole list rather than merging it, so earlier certificate
                         // entries for this file are lost.
                         ef.EncCertInfoList = encCertInfoList;
+                        ef.KeyMD5 = keyMd5;
+                        ef.EncFileMd5 = encFileMd5;
+                        ef.OriFileMd5 = oriFIleMd5;
+                        ef.EncFileSignValue = encFileSignValue;
+                        ef.OriFileSignValue = oriFileSignValue;
                         return true;
                     }
                 }

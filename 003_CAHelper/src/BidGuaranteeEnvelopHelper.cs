@@ -71,12 +71,16 @@ namespace CA.Helper
                 // first, since bidEnvelop is still null.
                 foreach (EncryptFileInfo ef in bidEnvelop.EncryptFileInfoList)
                 {
-                    // A repeated fileID only refreshes the time and key; the hashes and signatures
-                    // from the first call are kept.
+                    // A repeated fileID refreshes the time, key, hashes and signatures of its entry.
                     if (ef.FileID == fileID)
                     {
                         ef.EncryptTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                         ef.EncryptKey = encryptPwd;
+                        ef.KeyMD5 = keyMd5;
+                        ef.EncFileMd5 = encFileMd5;
+                        ef.OriFileMd5 = oriFIleMd5;
+                        ef.EncFileSignValue = encFileSignValue;
+                        ef.OriFileSignValue = oriFileSignValue;
                         return true;
                     }
                 }

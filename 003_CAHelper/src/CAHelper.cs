@@ -57,6 +57,7 @@ namespace CA.Helper
         public void InitCaObject(string caTypeId)
         {
             _CaComObjInitSuccess = false;
+            _QRCodeCA = null;
             // A collection is forced before the new device object is created, so an old one
             // dropped here can be collected before the replacement starts.
             System.GC.Collect();
