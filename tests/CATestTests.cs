@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Net;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CA.Helper;
 using CA.Helper.Model;
@@ -27,6 +29,22 @@ namespace Security.Tests
             }))
             {
                 Assert.Equal(SoftKey.SoftKeyStore.ToBase64(SoftKey.SoftKeyStore.Certificates()[0].Certificate), FrmShowQRCode.ExecShowQRCode(server.Server.Url, "T1", "x"));
+            }
+            // Closed just as a status query starts: the query ends quietly.
+            Form dialog = null;
+            Thread polling = null;
+            Func<string, object> field = name => typeof(FrmShowQRCode).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            using (ServerFixture server = new ServerFixture())
+            using (new Dialogs(form =>
+            {
+                if (dialog != null)
+                    return;
+                dialog = form;
+                ((System.Windows.Forms.Timer)field("timerOfGetQRCodeIsSweep")).Tick += (sender, e) => { polling = (Thread)field("_getQRCodeIsSweepedThread"); form.Close(); };
+            }))
+            {
+                Assert.Equal("", FrmShowQRCode.ExecShowQRCode(server.Server.Url, "T2", "x"));
+                Assert.True(polling.Join(5000));
             }
         }
 

@@ -52,6 +52,11 @@ namespace CATest
         private string TID = "";
 
         /// <summary>
+        /// 窗体已关闭
+        /// </summary>
+        private bool _closed = false;
+
+        /// <summary>
         /// 图片链接ID
         /// </summary>
         public string _TId = "";
@@ -89,14 +94,16 @@ namespace CATest
         /// <returns></returns>
         public static string ExecShowQRCode(string serviceUrl, string unifiedTransactionCode, string encType)
         {
-            FrmShowQRCode instance = new FrmShowQRCode();
-            instance._unifiedTransactionCode = unifiedTransactionCode;
-            instance._encType = encType;
-            instance.ServiceUrl = serviceUrl;
-           
-            if (instance.ShowDialog() == DialogResult.OK)
+            using (FrmShowQRCode instance = new FrmShowQRCode())
             {
-                return instance._pubCert;
+                instance._unifiedTransactionCode = unifiedTransactionCode;
+                instance._encType = encType;
+                instance.ServiceUrl = serviceUrl;
+
+                if (instance.ShowDialog() == DialogResult.OK)
+                {
+                    return instance._pubCert;
+                }
             }
             return "";
         }
@@ -167,6 +174,25 @@ namespace CATest
         }
 
         /// <summary>
+        /// 在界面线程执行；窗体已关闭时放弃
+        /// </summary>
+        private void InvokeIfOpen(MethodInvoker action)
+        {
+            try
+            {
+                this.Invoke(new MethodInvoker(() =>
+                {
+                    if (!_closed)
+                        action();
+                }));
+            }
+            catch (InvalidOperationException)
+            {
+                // 窗体句柄已销毁
+            }
+        }
+
+        /// <summary>
         /// 启动线程，查询二维码状态
         /// </summary>
         private void StartAsyncGetQRCodeIsScaned()
@@ -184,7 +210,7 @@ namespace CATest
             bool isOk;
             try
             {
-                this.Invoke(new MethodInvoker(() =>
+                InvokeIfOpen(new MethodInvoker(() =>
                 {
                     timerOfGetQRCodeIsSweep.Stop();
                 }));
@@ -192,7 +218,7 @@ namespace CATest
 
                 if (isOk)
                 {
-                    this.Invoke(new MethodInvoker(() =>
+                    InvokeIfOpen(new MethodInvoker(() =>
                     {
                         lblLoading.Text = "已扫码，等待完成加密";
                         timerOfGetSignValue.Start();
@@ -205,7 +231,7 @@ namespace CATest
             {
                 LogHelper.WriteLog(ex.Message, ex);
             }
-            this.Invoke(new MethodInvoker(() =>
+            InvokeIfOpen(new MethodInvoker(() =>
             {
                 timerOfGetQRCodeIsSweep.Start();
             }));
@@ -225,7 +251,7 @@ namespace CATest
         /// </summary>
         private void StartGetPubCert()
         {
-            this.Invoke(new MethodInvoker(() =>
+            InvokeIfOpen(new MethodInvoker(() =>
             {
                 timerOfGetSignValue.Stop();
             }));
@@ -236,7 +262,7 @@ namespace CATest
                
                 if (!string.IsNullOrEmpty(pubCert))
                 {
-                    this.Invoke(new MethodInvoker(() =>
+                    InvokeIfOpen(new MethodInvoker(() =>
                     {
                         
                         lblLoading.Text = "正在加密...";
@@ -252,7 +278,7 @@ namespace CATest
             {
                 LogHelper.WriteLog(e.Message, e);
             }
-            this.Invoke(new MethodInvoker(() =>
+            InvokeIfOpen(new MethodInvoker(() =>
             {
                 timerOfGetSignValue.Start();
             }));
@@ -293,6 +319,7 @@ namespace CATest
 
         private void FrmShowQRCode_FormClosed(object sender, FormClosedEventArgs e)
         {
+            _closed = true;
             timerOfGetQRCodeIsSweep.Enabled = false;
             timerOfGetSignValue.Enabled = false;
         }
