@@ -46,11 +46,13 @@ namespace CA.NORLERIA
                 // server certificate. An empty file leaves the embedded one in use.
                 if(System.IO.File.Exists(filePath))
                 {
-                    System.IO.StreamReader rd = new System.IO.StreamReader(filePath, Encoding.UTF8);
-                    string str = rd.ReadToEnd();
-                    if( !string.IsNullOrEmpty(str))
+                    using (System.IO.StreamReader rd = new System.IO.StreamReader(filePath, Encoding.UTF8))
                     {
-                        _serverPubCert = str;
+                        string str = rd.ReadToEnd();
+                        if( !string.IsNullOrEmpty(str))
+                        {
+                            _serverPubCert = str;
+                        }
                     }
                 }
                 // Callers read CaComObjInitSuccess to decide whether the key objects can be used.
