@@ -285,14 +285,8 @@ namespace QuaneRia
             catch (Exception e)
             {
                 sealnum = e.Message + "||" + e.Source + "||" + e.StackTrace;
-                if (os != null)
-                {
-                    os.Close();
-                }
-                if (reader != null)
-                {
-                    reader.Close();
-                }
+                os?.Close();
+                reader?.Close();
             }
             return sealnum;
         }
@@ -472,14 +466,8 @@ namespace QuaneRia
             catch (Exception e)
             {
                 sealnum = e.Message + "||" + e.Source + "||" + e.StackTrace;
-                if (os != null)
-                {
-                    os.Close();
-                }
-                if (reader != null)
-                {
-                    reader.Close();
-                }
+                os?.Close();
+                reader?.Close();
             }
             return sealnum;
         }
@@ -571,14 +559,8 @@ namespace QuaneRia
             catch (Exception e)
             {
                 rs = e.Message + "||" + e.Source + "||" + e.StackTrace;
-                if (os != null)
-                {
-                    os.Close();
-                }
-                if (reader != null)
-                {
-                    reader.Close();
-                }
+                os?.Close();
+                reader?.Close();
                 File.Delete(filetmp);
             }
             return rs;
@@ -680,14 +662,8 @@ namespace QuaneRia
                 catch (Exception e)
                 {
                     rs = e.Message + "||" + e.Source + "||" + e.StackTrace;
-                    if (os != null)
-                    {
-                        os.Close();
-                    }
-                    if (reader != null)
-                    {
-                        reader.Close();
-                    }
+                    os?.Close();
+                    reader?.Close();
                     File.Delete(filetmp);
                 }
             }
