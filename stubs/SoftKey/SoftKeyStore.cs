@@ -6,7 +6,7 @@
 //                           certificate with its private key, used both to sign and to decrypt
 //   softkey/expiring/*.pfx  the same key with a certificate valid for 30 days
 //   softkey/server.pfx      the server's encryption certificate and private key (server.cer, its
-//                           certificate, ships as 001's BJCA.RalviLin.cer and 005's serverPubCert)
+//                           certificate, ships as CA.BeiJing.RalviLin's BJCA.RalviLin.cer and CA.NORLERIA.NorveLio's serverPubCert)
 // Setting: the key folder is the environment variable SOFTKEY_DIR, else softkey/key beside this
 // assembly. The key is inserted while the folder holds a .pfx, pulled when it holds none.
 // API (static SoftKeyStore; certificates are BouncyCastle X509Certificate, keys KeyCert):
