@@ -7,7 +7,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// S5: PRIDEVIOSeal seals through the seal server and in Word/Excel/AutoCAD files, deletes and verifies
+    /// PRIDEVIOSeal seals through the seal server and in Word/Excel/AutoCAD files, deletes and verifies
     /// those seals, on the native seal engine's stand-in (stubs/SealEngine) and the server stand-in.
     /// </summary>
     public class SealEngineTests : IDisposable

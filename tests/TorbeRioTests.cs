@@ -94,7 +94,7 @@ namespace Security.Tests
     }
 
     /// <summary>
-    /// S1-S4, S6: PRIDEVIOSeal stamps, finds and verifies seals; the seal entity and ink.
+    /// PRIDEVIOSeal stamps, finds and verifies seals; the seal entity and ink.
     /// </summary>
     public class TorbeRioTests : IDisposable
     {

@@ -149,11 +149,11 @@ namespace TorbeRio
             }
             else
             {
-                int argc = foundflagposition.Length;
+                int flagCount = foundflagposition.Length;
 				Byte[] resultbuffer = new byte[foundflagposition[0] + endflag.Length];
 				md5.TransformBlock(buffer, 0, foundflagposition[0] + endflag.Length, resultbuffer, 0);
                 int i = 1;
-                for (; i < argc; i++)
+                for (; i < flagCount; i++)
                 {
                     int[] founds = getFlagPosition(buffer, Encoding.Default.GetBytes(PRIDEVIOSealFlag), foundflagposition[i - 1] + endflag.Length, foundflagposition[i] + endflag.Length);
                     if (founds != null && founds.Length > 0 )
@@ -393,8 +393,8 @@ namespace TorbeRio
         private Boolean _DoSeal(String hashCode, UTCESData edata, PdfReader reader, PdfStamper stamper, int pageNo,
             float xPosition, float yPosition,int inkwidth,bool bDate)
         {
-            String _sHash = "_DoSeal " + IntPtr.Size + " " + hashCode;
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            String logMessage = "_DoSeal " + IntPtr.Size + " " + hashCode;
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
             if (edata.m_lEntityShow != (int)TorbeRio.PRIDEVIOSealType.UTCST_ObjectReference && !edata.m_sDigest.Equals(hashCode))
                 return false;
             if (pageNo > reader.NumberOfPages || pageNo == 0)
@@ -404,8 +404,8 @@ namespace TorbeRio
             byte[] sealImgData = getSealImage(edata,inkwidth);
             if (sealImgData == null)
                 return false;
-            _sHash = "_DoSeal getSealImage " + sealImgData[0] + sealImgData[1] + sealImgData[2];
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            logMessage = "_DoSeal getSealImage " + sealImgData[0] + sealImgData[1] + sealImgData[2];
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
             edata.m_sSealBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(sealImgData);
             edata.m_sSignatureBody = "";
             iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(sealImgData);
@@ -443,10 +443,10 @@ namespace TorbeRio
             yPosition += rect.Bottom;
             image.SetAbsolutePosition(xPosition, yPosition);
 
-            image.ScaleAbsolute((float)(image.Width * sealScale), (float)(image.Height * sealScale));
-            _sHash = "_DoSeal SetAbsolutePosition " + xPosition + " " + yPosition + " " + image.Width + " " +
+            image.ScaleAbsolute(image.Width * sealScale, image.Height * sealScale);
+            logMessage = "_DoSeal SetAbsolutePosition " + xPosition + " " + yPosition + " " + image.Width + " " +
                 image.Height + " " + sealScale;
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
 
             if (bDate)
             {
@@ -490,7 +490,7 @@ namespace TorbeRio
 
             System.IO.FileStream fss;
 
-            System.IO.StreamWriter mm;
+            System.IO.StreamWriter writer;
             if (System.IO.Directory.Exists(Path.GetTempPath()))
             if (!System.IO.File.Exists(Path.Combine(Path.GetTempPath(), "TestTxt2.txt")))
             {
@@ -498,11 +498,11 @@ namespace TorbeRio
 
             System.IO.FileAccess.Write);
 
-                mm = new System.IO.StreamWriter(fss);
+                writer = new System.IO.StreamWriter(fss);
 
-                mm.WriteLine("xPoint+" + edata.m_lSealXPosition + ",yPoint+" + edata.m_lSealYPosition);
+                writer.WriteLine("xPoint+" + edata.m_lSealXPosition + ",yPoint+" + edata.m_lSealYPosition);
 
-                mm.Close();
+                writer.Close();
 
                 fss.Close();
             }
@@ -512,12 +512,12 @@ namespace TorbeRio
 
             System.IO.FileAccess.Write);
 
-                mm = new System.IO.StreamWriter(fss);
+                writer = new System.IO.StreamWriter(fss);
 
-                mm.WriteLine("xPoint+" + edata.m_lSealXPosition + ",yPoint+" + edata.m_lSealYPosition);
+                writer.WriteLine("xPoint+" + edata.m_lSealXPosition + ",yPoint+" + edata.m_lSealYPosition);
 
-                mm.WriteLine("xPoint2+" + xPoint + ",yPoint2+" + yPoint);
-                mm.Close();
+                writer.WriteLine("xPoint2+" + xPoint + ",yPoint2+" + yPoint);
+                writer.Close();
 
                 fss.Close();
             }
@@ -528,13 +528,12 @@ namespace TorbeRio
             image.ImageMask = image_mask;
 
             overContent.AddImage(image);
-            _sHash = "_DoSeal AddImage ";
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            logMessage = "_DoSeal AddImage ";
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
             return true;
         }
         public Boolean VerifySeal(String pdfFileName)
         {
-            Boolean bRet = false;
             PRIDEVIOSealInfo[] seals = getSealsInfo(pdfFileName);
             if (seals.Length == 0)
                 return false;
@@ -545,8 +544,7 @@ namespace TorbeRio
                 if (!this.checkDatWithHash(seals[i].keyInfo, hashCode))
                     return false;
             }
-            bRet = true;
-            return bRet;
+            return true;
         }
 
         public UTCESData[] VerifyResultToEsData(String pdfFile)
@@ -654,10 +652,10 @@ namespace TorbeRio
                 w = w / 2;
                 graphics1.DrawString(textary[i], font, brush, w, h, f);
             }
-            System.Drawing.Pen greenPen = new System.Drawing.Pen(color2);
+            System.Drawing.Pen borderPen = new System.Drawing.Pen(color2);
             //画四条边矩形
 
-            graphics1.DrawRectangle(greenPen, 0.5f, 0.5f, bitm.Width - 1, bitm.Height - 1);
+            graphics1.DrawRectangle(borderPen, 0.5f, 0.5f, bitm.Width - 1, bitm.Height - 1);
             graphics1.Dispose();
 
             //txt完成
@@ -810,8 +808,8 @@ namespace TorbeRio
             for (int i = 0; i < textary.Length; i++)
             {
                 overContent.ShowTextAligned(iTextSharp.text.Element.ALIGN_LEFT,
-                    textary[i], x + w / 10, (float)(y + fontsize / 7 + y2
-                     + 6 * fontsize * (textary.Length - i - 1) / 5), 0);
+                    textary[i], x + w / 10, y + fontsize / 7 + y2
+                     + 6 * fontsize * (textary.Length - i - 1) / 5, 0);
             }
             overContent.EndText();
 
@@ -847,8 +845,8 @@ namespace TorbeRio
                 if (retString == null)
                     return;
                 int findpos = retString.IndexOf(findString);
-                float x = (float)textRectangle.X;
-                float y = (float)textRectangle.Y;
+                float x = textRectangle.X;
+                float y = textRectangle.Y;
                 if (findpos >= 0)
                 {
                     if (rotation == 0)
@@ -939,16 +937,16 @@ namespace TorbeRio
             Org.BouncyCastle.X509.X509Certificate cert =certParser.ReadCertificate(cer);
             
             Org.BouncyCastle.Crypto.AsymmetricKeyParameter certpubkey = cert.GetPublicKey();
-            Org.BouncyCastle.Crypto.ISigner md = SignerUtilities.GetSigner("RSA");
-            md.Init(false, certpubkey);
-            md.BlockUpdate(hash, 0, hash.Length);
-            return md.VerifySignature(ver);
+            Org.BouncyCastle.Crypto.ISigner signer = SignerUtilities.GetSigner("RSA");
+            signer.Init(false, certpubkey);
+            signer.BlockUpdate(hash, 0, hash.Length);
+            return signer.VerifySignature(ver);
         }
 
         private int[] getFlagPosition(byte[] srcData, byte[] flag, int startPosition, int endPosition)
         {
-            int argc = 20000;
-            int[] found = new int[argc];
+            int capacity = 20000;
+            int[] found = new int[capacity];
             int[] result = null;
             int count = 0;
             int flaglength = flag.Length;
@@ -1041,17 +1039,15 @@ namespace TorbeRio
                     }
                     else
                     {
-                        imgbytes[i * w + j] = (byte)(0xFF);
+                        imgbytes[i * w + j] = 0xFF;
                     }
                 }
             }
-            iTextSharp.text.Image image_mask=iTextSharp.text.Image.GetInstance(w, h, 1, 8,imgbytes);
-            return image_mask;
+            return iTextSharp.text.Image.GetInstance(w, h, 1, 8,imgbytes);
         }
         private iTextSharp.text.Image getMaskImage(String sealImgFile)
         {
-            byte[] imagebytes = PRIDEVIOEnDe.readfile(sealImgFile);
-            return getMaskImage(imagebytes);
+            return getMaskImage(PRIDEVIOEnDe.readfile(sealImgFile));
         }
         private String getSealDate(String sealInfoFile)
         {
@@ -1104,13 +1100,13 @@ namespace TorbeRio
             Org.BouncyCastle.Crypto.AsymmetricKeyParameter privateKey = store.GetKey(alias).Key;
             Org.BouncyCastle.Pkcs.X509CertificateEntry[] certChain = store.GetCertificateChain(alias);
             Org.BouncyCastle.X509.X509Certificate cert = certChain[0].Certificate;
-            Org.BouncyCastle.Crypto.ISigner md1 = SignerUtilities.GetSigner("RSA");
-            md1.Init(true, privateKey);
-            md1.BlockUpdate(PRIDEVIOEnDe.s2b(hashCode),0, PRIDEVIOEnDe.s2b(hashCode).Length);
-            byte[] signature1 = md1.GenerateSignature();
+            Org.BouncyCastle.Crypto.ISigner signer = SignerUtilities.GetSigner("RSA");
+            signer.Init(true, privateKey);
+            signer.BlockUpdate(PRIDEVIOEnDe.s2b(hashCode),0, PRIDEVIOEnDe.s2b(hashCode).Length);
+            byte[] signature = signer.GenerateSignature();
 
             out1.m_sCertBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(cert.GetEncoded());
-            out1.m_sVerifyMessageBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(signature1);
+            out1.m_sVerifyMessageBody = PRIDEVIOEnDe.PRIDEVIOEncryptBytes(signature);
             if (sealImgBytes != null)
             {
                 byte[] forstr = new byte[6];
@@ -1184,31 +1180,31 @@ namespace TorbeRio
         }
         public float getPageWidth(string filePath, int pageNo)
         {
-            PdfReader phreader = new PdfReader(filePath);
-            float xPoint = phreader.GetPageSize(pageNo).Width;
-            phreader.Close();
-            return xPoint;
+            PdfReader reader = new PdfReader(filePath);
+            float width = reader.GetPageSize(pageNo).Width;
+            reader.Close();
+            return width;
         }
         public float getPageHeight(string filePath, int pageNo)
         {
-            PdfReader phreader = new PdfReader(filePath);
-            float yPoint = phreader.GetPageSize(pageNo).Height;
-            phreader.Close();
-            return yPoint;
+            PdfReader reader = new PdfReader(filePath);
+            float height = reader.GetPageSize(pageNo).Height;
+            reader.Close();
+            return height;
         }
         public float getPageWidthWithRotation(string filePath, int pageNo)
         {
-            PdfReader phreader = new PdfReader(filePath);
-            float xPoint = phreader.GetPageSizeWithRotation(pageNo).Width;
-            phreader.Close();
-            return xPoint;
+            PdfReader reader = new PdfReader(filePath);
+            float width = reader.GetPageSizeWithRotation(pageNo).Width;
+            reader.Close();
+            return width;
         }
         public float getPageHeightWithRotation(string filePath, int pageNo)
         {
-            PdfReader phreader = new PdfReader(filePath);
-            float yPoint = phreader.GetPageSizeWithRotation(pageNo).Height;
-            phreader.Close();
-            return yPoint;
+            PdfReader reader = new PdfReader(filePath);
+            float height = reader.GetPageSizeWithRotation(pageNo).Height;
+            reader.Close();
+            return height;
         }
         private float calcFontSize(string cStr,BaseFont bf, float drawWidth)
         {
@@ -1389,7 +1385,7 @@ namespace TorbeRio
                 PdfAnnotation PdfAnnot = PdfAnnotation.CreateText(stamper.Writer, rectangle, title,
                             contents, false, "Comment");
                 PdfAnnot.Color = BaseColor.Yellow;
-                stamper.AddAnnotation((PdfAnnotation)(PdfAnnot), pageNo);
+                stamper.AddAnnotation(PdfAnnot, pageNo);
                 stamper.Close();
                 reader.Close();
                 ostream.Close();
@@ -1548,7 +1544,7 @@ namespace TorbeRio
             double x1, double y1, double x2, double y2,int lEntityshow, int lLockFile,int lPage)
         {
 
-            String serverip = "http://" + ip + ":" + (port) + @"/SignService/interface/common.do";
+            String serverUrl = "http://" + ip + ":" + (port) + @"/SignService/interface/common.do";
             string extension = Path.GetExtension(filepath);
             extension = extension.ToLower();
 
@@ -1558,22 +1554,22 @@ namespace TorbeRio
                 if (extension.Equals(@".dwg"))
                 {
                     return DoSealinAutoCADFilePosServerSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, filepath, "批签",
-                        x1, y1, x2, y2, serverip, user, userpwd, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH,
+                        x1, y1, x2, y2, serverUrl, user, userpwd, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH,
                         lEntityshow, lLockFile, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_SHOW_OPEN, "", "");
                 }
                 else if (extension.Equals(@".pdf"))
                 {
-                    return this.DoSealWithServerPDFByPos(filepath, serverip, user, userpwd,
+                    return this.DoSealWithServerPDFByPos(filepath, serverUrl, user, userpwd,
                         x1, y1, x2, y2, lEntityshow, lPage);
                 }
                 else if (extension.Equals(@".doc") || extension.Equals(@".docx"))
                 {
-                    return DoSealinWordFileEXPosSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
+                    return DoSealinWordFileEXPosSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
                         lLockFile, lEntityshow, lPage, x1, y1, x2, y2, "", "");
                 }
                 else if (extension.Equals(@".xls") || extension.Equals(@".xlsx"))
                 {
-                    return DoSealinExcelFileEXPosSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
+                    return DoSealinExcelFileEXPosSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
                         lLockFile, lEntityshow, lPage, x1, y1, x2, y2, "", "");
                 }
                 else
@@ -1586,22 +1582,22 @@ namespace TorbeRio
                 if (extension.Equals(@".dwg"))
                 {
                     return DoSealinAutoCADFilePosServerSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, filepath, "批签",
-                        x1, y1, x2, y2, serverip, user, userpwd, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH,
+                        x1, y1, x2, y2, serverUrl, user, userpwd, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH,
                         lEntityshow, lLockFile, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_SHOW_OPEN, "", "");
                 }
                 else if (extension.Equals(@".pdf"))
                 {
-                    return this.DoSealWithServerPDFByPos(filepath, serverip, user, userpwd,
+                    return this.DoSealWithServerPDFByPos(filepath, serverUrl, user, userpwd,
                         x1, y1, x2, y2, lEntityshow, lPage);
                 }
                 else if (extension.Equals(@".doc") || extension.Equals(@".docx"))
                 {
-                    return DoSealinWordFileEXPosSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
+                    return DoSealinWordFileEXPosSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
                         lLockFile, lEntityshow, lPage, x1, y1, x2, y2, "", "");
                 }
                 else if (extension.Equals(@".xls") || extension.Equals(@".xlsx"))
                 {
-                    return DoSealinExcelFileEXPosSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
+                    return DoSealinExcelFileEXPosSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl, user, userpwd, filepath, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, "批签",
                         lLockFile, lEntityshow, lPage, x1, y1, x2, y2, "", "");
                 }
                 else
@@ -1635,15 +1631,15 @@ namespace TorbeRio
         public int DoSealWithServerPDFByPos(string pdffile, string serverurl, string user, string userpwd,
             double x1, double y1, double x2, double y2, int lEntityshow, int lPage)
         {
-            string _sHash = "DoSealWithServerPDFByPos start " + IntPtr.Size;
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            string logMessage = "DoSealWithServerPDFByPos start " + IntPtr.Size;
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
             string hashCode = getHashCode(pdffile);
             if (hashCode == null || hashCode.Equals(""))
             {
                 return (int)PRIDEVIOSealerErrorCode.PRIDEVIO_TM_HASH_ERR;
             }
-            _sHash = pdffile + " " + hashCode;
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            logMessage = pdffile + " " + hashCode;
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
             int iRet = -1;
             UTCESData esdata = new UTCESData();
             esdata.m_sUserName = user;
@@ -1664,8 +1660,8 @@ namespace TorbeRio
                 iRet = DoGetinfoEX("DO_PASSWORD_PLACEHOLDER", datatemp, "",
                         "PDF", userpwd, userpwd, userpwd, userpwd);
             }
-            _sHash = "DoGetinfoEX " + datatemp + " " + iRet;
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            logMessage = "DoGetinfoEX " + datatemp + " " + iRet;
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
 
             if (iRet != (int)PRIDEVIOSealerErrorCode.PRIDEVIO_SUCCESS)
             {
@@ -1695,8 +1691,8 @@ namespace TorbeRio
 
             deleteFile(tempPDF);
             deleteFile(datatemp);
-            _sHash = "DoSealWithServerPDFByPos end " + iRet;
-            PRIDEVIOEnDe.log(_sHash, bLogFile, sLogFile, bLogConsole);
+            logMessage = "DoSealWithServerPDFByPos end " + iRet;
+            PRIDEVIOEnDe.log(logMessage, bLogFile, sLogFile, bLogConsole);
             return iRet;
         }
         public int DoSealWithServerPDF(string pdffile, string ip, int port, string posstring, string[] role,
@@ -1741,7 +1737,7 @@ namespace TorbeRio
             {
                 return (int)PRIDEVIOSealerErrorCode.PRIDEVIO_TM_ESVALUE_ERR;
             }
-            String serverip = "http://" + ip + ":" + (port) + @"/SignService/interface/common.do";
+            String serverUrl = "http://" + ip + ":" + (port) + @"/SignService/interface/common.do";
             String hashCode = getHashCode(pdffile);
             if (hashCode.Equals(""))
             {
@@ -1758,7 +1754,7 @@ namespace TorbeRio
                     detail.userpwd = userpwd[i];
                     UTCESData esdata = new UTCESData();
                     esdata.m_sUserName = detail.user;
-                    esdata.m_sServer = serverip;
+                    esdata.m_sServer = serverUrl;
                     esdata.m_lEntityShow = (int)TorbeRio.PRIDEVIOSealType.UTCST_Page;
                     esdata.m_sDigest = hashCode;
                     esdata.m_lSealFunction = (int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_PALLET;
@@ -1824,7 +1820,7 @@ namespace TorbeRio
         public int DoSealWithServerWord(string pdffile, string ip, int port, string[] role,
             string[] user, string[] userpwd, bool word)
         {
-            String serverip = "http://" + ip + ":" + (port) + @"/SignService/interface/common.do";
+            String serverUrl = "http://" + ip + ":" + (port) + @"/SignService/interface/common.do";
             int iRet = -1;
             String luser = "";
             String lpwd = "";
@@ -1850,22 +1846,22 @@ namespace TorbeRio
             if (IntPtr.Size == 8)
             {
                 if (word)
-                    iRet = DoSealinWordFileEXSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip,
+                    iRet = DoSealinWordFileEXSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl,
                         luser, lpwd, pdffile, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, lrole,
                         (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_LOCK_YES, (int)TorbeRio.PRIDEVIOSealType.UTCST_Page, "", "");
                 else
-                    iRet = DoSealinExcelFileEXSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip,
+                    iRet = DoSealinExcelFileEXSecurity64((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl,
                         luser, lpwd, pdffile, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, lrole,
                         (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_LOCK_YES, (int)TorbeRio.PRIDEVIOSealType.UTCST_Page, "", "");
             }
             else
             {
                 if (word)
-                    iRet = DoSealinWordFileEXSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip,
+                    iRet = DoSealinWordFileEXSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl,
                         luser, lpwd, pdffile, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, lrole,
                         (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_LOCK_YES, (int)TorbeRio.PRIDEVIOSealType.UTCST_Page, "", "");
                 else
-                    iRet = DoSealinExcelFileEXSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverip,
+                    iRet = DoSealinExcelFileEXSecurity((int)PRIDEVIOSealerFunction.PRIDEVIO_SEAL_FUNCTION_NET, serverUrl,
                         luser, lpwd, pdffile, (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_TYPE_BATCH, lrole,
                         (int)PRIDEVIOSealerLanguage.PRIDEVIO_SEAL_LOCK_YES, (int)TorbeRio.PRIDEVIOSealType.UTCST_Page, "", "");
             }
