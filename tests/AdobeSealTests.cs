@@ -9,7 +9,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// S7: AdobeSeal signs visibly, lists, locates, removes and verifies seals.
+    /// AdobeSeal signs visibly, lists, locates, removes and verifies seals.
     /// </summary>
     public class AdobeSealTests : IDisposable
     {

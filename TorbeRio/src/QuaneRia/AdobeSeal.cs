@@ -213,7 +213,7 @@ namespace QuaneRia
         {
             // "200" means success. Any exception replaces it with the error text, so callers must
             // compare against "200" rather than expect an exception.
-            string sealnum = "200";
+            string rs = "200";
             PdfReader reader = null;
             FileStream os = null;
             try
@@ -284,11 +284,11 @@ namespace QuaneRia
             }
             catch (Exception e)
             {
-                sealnum = e.Message + "||" + e.Source + "||" + e.StackTrace;
+                rs = e.Message + "||" + e.Source + "||" + e.StackTrace;
                 os?.Close();
                 reader?.Close();
             }
-            return sealnum;
+            return rs;
         }
 
         /// <summary>
@@ -301,7 +301,7 @@ namespace QuaneRia
         /// <param name="y">盖章纵坐标</param>
         public string SignWithCert(PdfReader pdfReader, string sourcefile, X509Certificate2 cert, string imgpath, int page, float x, float y)
         {
-            string sealnum = "200";
+            string rs = "200";
             try
             {
 
@@ -373,9 +373,9 @@ namespace QuaneRia
             }
             catch (Exception e)
             {
-                sealnum = e.Message + "||" + e.Source + "||" + e.StackTrace;
+                rs = e.Message + "||" + e.Source + "||" + e.StackTrace;
             }
-            return sealnum;
+            return rs;
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace QuaneRia
         {
             // Same as the path-based overload, but the seal image comes from a byte array instead
             // of a file.
-            string sealnum = "200";
+            string rs = "200";
             PdfReader reader = null;
             FileStream os = null;
             try
@@ -465,11 +465,11 @@ namespace QuaneRia
             }
             catch (Exception e)
             {
-                sealnum = e.Message + "||" + e.Source + "||" + e.StackTrace;
+                rs = e.Message + "||" + e.Source + "||" + e.StackTrace;
                 os?.Close();
                 reader?.Close();
             }
-            return sealnum;
+            return rs;
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace QuaneRia
 
                 //验证印章的时间找出最后盖的时间
                 DateTime lastQDate = new DateTime();
-                int ii = 0;
+                int count = 0;
                 // Finds the latest SignDate across all signatures. The first one seeds the
                 // maximum. For example, dates 10:00, 12:00, 11:00 leave 12:00.
                 foreach (string name in names)
@@ -506,10 +506,10 @@ namespace QuaneRia
                     PdfPkcs7 pkcs7 = fld.VerifySignature(name);
 
                     DateTime signDate = pkcs7.SignDate;
-                    if (ii == 0)
+                    if (count == 0)
                     {
                         lastQDate = signDate;
-                        ii += 1;
+                        count += 1;
                         continue;
                     }
                     else if (signDate.CompareTo(lastQDate) > 0)
@@ -518,11 +518,11 @@ namespace QuaneRia
                     }
                 }
 
-                PdfPkcs7 pkcs7s = fld.VerifySignature(sealname);
-                DateTime signDates = pkcs7s.SignDate;
+                PdfPkcs7 sealPkcs7 = fld.VerifySignature(sealname);
+                DateTime sealSignDate = sealPkcs7.SignDate;
                 // Only an exact match with the latest date counts. If two seals share that date,
                 // either one may be cleared.
-                if (signDates.CompareTo(lastQDate) == 0)
+                if (sealSignDate.CompareTo(lastQDate) == 0)
                 {
                     //删除印章信息
                     if (fld.ClearSignatureField(sealname))
@@ -585,8 +585,8 @@ namespace QuaneRia
                 AcroFields fld = stamper.AcroFields;
 
                 //验证印章的时间找出最后盖的时间
-                bool ii = CheckSealNameIsLast(filepath, sealname);
-                if (ii)
+                bool isLast = CheckSealNameIsLast(filepath, sealname);
+                if (isLast)
                 {
                     //删除印章信息
                     if (fld.ClearSignatureField(sealname))
@@ -879,10 +879,10 @@ namespace QuaneRia
                 reader = new PdfReader(filepath);
                 AcroFields fld = reader.AcroFields;
                 //得到当前印章的id
-                int temp = int.Parse(sealname.Substring(9));
+                int sealNo = int.Parse(sealname.Substring(9));
                 // The maximum starts at 1, so a seal numbered 1 counts as last when no higher
                 // number exists.
-                int xuhao = 1;
+                int maxNo = 1;
                 //得到所有的印章名
                 List<String> names = new List<String>(fld.GetSignatureNames());
                 //判断印章是不是最后的印章
@@ -890,12 +890,12 @@ namespace QuaneRia
                 {
 
                     int num = int.Parse(name.Substring(9));
-                    if (xuhao < num)
+                    if (maxNo < num)
                     {
-                        xuhao = num;
+                        maxNo = num;
                     }
                 }
-                if (xuhao == temp)
+                if (maxNo == sealNo)
                 {
                     rb = true;
                 }
@@ -949,19 +949,19 @@ namespace QuaneRia
         private void ChangeFile(string origFileName, string newFileName)
         {
             Console.WriteLine("转移--开始创建tmp文件FS");
-            FileStream outStream = new FileStream(origFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+            FileStream sourceStream = new FileStream(origFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
             Console.WriteLine("转移--开始创建原文件FS");
-            FileStream inStream = new FileStream(newFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-            byte[] buff = new byte[outStream.Length];
-            Console.WriteLine("转移--原文件大小---" + outStream.Length);
+            FileStream targetStream = new FileStream(newFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+            byte[] buff = new byte[sourceStream.Length];
+            Console.WriteLine("转移--原文件大小---" + sourceStream.Length);
             Console.WriteLine("转移--开始读取tmp文件");
-            outStream.Read(buff, 0, buff.Length);
+            sourceStream.Read(buff, 0, buff.Length);
             Console.WriteLine("转移--读取tmp文件完成");
             Console.WriteLine("转移--开始写入原文件");
-            inStream.Write(buff, 0, buff.Length);
+            targetStream.Write(buff, 0, buff.Length);
             Console.WriteLine("转移--写入原文件完成");
-            outStream.Close();
-            inStream.Close();
+            sourceStream.Close();
+            targetStream.Close();
             File.Delete(origFileName);
         }
 

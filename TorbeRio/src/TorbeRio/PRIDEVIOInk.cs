@@ -30,16 +30,16 @@ namespace TorbeRio
 			if (ink == null || ink.Length < 11)
 				return false;
 			//去掉前部特征串
-			string strTmp = ink.Substring(0, ink.StartsWith("PRIDEVIOInk Data") ? 16 : 11);
+			string marker = ink.Substring(0, ink.StartsWith("PRIDEVIOInk Data") ? 16 : 11);
 			//获取解密串
-			if(!strTmp.Equals("PRIDEVIOInk Data") && !strTmp.Equals("ZYCInk Data"))
+			if(!marker.Equals("PRIDEVIOInk Data") && !marker.Equals("ZYCInk Data"))
 			{
 				return false;
 			}
 			// Everything after the marker is the encrypted payload.
-			string strTrue = ink.Substring(strTmp.Length);
+			string payload = ink.Substring(marker.Length);
 			//解密
-			byte[] inkBytes = PRIDEVIOEnDe.PRIDEVIODecryptToBytes(strTrue);
+			byte[] inkBytes = PRIDEVIOEnDe.PRIDEVIODecryptToBytes(payload);
 			//获取笔迹数据
 			if (inkBytes.Length <= 12)
 				return false;
@@ -321,8 +321,7 @@ namespace TorbeRio
 					{
 						offsetIndex += 4;
 						Array.Copy(b, offsetIndex, tmpBytes, 0, 4);
-						int nTmp = byte2int(tmpBytes);
-						m_pPressures.Add(nTmp);
+						m_pPressures.Add(byte2int(tmpBytes));
 					}		
 				}
 				catch(Exception)

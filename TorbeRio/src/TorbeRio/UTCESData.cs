@@ -136,10 +136,7 @@ namespace TorbeRio
 		{
 			try
 			{
-				byte [] bufTmp;
-			
-				bufTmp=PRIDEVIOEnDe.readfile(sFileName);
-				SetEntryData(bufTmp);
+				SetEntryData(PRIDEVIOEnDe.readfile(sFileName));
 			}
 			catch (Exception) 
 			{
@@ -152,7 +149,7 @@ namespace TorbeRio
 		
 			string s="";
 			string strTmp="";
-			string endStr="\r\n--END--\r\n";
+			string endStr=splitFlag;
 			try
 			{
 				strTmp="";
