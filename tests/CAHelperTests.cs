@@ -9,7 +9,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// H5 bid envelopes and H6 CA.config lookups.
+    /// Bid envelopes and CA.config lookups.
     /// </summary>
     public class CAHelperTests : IDisposable
     {

@@ -157,8 +157,7 @@ namespace CA.Helper
                 PubKey = _CA.ExportExchangeCert(_CertID);
             }
 
-            string encData = _CA.PubKeyEnc(PubKey, data);
-            return encData;
+            return _CA.PubKeyEnc(PubKey, data);
         }
 
         /// <summary>
@@ -199,8 +198,8 @@ namespace CA.Helper
 
         public bool VerifySignedFile(string file, string signValue)
         {
-            string certid = _CA.ExportUserCert(_CertID);
-            return _CA.VerifySignedFile(certid, file, signValue);
+            string pubKey = _CA.ExportUserCert(_CertID);
+            return _CA.VerifySignedFile(pubKey, file, signValue);
         }
 
         /// <summary>
