@@ -12,7 +12,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// T1 FrmMain choosing its test from the Tag; T2/T3 encrypt and decrypt; T4 the QR code dialog on the server stand-in.
+    /// FrmMain choosing its test from the Tag; encrypting and decrypting; the QR code dialog on the server stand-in.
     /// </summary>
     public class CATestTests
     {

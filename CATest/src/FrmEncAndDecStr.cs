@@ -8,7 +8,7 @@ namespace CATest
 {
     public partial class FrmEncAndDecStr : Form
     {
-        private CATypeInfo _pti;
+        private CATypeInfo _caTypeInfo;
 
         /// <summary>
         /// 构造函数
@@ -18,10 +18,10 @@ namespace CATest
             InitializeComponent();
         }
 
-        public FrmEncAndDecStr(CATypeInfo pti)
+        public FrmEncAndDecStr(CATypeInfo caTypeInfo)
         {
             InitializeComponent();
-            _pti = pti;
+            _caTypeInfo = caTypeInfo;
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace CATest
             LogHelper.WriteLog("开始初始化CA");
             // A new helper is built on every click, so no device state carries over between
             // operations.
-            CAHelper caHelper = new CAHelper(_pti);
+            CAHelper caHelper = new CAHelper(_caTypeInfo);
             if (!caHelper.CAComObjInitSuccess)
             {
                 this.Invoke(new MethodInvoker(() => {
@@ -76,7 +76,6 @@ namespace CATest
             if (string.IsNullOrEmpty(id)) return;
             LogHelper.WriteLog("检查证书超期");
             caHelper.CheckCertExpire();
-            long tick = DateTime.Now.Ticks;
             LogHelper.WriteLog("开始公钥加密");
             string encStr = caHelper.PubKeyEnc(tbSourceStr.Text);
             this.Invoke(new MethodInvoker(() => {
@@ -108,7 +107,7 @@ namespace CATest
             }
 
             LogHelper.WriteLog("开始初始化CA");
-            CAHelper caHelper = new CAHelper(_pti);
+            CAHelper caHelper = new CAHelper(_caTypeInfo);
             if (!caHelper.CAComObjInitSuccess)
             {
                 this.Invoke(new MethodInvoker(() => {

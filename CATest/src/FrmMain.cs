@@ -65,14 +65,14 @@ namespace CATest
         /// </summary>
         private void ShowCATest()
         {
-            CATypeInfo pti = CAHelper.GetCATypeInfo(_caId);
-            if (pti == null)
+            CATypeInfo caTypeInfo = CAHelper.GetCATypeInfo(_caId);
+            if (caTypeInfo == null)
             {
                 MessageBox.Show("未找到CA类型：" + _caId);
                 return;
             }
             ClosePdf();
-            FrmEncAndDecStr frm = new FrmEncAndDecStr(pti);
+            FrmEncAndDecStr frm = new FrmEncAndDecStr(caTypeInfo);
             frm.TopLevel = false;
             frm.FormBorderStyle = FormBorderStyle.None;
             frm.Dock = DockStyle.Fill;

@@ -50,7 +50,7 @@ namespace CATest
             this.pnlTitle.Name = "pnlTitle";
             this.pnlTitle.Size = new System.Drawing.Size(335, 36);
             this.pnlTitle.TabIndex = 87;
-            this.pnlTitle.MouseDown += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseDown);
+            this.pnlTitle.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pnlTitle_MouseDown);
             // 
             // picClose
             // 

@@ -144,8 +144,7 @@ namespace CATest
             TID = Guid.NewGuid().ToString("N");
             string qrCodeContent = string.Format("QRCodeType={0};TId={1};encType={2};unifiedTransactionCode={3}",
                                                  SignQRCodeType, TID, _encType, _unifiedTransactionCode);
-            Bitmap b = CreateQRCode(qrCodeContent, picQRCode.Size);
-            picQRCode.Image = b;
+            picQRCode.Image = CreateQRCode(qrCodeContent, picQRCode.Size);
         }
 
         /// <summary>
@@ -311,7 +310,7 @@ namespace CATest
         [DllImport("user32.dll")]
         public static extern bool SendMessage(IntPtr hwnd, int wMsg, int wParam, int lParam);
 
-        private void panel1_MouseDown(object sender, MouseEventArgs e)
+        private void pnlTitle_MouseDown(object sender, MouseEventArgs e)
         {
             ReleaseCapture();
             SendMessage(this.Handle, 0x112, 0xf012, 0);

@@ -51,8 +51,8 @@ namespace CATest
             {
                 if (JsonResultPack.GetInstance(retstr).RetIsOk())
                 {
-                    string retCode = JsonResultPack.GetInstance(retstr).Data;
-                    Dictionary<string, string> dic = JsonResolveTool.Deserialize<Dictionary<string, string>>(retCode);
+                    string data = JsonResultPack.GetInstance(retstr).Data;
+                    Dictionary<string, string> dic = JsonResolveTool.Deserialize<Dictionary<string, string>>(data);
                     if (dic.ContainsKey("isScaned") && dic["isScaned"] == "01")
                     {
                         return true;
@@ -86,8 +86,8 @@ namespace CATest
                 Console.WriteLine("公钥证书:" + retstr);
                 if (JsonResultPack.GetInstance(retstr).RetIsOk())
                 {
-                    string retCode = JsonResultPack.GetInstance(retstr).Data;
-                    Dictionary<string, string> dic = JsonResolveTool.Deserialize<Dictionary<string, string>>(retCode);
+                    string data = JsonResultPack.GetInstance(retstr).Data;
+                    Dictionary<string, string> dic = JsonResolveTool.Deserialize<Dictionary<string, string>>(data);
                     if (dic.ContainsKey("encPubCert"))
                     {
                         return JsonResultPack.GetInstance(retstr).GetDataKeyValue("encPubCert");
