@@ -10,7 +10,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// 008 NetUpgrade: version rules, the check against the server stand-in, download and install,
+    /// NetUpgrade: version rules, the check against the server stand-in, download and install,
     /// MoveDirectory and the process lookup. Each test runs in a program folder of its own: the current
     /// directory, which the updater reads version.client from and installs into.
     /// </summary>

@@ -121,7 +121,7 @@ namespace NetUpgrade
         /// <returns></returns>
         private static bool GetIsCheckVersionFromToolService()
         {
-            string tUrl = string.Empty;
+            string tIsCheck = string.Empty;
             XmlDocument tXmldoc = new XmlDocument();
             tXmldoc.XmlResolver = null;
 
@@ -134,15 +134,15 @@ namespace NetUpgrade
                 if (!String.IsNullOrEmpty(tXmldoc.InnerXml))
                 {
                     XmlNode node = tXmldoc.SelectSingleNode("//Version/IsCheckVersionFromToolService");
-                    tUrl = node.InnerXml;
+                    tIsCheck = node.InnerXml;
                 }
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog("异常", ex);
-                tUrl = string.Empty;
+                tIsCheck = string.Empty;
             }
-            return tUrl.ToLower() == "true";
+            return tIsCheck.ToLower() == "true";
         }
         /// <summary>
         /// 获取服务ID
@@ -150,7 +150,7 @@ namespace NetUpgrade
         /// <returns></returns>
         private static string GetServerIdFormVersionFile()
         {
-            string tUrl = string.Empty;
+            string tServiceId = string.Empty;
             XmlDocument tXmldoc = new XmlDocument();
             tXmldoc.XmlResolver = null;
 
@@ -163,15 +163,15 @@ namespace NetUpgrade
                 if (!String.IsNullOrEmpty(tXmldoc.InnerXml))
                 {
                     XmlNode node = tXmldoc.SelectSingleNode("//Version/ServiceId");
-                    tUrl = node.InnerXml;
+                    tServiceId = node.InnerXml;
                 }
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog("异常",ex);
-                tUrl = string.Empty;
+                tServiceId = string.Empty;
             }
-            return tUrl;
+            return tServiceId;
         }
 
 
@@ -201,8 +201,7 @@ namespace NetUpgrade
                 {
 
                     XmlNode node = tXmldoc.SelectSingleNode("//UpdateMode/CurretnUpdateMode");
-                    int u = updateMode.GetHashCode();
-                    node.InnerText = u.ToString();
+                    node.InnerText = updateMode.GetHashCode().ToString();
                     tXmldoc.Save("UpdateMode.config");
 
                     isSuc = true;
@@ -239,12 +238,12 @@ namespace NetUpgrade
                     XmlNode node = tXmldoc.SelectSingleNode("//Version/Local");
                     tVersion = node.InnerXml;
 
-                    XmlNode node1 = tXmldoc.SelectSingleNode("//Version/Application/Name");
-                    AppName = node1.InnerXml;
+                    XmlNode appNameNode = tXmldoc.SelectSingleNode("//Version/Application/Name");
+                    AppName = appNameNode.InnerXml;
 
 
-                    XmlNode node2 = tXmldoc.SelectSingleNode("//Version/Application/ProcessName");
-                    AppProcessName = node2.InnerXml;
+                    XmlNode processNameNode = tXmldoc.SelectSingleNode("//Version/Application/ProcessName");
+                    AppProcessName = processNameNode.InnerXml;
 
                     //获取应用种类
                     XmlNode toolType = tXmldoc.SelectSingleNode("//Version/Application/ToolType");
@@ -304,7 +303,6 @@ namespace NetUpgrade
         public static bool CheckUpdateFromRENTENO(ref string isForceUpdate)
         {
             bool hasUpgradeInfo = false;
-            XmlDocument localVersion = new XmlDocument();
 
             try
             {
@@ -321,7 +319,6 @@ namespace NetUpgrade
 
                     ReleaseIntro = modelVersion.DescribeText;
                     string serverVersion = modelVersion.NewVersion;
-                    string msgVersion = modelVersion.NewVersion;
 
                     updateUrl = modelVersion.DownUrl; //获取版本服务器地址
 
@@ -377,11 +374,9 @@ namespace NetUpgrade
             }
 
             string fileName;
-            string file;
             string destFile;
-            foreach (string subFile in files)
+            foreach (string file in files)
             {
-                file = subFile;
                 fileName = file.Remove(0, file.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 destFile = Path.Combine(destDirectoryName, fileName);
                 try
@@ -399,11 +394,9 @@ namespace NetUpgrade
                 }
             }
 
-            string directory;
             string destDirectory;
-            foreach (string subDir in directories)
+            foreach (string directory in directories)
             {
-                directory = subDir;
                 fileName = directory.Remove(0, directory.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 destDirectory = Path.Combine(destDirectoryName, fileName);
                 if (!Directory.Exists(destDirectory))
@@ -437,11 +430,9 @@ namespace NetUpgrade
             }
 
             string fileName;
-            string file;
             string destFile;
-            foreach (string subFile in files)
+            foreach (string file in files)
             {
-                file = subFile;
                 fileName = file.Remove(0, file.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 destFile = Path.Combine(destDirectoryName, fileName);
                 try
@@ -474,14 +465,13 @@ namespace NetUpgrade
 
             foreach (string directory in directories)
             {
-                destDirectory = directory;
 
-                if (backup && (destDirectory.Equals(vpath) || destDirectory.EndsWith(".version")))
+                if (backup && (directory.Equals(vpath) || directory.EndsWith(".version")))
                 {
                     continue;
                 }
 
-                fileName = destDirectory.Remove(0, destDirectory.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                fileName = directory.Remove(0, directory.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 destDirectory = Path.Combine(destDirectoryName, fileName);
                 if (!Directory.Exists(destDirectory))
                 {
@@ -616,10 +606,10 @@ namespace NetUpgrade
         private static bool CompareVersionsOldMethod(string clientVersion, string serverVersion)
         {
             //只有主版本号(如 V41 的 41)时补 .0，System.Version 至少要两段
-            System.Version csVersion = new System.Version(serverVersion.Contains(".") ? serverVersion : serverVersion + ".0");
-            System.Version boVersion = new System.Version(clientVersion.Contains(".") ? clientVersion : clientVersion + ".0");
+            System.Version sVersion = new System.Version(serverVersion.Contains(".") ? serverVersion : serverVersion + ".0");
+            System.Version cVersion = new System.Version(clientVersion.Contains(".") ? clientVersion : clientVersion + ".0");
 
-            if (csVersion > boVersion)
+            if (sVersion > cVersion)
             {
                 return true;
             }
@@ -632,10 +622,10 @@ namespace NetUpgrade
 
         private static bool CompareVersionsNewMethod(string clientVersion, string serverVersion)
         {
-            int csVersion = int.Parse(serverVersion);
-            int boVersion = int.Parse(clientVersion);
+            int sVersion = int.Parse(serverVersion);
+            int cVersion = int.Parse(clientVersion);
 
-            if (csVersion > boVersion)
+            if (sVersion > cVersion)
             {
                 return true;
             }
@@ -654,26 +644,26 @@ namespace NetUpgrade
         public static VersionInfo GetTBGJVersionFromRENTENO(ref string lInfo)
         {
 
-            string updateUrl = GetUpdateUrl() + "baseHS.do?getToolUpdateVersionInfo";
+            string versionUrl = GetUpdateUrl() + "baseHS.do?getToolUpdateVersionInfo";
 
             #region 获取升级的路径
 
             if (GetIsCheckVersionFromToolService())
             {
-                updateUrl = GetUpdateUrlFromToolService() + "toolVersionUpdateController.do?getToolUpdateVersionInfo";
+                versionUrl = GetUpdateUrlFromToolService() + "toolVersionUpdateController.do?getToolUpdateVersionInfo";
             }
             #endregion
 
             string serviceId = GetServerIdFormVersionFile();
-            LogHelper.WriteLog(updateUrl);
-            string XmlParmFormat = "&toolType={0}&version={1}&platformId={2}";
-            string XmlParm = string.Format(XmlParmFormat, ToolType, "", serviceId);
-            LogHelper.WriteLog(XmlParm);
+            LogHelper.WriteLog(versionUrl);
+            string paramFormat = "&toolType={0}&version={1}&platformId={2}";
+            string param = string.Format(paramFormat, ToolType, "", serviceId);
+            LogHelper.WriteLog(param);
             string retStr = string.Empty;
             string retInfo;
 
             #region  标准版服务器更新
-            if (HttpWebRequestUtils.RequestString(updateUrl, XmlParm, out retStr, out retInfo))
+            if (HttpWebRequestUtils.RequestString(versionUrl, param, out retStr, out retInfo))
             {
                 try
                 {

@@ -58,10 +58,10 @@ namespace NetUpgrade
                         LogHelper.WriteLog(filePath);
 
                         #region 重启应用程序
-                        string installPath = Environment.CurrentDirectory +
+                        string appPath = Environment.CurrentDirectory +
                      System.IO.Path.DirectorySeparatorChar + ApplicationUpdateManager.AppProcessName + ".exe";
 
-                        System.Diagnostics.Process.Start(installPath);
+                        System.Diagnostics.Process.Start(appPath);
                          #endregion
 
                         Close();

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the update server that NetUpgrade (008) asks: the newest version of the tool
+ * Stand-in for the update server that NetUpgrade asks: the newest version of the tool
  * (baseHS.do?getToolUpdateVersionInfo, and the tool platform's
  * toolVersionUpdateController.do?getToolUpdateVersionInfo) and its package. The new version is the
  * update tree in UpdateFolder (Server.config, beside the server): the program folder's new files,
