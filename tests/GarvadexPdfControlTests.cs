@@ -14,7 +14,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// D7: 015 (PDF.Garvadex) created from PDF.config, on the HWPostil stand-in signed in with the soft
+    /// PDF.Garvadex created from PDF.config, on the HWPostil stand-in signed in with the soft
     /// key: init, open, pages and views, seal by click, cross-page seal, count, save, close, events.
     /// </summary>
     public class GarvadexPdfControlTests : IDisposable

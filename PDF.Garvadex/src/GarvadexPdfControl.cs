@@ -33,9 +33,8 @@ namespace PDF.Garvadex
 			_timerForFireDelSign.Stop();
 			if (OnDelSignature != null)
 			{
-				ControlEventArgs ee = new ControlEventArgs(this);
 				// Sender is the timer; the control itself is carried in the event args.
-				OnDelSignature(sender, ee);
+				OnDelSignature(sender, new ControlEventArgs(this));
 			}
 		}
 
@@ -374,8 +373,7 @@ namespace PDF.Garvadex
 			// A null or empty name saves over the currently loaded file.
 			if (string.IsNullOrEmpty(filename)) filename = currFileName;
 			if (_axHWPostil.SaveTo(filename, "pdf", 0) != 0) return false;
-			int isSaved = _axHWPostil.IsSaved();
-			return isSaved != 0;
+			return _axHWPostil.IsSaved() != 0;
 		}
 
 		

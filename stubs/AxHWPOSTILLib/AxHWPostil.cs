@@ -1,6 +1,6 @@
-// Stand-in for the HWPostil viewer ActiveX and its interop assembly (AxHWPOSTILLib), used by 015:
+// Stand-in for the HWPostil viewer ActiveX and its interop assembly (AxHWPOSTILLib), used by PDF.Garvadex:
 // a WinForms control on the shared viewer core (stubs/PdfViewerCore) with the members and the
-// event that 015 uses. The vendor's seal system is replaced by a plain sign-in: Login takes the
+// event that PDF.Garvadex uses. The vendor's seal system is replaced by a plain sign-in: Login takes the
 // seal of the inserted soft key (stubs/SoftKey), which signs every seal (CMS over the document
 // hash) and whose holder's name is drawn on the seal image.
 using System;
