@@ -14,7 +14,7 @@ using static Security.Tests.QRCodePDF1Tests;
 namespace Security.Tests
 {
     /// <summary>
-    /// 014 (PDF.NORLERIA) created from PDF.config on the XSPDF viewer stand-in, with a licence file of
+    /// PDF.NORLERIA created from PDF.config on the XSPDF viewer stand-in, with a licence file of
     /// no key in the current folder: open, pages and views, sealing refused unlicensed; behind the
     /// licence (the test's own call) seal through the viewer's dialog, items and subjects, the add and
     /// delete events; watermark, save, close.

@@ -1,6 +1,6 @@
-// Stand-in for the XSPDF viewer ActiveX and its interop assembly (AxXSPDFComSDKEpLib), used by 014:
+// Stand-in for the XSPDF viewer ActiveX and its interop assembly (AxXSPDFComSDKEpLib), used by PDF.NORLERIA:
 // a WinForms control on the shared viewer core (stubs/PdfViewerCore) with the members and events
-// 014 calls. Seals are signed by the inserted key of the soft key (stubs/SoftKey): CMS signed data
+// PDF.NORLERIA calls. Seals are signed by the inserted key of the soft key (stubs/SoftKey): CMS signed data
 // of the document's SHA-256, so each seal's signer is that key's certificate.
 // The vendor's licence stays in force: FX_SignPDF_AddAboutLicense accepts no key, so documents
 // show unlicensed and XSShowSealDlg refuses to seal. Only a test's own call to the internal

@@ -1,5 +1,5 @@
 // Stand-in: the core of the ActiveX PDF viewers that can't be had here (CFCA's PDFViewer for
-// 006/007, XSPDF for 014, HWPostil for 015). Each viewer's adapter (stubs/AxPDFViewerLib, ...)
+// QRCodePDF.NORLERIA/QRCodePDF1, XSPDF for PDF.NORLERIA, HWPostil for PDF.Garvadex). Each viewer's adapter (stubs/AxPDFViewerLib, ...)
 // derives from PdfView and maps its own members and events onto this API.
 //
 // PdfView API (a WinForms UserControl: toolbar, page sidebar, one page shown at a time)
