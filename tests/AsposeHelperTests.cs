@@ -15,7 +15,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// A1-A7: the Word-document helper 009 on the Aspose.Words stand-in.
+    /// The Word-document helper Comm.Library.AsposeHelper on the Aspose.Words stand-in.
     /// </summary>
     public class AsposeHelperTests : IDisposable
     {

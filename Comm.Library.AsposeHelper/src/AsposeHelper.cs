@@ -776,8 +776,7 @@ namespace Comm.Library.AsposeHelper
         {
             try
             {
-                System.Drawing.Imaging.ImageFormat imgformt = SourceImage.RawFormat;
-                int targetWidth, targetHeight;
+                int scaledWidth, scaledHeight;
                 // The returned bitmap always has exactly the target size. The picture is scaled
                 // inside it keeping its aspect ratio, and any leftover area stays white from the
                 // Clear below.
@@ -786,40 +785,40 @@ namespace Comm.Library.AsposeHelper
                 g.Clear(System.Drawing.Color.White);
                 if (SourceImage.Width > TargetWidth && SourceImage.Height <= TargetHeight)
                 {
-                    targetWidth = TargetWidth;
+                    scaledWidth = TargetWidth;
                     // Integer arithmetic truncates, so the scaled side can come out one unit short
                     // of the exact ratio.
-                    targetHeight = targetWidth * SourceImage.Height / SourceImage.Width;
+                    scaledHeight = scaledWidth * SourceImage.Height / SourceImage.Width;
                 }
                 else if (SourceImage.Width <= TargetWidth && SourceImage.Height > TargetHeight)
                 {
-                    targetHeight = TargetHeight;
-                    targetWidth = targetHeight * SourceImage.Width / SourceImage.Height;
+                    scaledHeight = TargetHeight;
+                    scaledWidth = scaledHeight * SourceImage.Width / SourceImage.Height;
                 }
                 else if (SourceImage.Width <= TargetWidth && SourceImage.Height <= TargetHeight)
                 {
                     // Images that already fit are never enlarged. They are only centered.
-                    targetHeight = SourceImage.Height;
-                    targetWidth = SourceImage.Width;
+                    scaledHeight = SourceImage.Height;
+                    scaledWidth = SourceImage.Width;
                 }
                 else
                 {
                     // Both sides are too large. Width is fitted first, and if the height still
                     // overflows, height is fitted instead. For example, 1080x2400 into 540x800
                     // gives 540x1200 first, then 360x800.
-                    targetWidth = TargetWidth;
-                    targetHeight = targetWidth * SourceImage.Height / SourceImage.Width;
-                    if (targetHeight > TargetHeight)
+                    scaledWidth = TargetWidth;
+                    scaledHeight = scaledWidth * SourceImage.Height / SourceImage.Width;
+                    if (scaledHeight > TargetHeight)
                     {
-                        targetHeight = TargetHeight;
-                        targetWidth = targetHeight * SourceImage.Width / SourceImage.Height;
+                        scaledHeight = TargetHeight;
+                        scaledWidth = scaledHeight * SourceImage.Width / SourceImage.Height;
                     }
                 }
                 // Centers the scaled picture on the fixed canvas. Worked case with a 540 by 800
                 // target: a 1080x400 source takes the first branch, giving 540 wide and
                 // 540*400/1080 = 200 high, drawn at x = 0, y = (800-200)/2 = 300, with white bands
                 // above and below.
-                g.DrawImage(SourceImage, (TargetWidth - targetWidth) / 2, (TargetHeight - targetHeight) / 2, targetWidth, targetHeight);
+                g.DrawImage(SourceImage, (TargetWidth - scaledWidth) / 2, (TargetHeight - scaledHeight) / 2, scaledWidth, scaledHeight);
                 g.Dispose();
                 // The source image is disposed here, so callers must not use it after a successful
                 // call. On failure the source is left undisposed and null is returned.
@@ -922,7 +921,7 @@ namespace Comm.Library.AsposeHelper
                             {
                                 using (Bitmap bm = new Bitmap(img.Width, img.Height))
                                 {
-                                    using (Graphics g = Graphics.FromImage((System.Drawing.Image)bm))
+                                    using (Graphics g = Graphics.FromImage(bm))
                                     {
                                         g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                                         g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
@@ -1000,7 +999,7 @@ namespace Comm.Library.AsposeHelper
                     System.Drawing.Imaging.ImageFormat format = img.RawFormat;
                     using (System.Drawing.Bitmap bm = new System.Drawing.Bitmap(img.Width, img.Height))
                     {
-                        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage((System.Drawing.Image)bm))
+                        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bm))
                         {
                             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;

@@ -3,7 +3,6 @@ using Aspose.Words.Tables;
 using Aspose.Words;
 using System.Collections.Generic;
 
-using System.Collections.Generic;
 namespace Comm.Library.AsposeHelper
 {
     /// <summary>

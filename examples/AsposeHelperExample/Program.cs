@@ -1,4 +1,4 @@
-// Example of 009 Comm.Library.AsposeHelper: builds a Word document with headings, text, the three
+// Example of Comm.Library.AsposeHelper: builds a Word document with headings, text, the three
 // kinds of table and a "page/total" footer, appends a picture and a document with titles, then
 // converts an HTML file to PDF. Usage: mono bin/AsposeHelperExample.exe <outdir>
 using System;
