@@ -10,7 +10,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// B1: the factory's BidOpeningService against the server stand-in (the supplier and tender of Server.config).
+    /// The factory's BidOpeningService against the server stand-in (the supplier and tender of Server.config).
     /// </summary>
     public class BidOpeningServiceTests
     {

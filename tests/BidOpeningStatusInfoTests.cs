@@ -4,7 +4,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// B2: the status rules of BidOpeningStatusInfo.
+    /// The status rules of BidOpeningStatusInfo.
     /// </summary>
     public class BidOpeningStatusInfoTests
     {

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the bid-opening server that WELRITEC.BidOpeningService (012) calls. It holds one tender
+ * Stand-in for the bid-opening server that WELRITEC.BidOpeningService calls. It holds one tender
  * (Server.config: BidOpeningTenderNo; the supplier's BidOpeningUser and BidOpeningToken; every bidder's
  * price, BidOpeningPrices; the supplier's bid files, BidOpeningFiles) and the state of its packs in memory:
  * sign-in, the application that opens a pack, the envelope the supplier signs with its key (soft key) to
