@@ -14,7 +14,7 @@ using static Security.Tests.SweepCodeSignTests;
 namespace Security.Tests
 {
     /// <summary>
-    /// 006 (QRCodePDF.NORLERIA) on 007's dialogs and the viewer stand-in: load and show, seal with a
+    /// QRCodePDF.NORLERIA on QRCodePDF1's dialogs and the viewer stand-in: load and show, seal with a
     /// set image in every mode, seal with a seal of the service's list approved by QR code in CATest,
     /// remove last / all from its context menu, count, save as.
     /// </summary>
@@ -34,7 +34,7 @@ namespace Security.Tests
             Directory.Delete(_dir, true);
         }
 
-        /// <summary>006 as PdfHelper creates it, in a shown form, with a user, a set image and the host signing.</summary>
+        /// <summary>QRCodePDF.NORLERIA as PdfHelper creates it, in a shown form, with a user, a set image and the host signing.</summary>
         private IPdf Open(int pages)
         {
             IPdf pdf = PdfHelper.GetPDF("006");

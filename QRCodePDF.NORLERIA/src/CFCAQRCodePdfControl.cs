@@ -812,8 +812,7 @@ namespace QRCodePDF.NORLERIA
                 // Without a subscriber, the hash is approved by scanning a QR code. certId stays
                 // empty when no image was picked from the service list, as in the hand-drawn image
                 // path.
-                string signData = FrmShowQRCode.ExecShowQRCode(_serviceUrl, _userName, _accessToken, e.strBase64Hash, certId);
-                e.pstrRetSignature = signData;
+                e.pstrRetSignature = FrmShowQRCode.ExecShowQRCode(_serviceUrl, _userName, _accessToken, e.strBase64Hash, certId);
             }
             // An empty signature is treated as a cancel. The click handler reads this flag so that
             // the exception raised by a cancelled signing does not show a message box.

@@ -1,6 +1,7 @@
 // Stand-in for CFCA's PDF viewer ActiveX and its interop assemblies (AxPDFViewerLib,
-// PDFViewerLib), used by 006 and 007: a WinForms control on the shared viewer core
-// (stubs/PdfViewerCore) with the members, events and event-arg fields those controls use.
+// PDFViewerLib), used by QRCodePDF.NORLERIA and QRCodePDF1: a WinForms control on the
+// shared viewer core (stubs/PdfViewerCore) with the members, events and event-arg fields
+// those controls use.
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
