@@ -15,7 +15,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// 007 (QRCodePDF1) created from PDF.config, on the viewer stand-in, with a set seal image and
+    /// QRCodePDF1 created from PDF.config, on the viewer stand-in, with a set seal image and
     /// the host answering OnSignHash: load and show, views, seal by click / all pages / cross-page /
     /// keyword, count, save as, close.
     /// </summary>
@@ -171,7 +171,7 @@ namespace Security.Tests
             return pages;
         }
 
-        /// <summary>007 as PdfHelper creates it, hosted in a shown form, sealing with a set image.</summary>
+        /// <summary>QRCodePDF1 as PdfHelper creates it, hosted in a shown form, sealing with a set image.</summary>
         private IPdf Open(int pages)
         {
             IPdf pdf = PdfHelper.GetPDF("007");

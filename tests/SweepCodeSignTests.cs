@@ -15,9 +15,9 @@ using static Security.Tests.QRCodePDF1Tests;
 namespace Security.Tests
 {
     /// <summary>
-    /// 007 in CATest's signature test against the server stand-in: a seal chosen from the signing
-    /// service's list, each signature approved by a QR code the phone scans, seal use recorded;
-    /// removal approved by a revoke QR code.
+    /// QRCodePDF1 in CATest's signature test against the server stand-in: a seal chosen from the
+    /// signing service's list, each signature approved by a QR code the phone scans, seal use
+    /// recorded; removal approved by a revoke QR code.
     /// </summary>
     public class SweepCodeSignTests : IDisposable
     {
@@ -56,7 +56,7 @@ namespace Security.Tests
             };
         }
 
-        /// <summary>CATest's signature test with 007: "签章", pick the personal seal, click the page, phone approves.</summary>
+        /// <summary>CATest's signature test with QRCodePDF1: "签章", pick the personal seal, click the page, phone approves.</summary>
         private void SealByQRCode()
         {
             _main.Show();

@@ -132,7 +132,7 @@ namespace QRCodePDF1
             {
                 // A value of 128 is mapped to sidebar mode 1. All other values are passed to
                 // EnableSidebar unchanged. The getter always returns 0.
-                if (value == 128)
+                if (value == (int)PDFViewerViewTypeEnum.PVVT_SIGN)
                 {
                     this.axAxPDFViewer1.EnableSidebar(1);
                 }
@@ -269,16 +269,16 @@ namespace QRCodePDF1
                 // returns false.
                 switch (FrmSelSignType.ExecSelSignType(axAxPDFViewer1, out _keyword, out _keywordCount))
                 {
-                case 1:
+                case (int)SignAppearanceType.image:
                     _gSigAppearanceType = "image";
                     break;
-                case 2:
+                case (int)SignAppearanceType.image_batch_signing:
                     _gSigAppearanceType = "image_batch_signing";
                     break;
-                case 3:
+                case (int)SignAppearanceType.signCrossPageSeal:
                     _gSigAppearanceType = "signCrossPageSeal";
                     break;
-                case 4:
+                case (int)SignAppearanceType.signKeyword:
                     _gSigAppearanceType = "signKeyword";
                     break;
                 default:
@@ -355,18 +355,18 @@ namespace QRCodePDF1
         {
             switch (FrmSelSignTypeAndImage.ExecSelSignTypeAndImage(_accessToken, _unifiedTransactionCode, _serviceUrl, axAxPDFViewer1, out _selectedSignImage, out _keyword, out _keywordCount))
             {
-                case 1:
+                case (int)SignAppearanceType.image:
                     _gSigAppearanceType = "image";
                     break;
-                case 2:
+                case (int)SignAppearanceType.image_batch_signing:
                     _gSigAppearanceType = "image_batch_signing";
                     break;
 
-                case 3:
+                case (int)SignAppearanceType.signCrossPageSeal:
                     _gSigAppearanceType = "signCrossPageSeal";
                     break;
 
-                case 4:
+                case (int)SignAppearanceType.signKeyword:
                     _gSigAppearanceType = "signKeyword";
                     break;
                 default:
@@ -899,7 +899,7 @@ namespace QRCodePDF1
         /// </remarks>
         public void SetPreview()
         {
-            this.ShowScrollBarButton = 1;//显示稿边
+            this.ShowScrollBarButton = (int)PDFViewerScrollBarButtonEnum.PSBT_VERTICAL;//显示稿边
             this.ShowView = 0;//预览模式
             this.ShowDefMenu = false;//取消鼠标右键菜单
             // Dock is overridden here and sets the viewer's Dock, not the Dock of this
@@ -916,8 +916,8 @@ namespace QRCodePDF1
         public void SetSignView()
         {
             this.ShowDefMenu = false;
-            this.ShowScrollBarButton = 1;
-            this.ShowView = 128;
+            this.ShowScrollBarButton = (int)PDFViewerScrollBarButtonEnum.PSBT_VERTICAL;
+            this.ShowView = (int)PDFViewerViewTypeEnum.PVVT_SIGN;
             this.ShowToolBar = true;  //显示工具栏
             this.IsRemoveSignature(true);  //启用控件右键菜单删除签章
         }

@@ -80,14 +80,14 @@ namespace QRCodePDF1
                 {
                     // FindKeyword's result is used as an occurrence count: zero keeps the dialog
                     // open with a message, any other value is stored and closes it with OK.
-                    var kc = _axAxPDFViewer.FindKeyword(_keyword, false);
-                    if (kc == 0)
+                    var keywordCount = _axAxPDFViewer.FindKeyword(_keyword, false);
+                    if (keywordCount == 0)
                     {
                         MessageBox.Show("没有找到关键字！");
                     }
                     else
                     {
-                        _keywordCount = kc;
+                        _keywordCount = keywordCount;
                         DialogResult = DialogResult.OK;
                     }
                 }

@@ -207,10 +207,10 @@ namespace QRCodePDF1
                 }
                 else
                 {
-                    // The keyword count is the viewer's page count for the keyword; zero keeps the
+                    // The keyword count is the viewer's hit count for the keyword; zero keeps the
                     // dialog open so the user can edit the keyword.
-                    int pagecount = _axAxPDFViewer.FindKeyword(_keyword, false);
-                    if (pagecount == 0)
+                    int keywordCount = _axAxPDFViewer.FindKeyword(_keyword, false);
+                    if (keywordCount == 0)
                     {
                         string msgStr = "没有找到关键字！";
                         Consts.LangHelper.GetValueByKey("MSG_nkf", ref msgStr);
@@ -220,7 +220,7 @@ namespace QRCodePDF1
                     {
                         // Stored in a static field, so the value from an earlier dialog stays
                         // until a later keyword search replaces it.
-                        _keywordCount = pagecount;
+                        _keywordCount = keywordCount;
                         DialogResult = DialogResult.OK;
                     }
                 }
@@ -297,20 +297,20 @@ namespace QRCodePDF1
             {
                 foreach (SignImage signImage in signImageList)
                 {
-                    CtrlSignImage _tmpCtrlSignImage = new CtrlSignImage(signImage);
-                    this.flowLayoutPanel1.Controls.Add(_tmpCtrlSignImage);
+                    CtrlSignImage ctrlSignImage = new CtrlSignImage(signImage);
+                    this.flowLayoutPanel1.Controls.Add(ctrlSignImage);
                     
                     // With only one image the box is disabled and the image is taken as selected
                     // outright, without a CheckedChanged handler.
                     if (signImageList.Count == 1)
                     {
-                        _tmpCtrlSignImage.cbSignImage.Enabled = false;
-                        _selectedSignImage = _tmpCtrlSignImage.cbSignImage.Tag as SignImage;
+                        ctrlSignImage.cbSignImage.Enabled = false;
+                        _selectedSignImage = ctrlSignImage.cbSignImage.Tag as SignImage;
                         
                     }
                     else
                     {
-                        _tmpCtrlSignImage.cbSignImage.CheckedChanged += new EventHandler(cbSignImage_CheckedChanged);
+                        ctrlSignImage.cbSignImage.CheckedChanged += new EventHandler(cbSignImage_CheckedChanged);
                     }
                 }
 
@@ -318,8 +318,8 @@ namespace QRCodePDF1
                 //默认选中第一个
                 if (this.flowLayoutPanel1.Controls.Count > 0 && this.flowLayoutPanel1.Controls[0] is CtrlSignImage)
                 {
-                    CtrlSignImage _tmpCtrlSignImage = this.flowLayoutPanel1.Controls[0] as CtrlSignImage;
-                    _tmpCtrlSignImage.cbSignImage.Checked = true;
+                    CtrlSignImage ctrlSignImage = this.flowLayoutPanel1.Controls[0] as CtrlSignImage;
+                    ctrlSignImage.cbSignImage.Checked = true;
                 }
             }
         }

@@ -120,7 +120,7 @@ namespace QRCodePDF1
         /// </summary>
         private void StartGetQRCodeIsScaned()
         {
-            bool isScaned = _service.GetQRCodeIsScaned(TID, out string lInfo);
+            bool isScaned = _service.GetQRCodeIsScaned(TID, out string msg);
             OnUi(() =>
             {
                 if (isScaned)
@@ -140,11 +140,11 @@ namespace QRCodePDF1
         /// </summary>
         private void StartGetSignValue()
         {
-            string lInfo;
+            string msg;
             string caOrgType = "";
             bool isDone = _qrCodeType == SignQRCodeType
-                ? !string.IsNullOrEmpty(_signValue = _service.GetSignValue(TID, _accessToken, out caOrgType, out lInfo))
-                : _service.GetRevokeSignResult(TID, _accessToken, out lInfo);
+                ? !string.IsNullOrEmpty(_signValue = _service.GetSignValue(TID, _accessToken, out caOrgType, out msg))
+                : _service.GetRevokeSignResult(TID, _accessToken, out msg);
             OnUi(() =>
             {
                 if (isDone)
