@@ -1,9 +1,10 @@
 /*
- * Stand-in for the sweep-code signing service (023 WELRITEC.SweepCodeSignService, 006/007's QR
- * dialogs): the seal images of the person holding the soft key (an organisation seal and a personal
- * seal per certificate, drawn here), the signatures of QR codes scanned by the phone (QRCodeType=02:
- * the phone signs the code's hash with the soft key, PKCS#7 detached over the hash), the removals
- * approved by the phone (QRCodeType=03) and the record of seal use.
+ * Stand-in for the sweep-code signing service (WELRITEC.SweepCodeSignService, the QR dialogs of
+ * QRCodePDF1 and QRCodePDF.NORLERIA): the seal images of the person holding the soft key (an
+ * organisation seal and a personal seal per certificate, drawn here), the signatures of QR codes
+ * scanned by the phone (QRCodeType=02: the phone signs the code's hash with the soft key, PKCS#7
+ * detached over the hash), the removals approved by the phone (QRCodeType=03) and the record of
+ * seal use.
  */
 using System;
 using System.Collections.Generic;
@@ -135,7 +136,7 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// The seals of the soft key's certificates (as 023's SignImage): organisation (02, round, O=) and personal (01, square, CN=).
+        /// The seals of the soft key's certificates (as WELRITEC.SweepCodeSignService's SignImage): organisation (02, round, O=) and personal (01, square, CN=).
         /// </summary>
         private static List<SignImage> SealImages(NameValueCollection form, bool forUser)
         {
