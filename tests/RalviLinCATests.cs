@@ -12,7 +12,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// P1 and H2-H4: the BJCA plug-in (001) through CAHelper on the soft key.
+    /// The BJCA plug-in CA.BeiJing.RalviLin through CAHelper on the soft key.
     /// </summary>
     public class RalviLinCATests : IDisposable
     {

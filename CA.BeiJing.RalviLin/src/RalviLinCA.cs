@@ -163,7 +163,7 @@ namespace CA.BeiJing.RalviLin {
                 ci.CertName = kp.Key;
                 ci.CertID = kp.Value;
                 string cert = ExportUserCert(ci.CertID);
-                ci.CertPublisher = _XTXAppObj.SOF_GetCertInfo(cert, (short)5);
+                ci.CertPublisher = _XTXAppObj.SOF_GetCertInfo(cert, 5);
                 resultList.Add(ci);
             }
             return resultList;
@@ -188,7 +188,7 @@ namespace CA.BeiJing.RalviLin {
                 ci.CertName = kp.Key;
                 ci.CertID = kp.Value;
                 string cert = ExportUserCert(ci.CertID);
-                ci.CertPublisher = _XTXAppObj.SOF_GetCertInfo(cert, (short)5);
+                ci.CertPublisher = _XTXAppObj.SOF_GetCertInfo(cert, 5);
                 certInfoList.Add(ci);
             }
             CertInfo resultCertInfo;
@@ -289,8 +289,7 @@ namespace CA.BeiJing.RalviLin {
 
 
         public string GenRandom(short length) {
-            string gen = _XTXAppObj.SOF_GenRandom((int)length);
-            return gen;
+            return _XTXAppObj.SOF_GenRandom(length);
         }
 
         public string GenRandomKey() {
@@ -321,11 +320,11 @@ namespace CA.BeiJing.RalviLin {
             // The byte count passed is the string's character count, not the UTF-8 byte count; the
             // two match only while the random key is single-byte text, otherwise the hash covers
             // only part of the bytes.
-            return this.CretaeMD5(buffer, 0, str.Length);
+            return this.CreateMD5(buffer, 0, str.Length);
         }
 
 
-        private string CretaeMD5(byte[] buffer, int offset, int count) {
+        private string CreateMD5(byte[] buffer, int offset, int count) {
             MD5CryptoServiceProvider mcsp = new MD5CryptoServiceProvider();
             byte[] md5Data = mcsp.ComputeHash(buffer, offset, count);
             return this.BytesToHexString(md5Data);
@@ -380,7 +379,7 @@ namespace CA.BeiJing.RalviLin {
             // The certificate's valid-to field (type 12) must be exactly 14 digits in
             // yyyyMMddHHmmss form, e.g. "20301231235959"; any other form makes ParseExact throw
             // FormatException.
-            return DateTime.ParseExact(_XTXAppObj.SOF_GetCertInfo(cert, (short)12), "yyyyMMddHHmmss", culture);
+            return DateTime.ParseExact(_XTXAppObj.SOF_GetCertInfo(cert, 12), "yyyyMMddHHmmss", culture);
 
         }
 

@@ -1,5 +1,5 @@
 // Stands in for the BJCA client COM library XTXAppCOMLib (IXTXApp / XTXAppClass, the SOF_ interface
-// of a USB certificate key) over the soft key (stubs/SoftKey): only the members plug-in 001 calls.
+// of a USB certificate key) over the soft key (stubs/SoftKey): only the members plug-in CA.BeiJing.RalviLin calls.
 // A certificate id is "container/SOFTKEY01"; the soft key's certificate serves for signing and as
 // the exchange (encryption) certificate. Certificates are passed as Base64 DER (PEM is read too),
 // signatures are Base64 PKCS#1 SHA-1 with RSA, symmetric encryption is AES-256-CBC under the
