@@ -49,7 +49,7 @@ namespace CA.NORLERIA
         /// <returns></returns>
         public string GetCertID()
         {
-            string tSWLSH = string.Empty;
+            string subjectDN = string.Empty;
             string CertIssuer = "China Financial Certification Authority";
             try
             {
@@ -57,7 +57,7 @@ namespace CA.NORLERIA
                 if (isSel)
                 {
                     this._currCertSN = this._cryptoAgent.GetSignCertInfo("SerialNumber");
-                    tSWLSH = this._cryptoAgent.GetSignCertInfo("SubjectDN");
+                    subjectDN = this._cryptoAgent.GetSignCertInfo("SubjectDN");
 
                     this._encCertStr = this._cryptoAgent.SelectEncryptCertificate("", CertIssuer, "");
                     this._currEncCertSN = this._cryptoAgent.GetEncryptCertInfo("SerialNumber");
@@ -277,18 +277,18 @@ namespace CA.NORLERIA
         /// <returns>解密成功返回true否则返回false</returns>
         public bool DecryptFile(string key, string sM2CSPNameList, string inFile, string outFile)
         {
-            bool flag;
+            bool decrypted;
             try
             {
-                flag = _cryptoAgent.DecryptFileCMSEnvelope(inFile, "RSA", outFile);
+                decrypted = _cryptoAgent.DecryptFileCMSEnvelope(inFile, "RSA", outFile);
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
 
-                flag = false;
+                decrypted = false;
             }
-            return flag;
+            return decrypted;
         }
 
         /// <summary>
@@ -310,8 +310,7 @@ namespace CA.NORLERIA
         /// <returns></returns>
         public string PriKeyDec(string certID, string encryptedData)
         {
-            string str = this._cryptoAgent.DecryptMsgCMSEnvelope(encryptedData, "RSA");
-            return str;
+            return this._cryptoAgent.DecryptMsgCMSEnvelope(encryptedData, "RSA");
         }
 
         /// <summary>
@@ -337,7 +336,7 @@ namespace CA.NORLERIA
 
         public string GetOrgName(string certID)
         {
-            bool isSel = this._cryptoAgent.SelectCertificate("", "", certID);
+            this._cryptoAgent.SelectCertificate("", "", certID);
             string cn = this._cryptoAgent.GetSignCertInfo("SubjectCN");
             string[] cns = cn.Split('@');
             if (cns.Length > 1)

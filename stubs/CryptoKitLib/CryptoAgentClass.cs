@@ -1,5 +1,5 @@
 // Stands in for CFCA's CryptoKit client control CryptoKitLib.CryptoAgentClass (a USB certificate key)
-// over the soft key (stubs/SoftKey): only the members plug-in 002 calls. Certificates are selected
+// over the soft key (stubs/SoftKey): only the members plug-in CA.NORLERIA calls. Certificates are selected
 // by subject/issuer DN text (contained in the DN) and serial number (hex), "" matching any; the soft
 // key's certificate serves for signing and encryption. Signatures are Base64 PKCS#7, message
 // envelopes Base64 CMS enveloped data, file envelopes DER; "RC4" envelopes use AES-128-CBC, the
