@@ -2,8 +2,7 @@
 // over the soft key (stubs/SoftKey): only the members plug-in CA.NORLERIA calls. Certificates are selected
 // by subject/issuer DN text (contained in the DN) and serial number (hex), "" matching any; the soft
 // key's certificate serves for signing and encryption. Signatures are Base64 PKCS#7, message
-// envelopes Base64 CMS enveloped data, file envelopes DER; "RC4" envelopes use AES-128-CBC, the
-// soft key's content cipher. Failures throw, as the control does.
+// envelopes Base64 CMS enveloped data, file envelopes DER. Failures throw, as the control does.
 using System;
 using System.IO;
 using System.Linq;
@@ -70,26 +69,12 @@ namespace CryptoKitLib
         }
 
         /// <summary>
-        /// Envelopes the file to the selected encryption certificate.
-        /// </summary>
-        public bool EncryptFileCMSEnvelope(string inFile, string symAlg, string outFile)
-        {
-            File.WriteAllBytes(outFile, SoftKeyStore.Envelope(File.ReadAllBytes(inFile), Selected(_encCert).Certificate));
-            return true;
-        }
-
-        /// <summary>
         /// Opens a file envelope with the key's private key.
         /// </summary>
         public bool DecryptFileCMSEnvelope(string inFile, string alg, string outFile)
         {
             File.WriteAllBytes(outFile, SoftKeyStore.OpenEnvelope(File.ReadAllBytes(inFile), SoftKeyStore.Certificates()));
             return true;
-        }
-
-        public string EncryptMsgCMSEnvelope(string source, string symAlg)
-        {
-            return Convert.ToBase64String(SoftKeyStore.Envelope(Encoding.UTF8.GetBytes(source), Selected(_encCert).Certificate));
         }
 
         public string DecryptMsgCMSEnvelope(string envelope, string alg)
