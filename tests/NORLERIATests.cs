@@ -9,7 +9,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// P2, P3 and H2-H4: the NORLERIA plug-ins 002 (CryptoKit) and 005 (NorveLio) through CAHelper on the soft key.
+    /// The NORLERIA plug-ins CA.NORLERIA (CryptoKit) and CA.NORLERIA.NorveLio through CAHelper on the soft key.
     /// </summary>
     public class NORLERIATests : IDisposable
     {

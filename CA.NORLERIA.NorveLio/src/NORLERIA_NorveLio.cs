@@ -112,13 +112,13 @@ namespace CA.NORLERIA
 
         private string GetCNByDN(string dn)
         {
-            Dictionary<string, string> cnDicts = GetDNDicts(dn);
-            return cnDicts["CN"];
+            Dictionary<string, string> dnDicts = GetDNDicts(dn);
+            return dnDicts["CN"];
         }
         private string GetOByDN(string dn)
         {
-            Dictionary<string, string> cnDicts = GetDNDicts(dn);
-            return cnDicts["O"];
+            Dictionary<string, string> dnDicts = GetDNDicts(dn);
+            return dnDicts["O"];
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace CA.NORLERIA
         /// </summary>
         public List<string> SplitStrBy(string str, string splitStr)
         {
-            List<string> RetStrSp = new List<string>();
+            List<string> parts = new List<string>();
             int index = str.IndexOf(splitStr);
             while(index > -1)
             {
@@ -135,15 +135,15 @@ namespace CA.NORLERIA
                 str = str.Remove(0, index + splitStr.Length);
                 if (!string.IsNullOrEmpty(addStr))
                 {
-                    RetStrSp.Add(addStr);
+                    parts.Add(addStr);
                 }
                 index = str.IndexOf(splitStr);
             }
             if (!string.IsNullOrEmpty(str))
             {
-                RetStrSp.Add(str);
+                parts.Add(str);
             }
-            return RetStrSp;
+            return parts;
         }
 
         private string GetCertDNInfoByJSonDN(string jsonDn)
@@ -165,14 +165,14 @@ namespace CA.NORLERIA
             {
                 // The Result text is expected as "DN||serial||validity". Empty pieces are dropped,
                 // so at least three non-empty parts must be present or the indexing below throws.
-                List<string> dicts = SplitStrBy(jsonDn, "||");
-                _currCertDN = dicts[0];
+                List<string> parts = SplitStrBy(jsonDn, "||");
+                _currCertDN = parts[0];
                 CA.Interface.Model.CertInfo certobj = new Interface.Model.CertInfo();
                 certobj.CertInfoObj = jsonDn;
-                certobj.CertID = dicts[1];
-                certobj.CertName = GetCNByDN(dicts[0]);
-                certobj.CertPublisher = GetOByDN(dicts[0]);
-                certobj.ValidDate = dicts[2];
+                certobj.CertID = parts[1];
+                certobj.CertName = GetCNByDN(parts[0]);
+                certobj.CertPublisher = GetOByDN(parts[0]);
+                certobj.ValidDate = parts[2];
                 _certInfoObj = certobj;
 
                 _currCertSN = certobj.CertID;
@@ -279,14 +279,14 @@ namespace CA.NORLERIA
         public string SignedData(string certID, string data)
         {
             // Signs with the DN cached by GetCertID, so GetCertID must have run first.
-            string v = _PRIDEVIOCrypt.PRIDEVIOSignMessageDetached(data, _currCertDN, "", "");
+            string signature = _PRIDEVIOCrypt.PRIDEVIOSignMessageDetached(data, _currCertDN, "", "");
             // A cancelled PIN prompt or card error comes back as text rather than an exception.
             // All such replies are turned into "", meaning "not signed".
-            if( string.IsNullOrEmpty(v) || v.Contains("0x8010006e") || v.Contains("用户取消"))
+            if( string.IsNullOrEmpty(signature) || signature.Contains("0x8010006e") || signature.Contains("用户取消"))
             {
                 return "";
             }
-            return v;
+            return signature;
         }
         public bool VerifySignedData(string cert, string data, string signValue)
         {
@@ -324,10 +324,10 @@ namespace CA.NORLERIA
 
         private string CreateMD5(string str)
         {
-            var md5 = System.Text.Encoding.UTF8.GetBytes(str);
-            return CretaeMD5(md5, 0, str.Length);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(str);
+            return CreateMD5(buffer, 0, str.Length);
         }
-        private string CretaeMD5(byte[] buffer, int offset, int count)
+        private string CreateMD5(byte[] buffer, int offset, int count)
         {
             System.Security.Cryptography.MD5CryptoServiceProvider md5CryptoServiceProvider = new System.Security.Cryptography.MD5CryptoServiceProvider();
             byte[] value = md5CryptoServiceProvider.ComputeHash(buffer, offset, count);
@@ -386,8 +386,7 @@ namespace CA.NORLERIA
         }
         private CAJsonRet GetCAResultObj(string jsonStr)
         {
-            CAJsonRet result = Newtonsoft.Json.JsonConvert.DeserializeObject<CAJsonRet>(jsonStr);
-            return result;
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<CAJsonRet>(jsonStr);
         }
         public string PubKeyEnc( string cert, string data )
         {

@@ -1,5 +1,5 @@
 // Stands in for the key adapter PRIDEVIOAdapt.Driver.UKEY.LorvoTo (reads the certificate of the
-// inserted USB key) over the soft key (stubs/SoftKey): only the member plug-in 005 calls.
+// inserted USB key) over the soft key (stubs/SoftKey): only the member plug-in CA.NORLERIA.NorveLio calls.
 using System.Linq;
 using Newtonsoft.Json;
 using SoftKey;

@@ -1,5 +1,5 @@
 // Stands in for the utccrypt key control utccrypt.PRIDEVIOCrypt (signing and enveloping with a USB
-// certificate key) over the soft key (stubs/SoftKey): only the members plug-in 005 calls.
+// certificate key) over the soft key (stubs/SoftKey): only the members plug-in CA.NORLERIA.NorveLio calls.
 // The signing certificate is the key's certificate whose subject DN is the one given (as the
 // adapter PRIDEVIOAdapt's GetCertDn reports it). Signatures are Base64 PKCS#7 detached (SHA-1),
 // envelopes CMS enveloped data (AES-128-CBC) to the given certificate (Base64 or PEM), Base64 for
