@@ -258,7 +258,7 @@ namespace EnvironmentalMonitoringTool
             string message = "";
             // The class id and the control file are checked as a pair. The file is looked for in
             // OCXPath.
-            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx("{00460182-9E5E-11d5-B7C8-B8269041DD57}", System.IO.Path.Combine(this.OCXPath, "dsoframer.ocx"), out message);
+            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx(Consts.CLSID_DSOFRAMER, System.IO.Path.Combine(this.OCXPath, Consts.FILENAME_DSOFRAMER), out message);
             pbDSOFramer.Tag = flag;
             if (flag)
             {
@@ -283,7 +283,7 @@ namespace EnvironmentalMonitoringTool
             lblDSOFileMessage.Text = "检测中……";
             string message = "";
             // This check uses dsofile.dll from OCXPath together with its class id.
-            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx("{58968145-CF05-4341-995F-2EE093F6ABA3}", System.IO.Path.Combine(this.OCXPath, "dsofile.dll"), out message);
+            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx(Consts.CLSID_DSOFILE, System.IO.Path.Combine(this.OCXPath, Consts.FILENAME_DSOFILE), out message);
             pbDSOFile.Tag = flag;
             if (flag)
             {
