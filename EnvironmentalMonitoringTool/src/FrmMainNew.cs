@@ -706,9 +706,9 @@ namespace EnvironmentalMonitoringTool
         {
             string destPath = CA.Helper.CAHelper.GetCALibPath();
             string testExe = System.IO.Path.Combine(destPath, "CATest.exe");
-            System.Reflection.Assembly a = System.Reflection.Assembly.LoadFile(testExe);
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFile(testExe);
             // The type name is matched case-sensitively, because ignoreCase is false.
-            System.Windows.Forms.Form frmMain = a.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
+            System.Windows.Forms.Form frmMain = assembly.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
             // The test form receives "CA&", then the CA Id, then "&" and the PDF Id. The signature
             // test differs only in its "PDF&" prefix. An Id whose info is missing (null Tag) is
             // passed empty.
@@ -721,8 +721,8 @@ namespace EnvironmentalMonitoringTool
         {
             string destPath = CA.Helper.CAHelper.GetCALibPath();
             string testExe = System.IO.Path.Combine(destPath, "CATest.exe");
-            System.Reflection.Assembly a = System.Reflection.Assembly.LoadFile(testExe);
-            System.Windows.Forms.Form frmMain = a.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFile(testExe);
+            System.Windows.Forms.Form frmMain = assembly.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
             frmMain.Tag = "PDF&" + (lblTianWeiCAResult.Tag as CA.Helper.Model.CATypeInfo)?.Id + "&" + (lblJinGeResult.Tag as PDF.Helper.Model.PDFTypeInfo)?.Id;
             frmMain.ShowDialog();
             frmMain.Dispose();
