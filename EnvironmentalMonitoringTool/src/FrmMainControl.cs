@@ -77,11 +77,11 @@ namespace EnvironmentalMonitoringTool
                 // The URL must be absolute, or the Uri constructor throws and the catch reports an
                 // exception. Without an explicit port, Uri supplies the scheme default, for
                 // example 80 for http.
-                Uri ur = new Uri(url);
+                Uri uri = new Uri(url);
                 // Opening the TcpClient performs the connect; an unreachable host throws and is
                 // reported through the catch block, so the Connected check only sees successful
                 // connections.
-                using (TcpClient socket = new TcpClient(ur.Host, ur.Port))//判定服务器是否已经启动服务
+                using (TcpClient socket = new TcpClient(uri.Host, uri.Port))//判定服务器是否已经启动服务
                 {
                     if (socket.Connected)
                     {
@@ -112,15 +112,15 @@ namespace EnvironmentalMonitoringTool
         public bool CheckAndSetRPCService(out string message)
         {
             ServiceController c_rpc;
-            string ds = "remote procedure call (rpc)";  //RPC服务
-            c_rpc = new ServiceController(ds);
-            ServiceController[] s_s = ServiceController.GetServices();
-            for (int i = 0; i < s_s.Length; i++)
+            string displayName = "remote procedure call (rpc)";  //RPC服务
+            c_rpc = new ServiceController(displayName);
+            ServiceController[] services = ServiceController.GetServices();
+            for (int i = 0; i < services.Length; i++)
             {
                 // Matches on the lower-cased, trimmed display name, so a localized Windows whose
                 // RPC display name differs falls through to the reinstall message.
-                string s = s_s[i].DisplayName.Trim().ToLower();
-                if (s == ds)
+                string s = services[i].DisplayName.Trim().ToLower();
+                if (s == displayName)
                 {                    
                     // c_rpc was created from the display name; the status is read only after the
                     // enumeration confirms a service with that name exists.
