@@ -175,10 +175,9 @@ namespace EnvironmentalMonitoringTool
         /// <returns>检测结果，true：成功，false：失败</returns>
         public bool CheckRegistredOcx(string sCLSID)
         {
-            RegistryKey _Key1 = Registry.ClassesRoot;
-            string sKey = sCLSID;
-            RegistryKey _Key2 = _Key1.OpenSubKey(sKey);
-            if (_Key2 != null)
+            RegistryKey root = Registry.ClassesRoot;
+            RegistryKey key = root.OpenSubKey(sCLSID);
+            if (key != null)
                 return true;
             else
                 return false;
@@ -196,8 +195,8 @@ namespace EnvironmentalMonitoringTool
         {
             // Looks under HKCR\CLSID, unlike the single-argument overload, which takes a full path
             // relative to HKCR such as the TypeLib paths in Consts.
-            RegistryKey _Key2 = Registry.ClassesRoot.OpenSubKey("CLSID\\" + sCLSID + "\\");
-            if (_Key2 == null)
+            RegistryKey key = Registry.ClassesRoot.OpenSubKey("CLSID\\" + sCLSID + "\\");
+            if (key == null)
             {
                 Process proc = new Process()
                 {
@@ -495,14 +494,14 @@ namespace EnvironmentalMonitoringTool
 
         public bool CheckIsWpsCompatiable()
         {
-            RegistryKey _Key1 = Registry.ClassesRoot;
+            RegistryKey root = Registry.ClassesRoot;
             string sKey = "CLSID\\{000209FF-0000-0000-C000-000000000046}\\LocalServer32";
-            RegistryKey _Key2 = _Key1.OpenSubKey(sKey);
-            if (_Key2 == null)
+            RegistryKey key = root.OpenSubKey(sKey);
+            if (key == null)
                 return false;
             // Reads the default value of the Word.Application LocalServer32 key; if it is unset,
             // GetValue returns null and ToString throws, and this is not caught.
-            String value = _Key2.GetValue("").ToString();
+            String value = key.GetValue("").ToString();
 
 
             return value.Contains("wps.exe");
