@@ -404,9 +404,7 @@ namespace EnvironmentalMonitoringTool
 
         public string GetPathName(string path)
         {
-            string filename = Path.GetFileName(path);
-
-            return filename;
+            return Path.GetFileName(path);
         }
 
         /// <summary>

@@ -539,8 +539,7 @@ namespace EnvironmentalMonitoringTool
             // Debug.Assert only fires in debug builds. With fewer parts, indexing hts throws.
             Debug.Assert(hts.Length == 2, "获取转换PDF配置类型失败！");
             LogHelper.WriteLog(string.Format("HTMl to pdf reflection class:{0};{1}", hts[0], hts[1]));
-            IHtmlToPdf htmlToPdfTool = Html2Pdf.HtmlToPdfFactory.GetHtmlToPdf(hts[0], hts[1]);
-            return htmlToPdfTool;
+            return Html2Pdf.HtmlToPdfFactory.GetHtmlToPdf(hts[0], hts[1]);
         }
 
         /// <summary>
