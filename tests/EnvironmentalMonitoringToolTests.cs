@@ -21,7 +21,7 @@ using Xunit;
 namespace Security.Tests
 {
     /// <summary>
-    /// 011: each check of FrmMainControl (E2-E7) and the main window's own run (E1, E8, E9).
+    /// EnvironmentalMonitoringTool: each check of FrmMainControl and the main window's own run.
     /// </summary>
     public class EnvironmentalMonitoringToolTests
     {
