@@ -77,11 +77,11 @@ namespace EnvironmentalMonitoringTool
                 // The URL must be absolute, or the Uri constructor throws and the catch reports an
                 // exception. Without an explicit port, Uri supplies the scheme default, for
                 // example 80 for http.
-                Uri ur = new Uri(url);
+                Uri uri = new Uri(url);
                 // Opening the TcpClient performs the connect; an unreachable host throws and is
                 // reported through the catch block, so the Connected check only sees successful
                 // connections.
-                using (TcpClient socket = new TcpClient(ur.Host, ur.Port))//判定服务器是否已经启动服务
+                using (TcpClient socket = new TcpClient(uri.Host, uri.Port))//判定服务器是否已经启动服务
                 {
                     if (socket.Connected)
                     {
@@ -112,15 +112,15 @@ namespace EnvironmentalMonitoringTool
         public bool CheckAndSetRPCService(out string message)
         {
             ServiceController c_rpc;
-            string ds = "remote procedure call (rpc)";  //RPC服务
-            c_rpc = new ServiceController(ds);
-            ServiceController[] s_s = ServiceController.GetServices();
-            for (int i = 0; i < s_s.Length; i++)
+            string displayName = "remote procedure call (rpc)";  //RPC服务
+            c_rpc = new ServiceController(displayName);
+            ServiceController[] services = ServiceController.GetServices();
+            for (int i = 0; i < services.Length; i++)
             {
                 // Matches on the lower-cased, trimmed display name, so a localized Windows whose
                 // RPC display name differs falls through to the reinstall message.
-                string s = s_s[i].DisplayName.Trim().ToLower();
-                if (s == ds)
+                string s = services[i].DisplayName.Trim().ToLower();
+                if (s == displayName)
                 {                    
                     // c_rpc was created from the display name; the status is read only after the
                     // enumeration confirms a service with that name exists.
@@ -175,10 +175,9 @@ namespace EnvironmentalMonitoringTool
         /// <returns>检测结果，true：成功，false：失败</returns>
         public bool CheckRegistredOcx(string sCLSID)
         {
-            RegistryKey _Key1 = Registry.ClassesRoot;
-            string sKey = sCLSID;
-            RegistryKey _Key2 = _Key1.OpenSubKey(sKey);
-            if (_Key2 != null)
+            RegistryKey root = Registry.ClassesRoot;
+            RegistryKey key = root.OpenSubKey(sCLSID);
+            if (key != null)
                 return true;
             else
                 return false;
@@ -196,8 +195,8 @@ namespace EnvironmentalMonitoringTool
         {
             // Looks under HKCR\CLSID, unlike the single-argument overload, which takes a full path
             // relative to HKCR such as the TypeLib paths in Consts.
-            RegistryKey _Key2 = Registry.ClassesRoot.OpenSubKey("CLSID\\" + sCLSID + "\\");
-            if (_Key2 == null)
+            RegistryKey key = Registry.ClassesRoot.OpenSubKey("CLSID\\" + sCLSID + "\\");
+            if (key == null)
             {
                 Process proc = new Process()
                 {
@@ -405,9 +404,7 @@ namespace EnvironmentalMonitoringTool
 
         public string GetPathName(string path)
         {
-            string filename = Path.GetFileName(path);
-
-            return filename;
+            return Path.GetFileName(path);
         }
 
         /// <summary>
@@ -495,14 +492,14 @@ namespace EnvironmentalMonitoringTool
 
         public bool CheckIsWpsCompatiable()
         {
-            RegistryKey _Key1 = Registry.ClassesRoot;
+            RegistryKey root = Registry.ClassesRoot;
             string sKey = "CLSID\\{000209FF-0000-0000-C000-000000000046}\\LocalServer32";
-            RegistryKey _Key2 = _Key1.OpenSubKey(sKey);
-            if (_Key2 == null)
+            RegistryKey key = root.OpenSubKey(sKey);
+            if (key == null)
                 return false;
             // Reads the default value of the Word.Application LocalServer32 key; if it is unset,
             // GetValue returns null and ToString throws, and this is not caught.
-            String value = _Key2.GetValue("").ToString();
+            String value = key.GetValue("").ToString();
 
 
             return value.Contains("wps.exe");

@@ -258,7 +258,7 @@ namespace EnvironmentalMonitoringTool
             string message = "";
             // The class id and the control file are checked as a pair. The file is looked for in
             // OCXPath.
-            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx("{00460182-9E5E-11d5-B7C8-B8269041DD57}", System.IO.Path.Combine(this.OCXPath, "dsoframer.ocx"), out message);
+            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx(Consts.CLSID_DSOFRAMER, System.IO.Path.Combine(this.OCXPath, Consts.FILENAME_DSOFRAMER), out message);
             pbDSOFramer.Tag = flag;
             if (flag)
             {
@@ -283,7 +283,7 @@ namespace EnvironmentalMonitoringTool
             lblDSOFileMessage.Text = "检测中……";
             string message = "";
             // This check uses dsofile.dll from OCXPath together with its class id.
-            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx("{58968145-CF05-4341-995F-2EE093F6ABA3}", System.IO.Path.Combine(this.OCXPath, "dsofile.dll"), out message);
+            bool flag = FrmMainControl.FrmMainControlManager().CheckRegistredOcx(Consts.CLSID_DSOFILE, System.IO.Path.Combine(this.OCXPath, Consts.FILENAME_DSOFILE), out message);
             pbDSOFile.Tag = flag;
             if (flag)
             {
@@ -539,8 +539,7 @@ namespace EnvironmentalMonitoringTool
             // Debug.Assert only fires in debug builds. With fewer parts, indexing hts throws.
             Debug.Assert(hts.Length == 2, "获取转换PDF配置类型失败！");
             LogHelper.WriteLog(string.Format("HTMl to pdf reflection class:{0};{1}", hts[0], hts[1]));
-            IHtmlToPdf htmlToPdfTool = Html2Pdf.HtmlToPdfFactory.GetHtmlToPdf(hts[0], hts[1]);
-            return htmlToPdfTool;
+            return Html2Pdf.HtmlToPdfFactory.GetHtmlToPdf(hts[0], hts[1]);
         }
 
         /// <summary>
@@ -706,9 +705,9 @@ namespace EnvironmentalMonitoringTool
         {
             string destPath = CA.Helper.CAHelper.GetCALibPath();
             string testExe = System.IO.Path.Combine(destPath, "CATest.exe");
-            System.Reflection.Assembly a = System.Reflection.Assembly.LoadFile(testExe);
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFile(testExe);
             // The type name is matched case-sensitively, because ignoreCase is false.
-            System.Windows.Forms.Form frmMain = a.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
+            System.Windows.Forms.Form frmMain = assembly.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
             // The test form receives "CA&", then the CA Id, then "&" and the PDF Id. The signature
             // test differs only in its "PDF&" prefix. An Id whose info is missing (null Tag) is
             // passed empty.
@@ -721,8 +720,8 @@ namespace EnvironmentalMonitoringTool
         {
             string destPath = CA.Helper.CAHelper.GetCALibPath();
             string testExe = System.IO.Path.Combine(destPath, "CATest.exe");
-            System.Reflection.Assembly a = System.Reflection.Assembly.LoadFile(testExe);
-            System.Windows.Forms.Form frmMain = a.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFile(testExe);
+            System.Windows.Forms.Form frmMain = assembly.CreateInstance("CATest.FrmMain", false) as System.Windows.Forms.Form;
             frmMain.Tag = "PDF&" + (lblTianWeiCAResult.Tag as CA.Helper.Model.CATypeInfo)?.Id + "&" + (lblJinGeResult.Tag as PDF.Helper.Model.PDFTypeInfo)?.Id;
             frmMain.ShowDialog();
             frmMain.Dispose();
